@@ -1,0 +1,763 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Web;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+using Frenetic.TallComponents;
+using Infralution.Localization.Wpf;
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+using Midi;
+using DorvoLor.Logger;
+using DorvoLor.Logger.Logging;
+using DorvoLor.Properties;
+using ShallotsFormsUtility;
+using ZedGraph;
+
+namespace DorvoLor.Lib
+{
+	// Token: 0x02000033 RID: 51
+	public partial class MainForm : Form
+	{
+		// Token: 0x060003C2 RID: 962 RVA: 0x00163B64 File Offset: 0x00161D64
+		private void SessionMonitor()
+		{
+			try
+			{
+				checked
+				{
+					if (DateTime.Compare(this._nextSession, DateTime.MaxValue) < 0)
+					{
+						// Only the time of day is compared, so a session time matches on every
+						// day. The match window is about two seconds wide (within one second
+						// either side).
+						if (Math.Abs(DateTime.Now.TimeOfDay.TotalSeconds - this._nextSession.TimeOfDay.TotalSeconds) < 1.0)
+						{
+							// The monitor can run several times inside the match window. This
+							// latch makes the reset and tune happen once per session start, and it
+							// clears once the clock leaves the window.
+							if (!this._newSessionActive)
+							{
+								this.ResetVp();
+								if (this._options.EnableSessionAlerts)
+								{
+									this.ScheduleEventTune(8);
+								}
+								int num = this._sessionTimes.FindIndex((DateTime x) => x.Equals(this._nextSession));
+								// Session times wrap around: after the last entry the first one is
+								// scheduled again, so sessions cycle without being rebuilt. With a
+								// single entry, that entry stays scheduled.
+								this._nextSession = ((num < this._sessionTimes.Count - 1) ? this._sessionTimes[num + 1] : this._sessionTimes[0]);
+							}
+							this._newSessionActive = true;
+						}
+						else
+						{
+							this._newSessionActive = false;
+						}
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+			}
+		}
+
+		// Token: 0x060003C3 RID: 963 RVA: 0x00163C80 File Offset: 0x00161E80
+		private bool ScheduledAlertsMonitor()
+		{
+			try
+			{
+				// MaxValue means the day's alerts are used up. The list is rebuilt only during
+				// minute 00:00, and _newDay keeps that to one rebuild until the minute has passed.
+				if (this._nextScheduledAlert.CompareTo(DateTime.MaxValue) >= 0)
+				{
+					if (DateTime.Now.Hour == 0 && DateTime.Now.Minute == 0 && !this._newDay)
+					{
+						this._newDay = true;
+						this.InitializeAlertTimes();
+					}
+					else if (DateTime.Now.Minute > 0 && this._newDay)
+					{
+						this._newDay = false;
+					}
+				}
+				// The alert is checked before its warning, so at most one sound plays per call. If
+				// both are due, the warning plays on a later call.
+				if (DateTime.Compare(DateTime.Now, this._nextScheduledAlert) >= 0)
+				{
+					this._squawkActive = true;
+					string text = string.IsNullOrEmpty(this._options.AlertSound) ? "Number" : this._options.AlertSound;
+					this.ScheduledAlert(text, this._options.GlobalVolume, true);
+					checked
+					{
+						int num = this._scheduledAlertTimes.FindIndex((DateTime x) => x.Equals(this._nextScheduledAlert));
+						// Unlike session times, alerts do not wrap. After the last one, MaxValue
+						// stops further alerts until the midnight rebuild.
+						this._nextScheduledAlert = ((num < this._scheduledAlertTimes.Count - 1) ? this._scheduledAlertTimes[num + 1] : DateTime.MaxValue);
+					}
+					return true;
+				}
+				if (DateTime.Compare(DateTime.Now, this._nextScheduledAlertWarning) >= 0)
+				{
+					this._squawkActive = true;
+					string text = string.IsNullOrEmpty(this._options.WarningSound) ? "NewsInOne" : this._options.WarningSound;
+					this.ScheduledAlert(text, this._options.GlobalVolume, true);
+					checked
+					{
+						// _nextScheduledAlert is still the alert this warning announced. The next
+						// warning therefore belongs to the alert after it. For example, with
+						// alerts at 09:30 and 10:00 and AlertPreWarning 5, the 09:25 warning
+						// schedules the next warning for 09:55.
+						int num2 = this._scheduledAlertTimes.FindIndex((DateTime x) => x.Equals(this._nextScheduledAlert));
+						if (num2 >= 0 && num2 < this._scheduledAlertTimes.Count - 1)
+						{
+							this._nextScheduledAlertWarning = this._scheduledAlertTimes[num2 + 1].AddMinutes(-(double)this._options.AlertPreWarning);
+						}
+						else
+						{
+							this._nextScheduledAlertWarning = DateTime.MaxValue;
+						}
+					}
+					return true;
+				}
+			}
+			catch (Exception ex)
+			{
+				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+			}
+			return false;
+		}
+
+		// Token: 0x060003C5 RID: 965 RVA: 0x0002BA01 File Offset: 0x00029C01
+		private void MainFormResizeEnd(object sender, EventArgs e)
+		{
+			this.ResizeIndicators();
+			this.OnSettingsChanged(new MainForm.SettingsChangedEventArgs("Form"));
+		}
+
+		// Token: 0x060003C6 RID: 966 RVA: 0x00163E68 File Offset: 0x00162068
+		private void ResizeIndicators()
+		{
+			Size size = base.Size;
+			// Three indicators share the width, with 30 px margins and integer division. For
+			// example, a width of 960 gives (930 / 3) - 30 = 280. Forms narrower than 123 px give
+			// 0 or less and leave the indicators unchanged.
+			int num = checked(unchecked((size.Width - 30) / 3) - 30);
+			if (num > 0)
+			{
+				foreach (ToolStripIndicator toolStripIndicator in this._indicators)
+				{
+					toolStripIndicator.ResizeIndicator(num);
+				}
+			}
+		}
+
+		// Token: 0x060003C7 RID: 967 RVA: 0x00163ED8 File Offset: 0x001620D8
+		private void TradeSoundsToolStripMenuItemCheckStateChanged(object sender, EventArgs e)
+		{
+			try
+			{
+				if (!this.TradeSoundsToolStripMenuItem.Checked)
+				{
+					// Zeroed volumes and an emptied animation list stop queued trade animations
+					// from playing after trade sounds are turned off.
+					foreach (MainForm.PriceData priceData in this._priceList)
+					{
+						priceData.Volume = 0.0;
+					}
+					object animationLock = this.AnimationLock;
+					// The animation list is shared with other users of AnimationLock, so it is
+					// only changed under that lock.
+					lock (animationLock)
+					{
+						this._animationList.Clear();
+					}
+					this._tradeSoundsEnabled = false;
+				}
+				else
+				{
+					object animationLock2 = this.AnimationLock;
+					// This is also cleared when sounds are turned back on, so entries left from
+					// the disabled period are not replayed.
+					lock (animationLock2)
+					{
+						this._animationList.Clear();
+					}
+					this._tradeSoundsEnabled = true;
+				}
+				this.OnSettingsChanged(new MainForm.SettingsChangedEventArgs(string.Empty));
+			}
+			catch (Exception ex)
+			{
+				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+			}
+		}
+
+		// Token: 0x060003C8 RID: 968 RVA: 0x00164010 File Offset: 0x00162210
+		private void AlertsToolStripMenuItemCheckStateChanged(object sender, EventArgs e)
+		{
+			try
+			{
+				if (!this.AlertsToolStripMenuItem.Checked)
+				{
+					if (this.dataGridView1.Columns["colAlert"] != null)
+					{
+						DataGridViewColumn dataGridViewColumn = this.dataGridView1.Columns["colAlert"];
+						if (dataGridViewColumn != null)
+						{
+							// Drawing the column in the selection colour marks alerts as off.
+							// Turning alerts on restores the grid's normal background.
+							dataGridViewColumn.DefaultCellStyle.BackColor = dataGridViewColumn.DefaultCellStyle.SelectionBackColor;
+						}
+						this._alertSoundsEnabled = false;
+					}
+				}
+				else if (this.dataGridView1.Columns["colAlert"] != null)
+				{
+					DataGridViewColumn dataGridViewColumn3 = this.dataGridView1.Columns["colAlert"];
+					if (dataGridViewColumn3 != null)
+					{
+						dataGridViewColumn3.DefaultCellStyle.BackColor = this.dataGridView1.DefaultCellStyle.BackColor;
+					}
+					this._alertSoundsEnabled = true;
+				}
+				this.OnSettingsChanged(new MainForm.SettingsChangedEventArgs(string.Empty));
+			}
+			catch (Exception ex)
+			{
+				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+			}
+		}
+
+		// Token: 0x060003C9 RID: 969 RVA: 0x00164194 File Offset: 0x00162394
+		private void VolumeControlToolStripMenuItemCheckStateChanged(object sender, EventArgs e)
+		{
+			try
+			{
+				if (this.VolumeControlToolStripMenuItem.Checked)
+				{
+					this._volumeControlEnabled = true;
+					this.textBoxVolumeMin.Enabled = true;
+					this.textBoxVolumeMid.Enabled = true;
+					this.textBoxVolumeMax.Enabled = true;
+					this.comboBoxVolumeMode.BackColor = Color.White;
+					this.upDownTimeWindow.BackColor = Color.White;
+				}
+				else
+				{
+					this._volumeControlEnabled = false;
+					// The threshold inputs are shared with volume alerts. They are disabled, and
+					// the traded values cleared, only when both features are off.
+					if (!this._options.EnableVolumeAlerts)
+					{
+						this.textBoxVolumeMin.Enabled = false;
+						this.textBoxVolumeMid.Enabled = false;
+						this.textBoxVolumeMax.Enabled = false;
+						this.comboBoxVolumeMode.BackColor = Color.Gray;
+						this.upDownTimeWindow.BackColor = Color.Gray;
+						this.ClearVolumeTradedValues();
+					}
+				}
+				this.OnSettingsChanged(new MainForm.SettingsChangedEventArgs(string.Empty));
+			}
+			catch (Exception ex)
+			{
+				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+			}
+		}
+
+		// Token: 0x060003CA RID: 970 RVA: 0x00164290 File Offset: 0x00162490
+		private void ClearVolumeTradedValues()
+		{
+			try
+			{
+				this._smartVolume = 0.0;
+				this._smartVolumeIndex = 0;
+				this._volumeAtPrice = 0.0;
+				this._volumeAtPriceState = 0;
+				this._volumeInTime = 0.0;
+				this._volumeInTimeState = 0;
+				this._autoVolume = 0.0;
+				this._autoVolumeState = 0;
+				this._volumeProfileAtPrice = 0.0;
+				this._deltaVolumeInTime = 0.0;
+			}
+			catch (Exception ex)
+			{
+				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+			}
+		}
+
+		// Token: 0x060003CB RID: 971 RVA: 0x00164338 File Offset: 0x00162538
+		private void SquawkModeToolStripMenuItemCheckStateChanged(object sender, EventArgs e)
+		{
+			try
+			{
+				if (this.SquawkModeToolStripMenuItem.Checked)
+				{
+					// Turning squawk on changes nothing if a mode is already set. Otherwise it
+					// restores the mode remembered when squawk was turned off, or falls back to
+					// Both with the inside market enabled.
+					if (this._options.Squawk == SquawkMode.Off)
+					{
+						if (this._lastSquawkMode != SquawkMode.Off)
+						{
+							this._options.Squawk = this._lastSquawkMode;
+						}
+						else
+						{
+							this._options.Squawk = SquawkMode.Both;
+							this._options.InsideMarketEnabled = true;
+						}
+					}
+				}
+				else
+				{
+					// The current mode is remembered so the next check can restore it.
+					this._lastSquawkMode = this._options.Squawk;
+					this._options.Squawk = SquawkMode.Off;
+				}
+				this.OnSettingsChanged(new MainForm.SettingsChangedEventArgs(string.Empty));
+			}
+			catch (Exception ex)
+			{
+				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+			}
+		}
+
+		// Token: 0x060003CC RID: 972 RVA: 0x0002BA1A File Offset: 0x00029C1A
+		private void PriceEntryOnlyToolStripMenuItemCheckStateChanged(object sender, EventArgs e)
+		{
+			try
+			{
+				this.NewPriceOnlyEnabled = this.PriceEntryOnlyToolStripMenuItem.Checked;
+				this.OnSettingsChanged(new MainForm.SettingsChangedEventArgs(string.Empty));
+			}
+			catch (Exception ex)
+			{
+				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+			}
+		}
+
+		// Token: 0x060003CD RID: 973 RVA: 0x00164410 File Offset: 0x00162610
+		private void VolumeAlertsToolStripMenuItemCheckStateChanged(object sender, EventArgs e)
+		{
+			try
+			{
+				this._options.EnableVolumeAlerts = this.VolumeAlertsToolStripMenuItem.Checked;
+				if (this._options.EnableVolumeAlerts)
+				{
+					this.textBoxVolumeMin.Enabled = true;
+					this.textBoxVolumeMid.Enabled = true;
+					this.textBoxVolumeMax.Enabled = true;
+					this.comboBoxVolumeMode.BackColor = Color.White;
+					this.upDownTimeWindow.BackColor = Color.White;
+				}
+				else if (!this._volumeControlEnabled)
+				{
+					this.textBoxVolumeMin.Enabled = false;
+					this.textBoxVolumeMid.Enabled = false;
+					this.textBoxVolumeMax.Enabled = false;
+					this.comboBoxVolumeMode.BackColor = Color.Gray;
+					this.upDownTimeWindow.BackColor = Color.Gray;
+					this.ClearVolumeTradedValues();
+				}
+				this.buttonMinPlay.Enabled = VolumeAlertsToolStripMenuItem.Checked;
+				buttonMidPlay.Enabled = VolumeAlertsToolStripMenuItem.Checked;
+				buttonMaxPlay.Enabled = VolumeAlertsToolStripMenuItem.Checked;
+			}
+			catch (Exception ex)
+			{
+				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+			}
+		}
+
+		// Token: 0x060003CE RID: 974 RVA: 0x0016456C File Offset: 0x0016276C
+		private void ToolStripButtonMuteClick(object sender, EventArgs e)
+		{
+			try
+			{
+				this.MuteButtonClick();
+			}
+			catch (Exception ex)
+			{
+				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+			}
+		}
+
+		// Token: 0x060003CF RID: 975 RVA: 0x0002BA51 File Offset: 0x00029C51
+		private void ToolStripButtonCenterClick(object sender, EventArgs e)
+		{
+			try
+			{
+				this.CenterButtonClick();
+			}
+			catch (Exception ex)
+			{
+				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+			}
+		}
+
+		// Token: 0x060003D0 RID: 976 RVA: 0x001645A8 File Offset: 0x001627A8
+		private void ToolStripButtonRegisterClick(object sender, EventArgs e)
+		{
+			try
+			{
+				string fileName = "http://www.audio-ticker.example/register/?license=" + this._aboutInfo["Key"];
+				try
+				{
+					Process.Start(fileName);
+				}
+				catch (Exception)
+				{
+					// If no browser can be started, the key is put on the clipboard so the user
+					// can register by hand.
+					Clipboard.SetText(this._aboutInfo["Key"]);
+					// Show the warning message.
+					MessageBox.Show("Please visit www.audio-ticker.example/register in your web browser to register DorvoLor." + Environment.NewLine + Environment.NewLine + "Your license key is: " + Environment.NewLine + this._aboutInfo["Key"] + Environment.NewLine + "This has been copied to your clipboard (or click the Misc Menu -> License.", "Unable to open web browser to Register", MessageBoxButtons.OK);
+				}
+			}
+			catch (Exception ex)
+			{
+				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+			}
+		}
+
+		// Token: 0x060003D1 RID: 977 RVA: 0x0002BA88 File Offset: 0x00029C88
+		private void AlwaysOnTopToolStripMenuItemCheckStateChanged(object sender, EventArgs e)
+		{
+			try
+			{
+				this.AlwaysOnTop = this.AlwaysOnTopToolStripMenuItem.Checked;
+				base.TopMost = this.AlwaysOnTop;
+				this.OnSettingsChanged(new MainForm.SettingsChangedEventArgs(string.Empty));
+			}
+			catch (Exception ex)
+			{
+				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+			}
+		}
+
+		// Token: 0x060003D2 RID: 978 RVA: 0x0002BAC5 File Offset: 0x00029CC5
+		private void ToolStripMenuItemHotkeysClick(object sender, EventArgs e)
+		{
+			try
+			{
+				using (new HotkeyForm(this, this._hkRegister))
+				{
+					this._hkRegister = HotkeyForm.HotkeyRegister;
+				}
+			}
+			catch (Exception ex)
+			{
+				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+			}
+		}
+
+		// Token: 0x060003D3 RID: 979 RVA: 0x001646BC File Offset: 0x001628BC
+		private void ToolStripMenuItemOptionsClick(object sender, EventArgs e)
+		{
+			try
+			{
+				OptionsForm optionsForm = new OptionsForm(this._options)
+				{
+					Size = new Size(800, 440)
+				};
+				optionsForm.PropertyEventHandler += this.PropertyChangedHandler;
+				optionsForm.StartPosition = FormStartPosition.CenterParent;
+				// The options object is edited live through PropertyChangedHandler while the
+				// dialog is open. Once it closes, the whole set is re-applied, whatever button
+				// closed it.
+				optionsForm.ShowDialog(this);
+				this.InitializeOptions();
+				this.OnSettingsChanged(new MainForm.SettingsChangedEventArgs("Options"));
+			}
+			catch (Exception ex)
+			{
+				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+			}
+		}
+
+		// Token: 0x060003D4 RID: 980 RVA: 0x0016473C File Offset: 0x0016293C
+		private void PropertyChangedHandler(object sender, PropertyValueChangedEventArgs e)
+		{
+			try
+			{
+				// A null Value makes ToString throw, which ends up in the catch below. Empty
+				// values are ignored.
+				string text = e.ChangedItem.Value.ToString();
+				if (string.IsNullOrEmpty(text))
+				{
+					return;
+				}
+				if (e.ChangedItem.Label == null)
+				{
+					return;
+				}
+				string text2 = e.ChangedItem.Label.Trim();
+				// Choosing External while the device name is empty or still the built-in synth
+				// would leave no device, so the change is ignored.
+				if (text.Equals("External") && (this._options.SoundDevice.ToLower().Equals("dorvolor midisynth") || string.IsNullOrEmpty(this._options.SoundDevice)))
+				{
+					Logger.Logger.AddLog(LogEntryType.Debug, "External sound device selected but no device entered.");
+					return;
+				}
+				switch (text2)
+				{
+					case "Device Name":
+						if (!text.ToLower().Equals("dorvolor midisynth") && this._options.SoundMode == Soundfont.External)
+						{
+							// The name must equal an installed output device exactly, with case
+							// counting. If it does not, the log lists the valid names.
+							if (OutputDevice.InstalledDevices.FirstOrDefault((OutputDevice x) => x.Name.Equals(text)) != null)
+							{
+								this.InitializeAudio();
+								Logger.Logger.AddLog(LogEntryType.Info, "Sound device change attempt to: " + text);
+							}
+							else
+							{
+								string deviceList = OutputDevice.InstalledDevices.Aggregate("", (string current, OutputDevice item) => current + item.Name + ", ");
+								Logger.Logger.AddLog(LogEntryType.Error, string.Format("Invalid device change attempt to: {0}. Valid devices:  {1}", text, deviceList));
+							}
+						}
+						else if (text.ToLower().Contains("stream:"))
+						{
+							Logger.Logger.AddLog(LogEntryType.Error, "Create stream: " + text);
+							this.CreateStream();
+						}
+						break;
+					case "Sound Mode":
+						this.InitializeAudio();
+						break;
+					case "Soundfont Path":
+						if (this._options.SoundMode == Soundfont.Custom)
+						{
+							this._soundOutputDevice.ChangeSoundFont(text);
+							this.InitializeSoundEffectOptions(this._soundOutputDevice.GetSoundfontPresets());
+							Logger.Logger.AddLog(LogEntryType.Debug, "Soundfont path change attempt to: " + text);
+						}
+						break;
+					case "Emini Prices":
+						if (this._options.SoundMode == Soundfont.DorvoLor && this._options.IsPro && (bool)e.ChangedItem.Value)
+						{
+							this.comboBoxBidSound.SelectedValue = "Emini Bid Price";
+							this.comboBoxAskSound.SelectedValue = "Emini Ask Price";
+							this.checkBoxBidAskPitch.Checked = true;
+						}
+						break;
+					case "Global Volume Level":
+						this.trackBarGlobalVol.Value = this._options.GlobalVolume;
+						// The previous level is passed along with the new one already set in
+						// _options.
+						this.UpdateVolumeSettingsGlobalChanged(Convert.ToDouble(e.OldValue));
+						break;
+					case "Squawk Mode":
+						this.SquawkModeToolStripMenuItem.Checked = (SquawkMode)e.ChangedItem.Value != SquawkMode.Off;
+						// The mode is remembered so the menu toggle restores it later.
+						this._lastSquawkMode = (SquawkMode)e.ChangedItem.Value;
+						break;
+					case "Minimum Multiplier":
+					case "Middle Multiplier":
+					case "Maximum Multiplier":
+						this.UpdateVpRelativeThresholds();
+						break;
+					case "Volume Alert Sound 1":
+					case "Volume Alert Sound 2":
+					case "Hit Alert Sound":
+					case "Price Alert Sound":
+					case "Bid Alert Sound":
+					case "Alert Sound":
+					case "Warning Sound":
+					case "Above Ask Sound":
+					case "Below Bid Sound":
+					case "Center Alert Sound":
+					case "BelowMinVolMale":
+					case "BelowMinVolume":
+					case "MinVolumeMale":
+					case "MinVolume":
+					case "MidVolumeMale":
+					case "MidVolume":
+					case "MaxVolumeMale":
+					case "MaxVolume":
+					case "BuyBelowMinSizeMale":
+					case "BuyBelowMinSize":
+					case "BuyMinSizeMale":
+					case "BuyMinSize":
+					case "BuyMidSizeMale":
+					case "BuyMidSize":
+					case "BuyMaxSizeMale":
+					case "BuyMaxSize":
+					case "SellBelowMinSizeMale":
+					case "SellBelowMinSize":
+					case "SellMinSizeMale":
+					case "SellMinSize":
+					case "SellMidSizeMale":
+					case "SellMidSize":
+					case "SellMaxSizeMale":
+					case "SellMaxSize":
+					case "PriceAnnouncePrefix":
+						// A sound name must be an entry in the alert sound list or be accepted by
+						// IsAlert. Otherwise the property is set back to its old value in the
+						// grid's object.
+						if (!this.comboBoxAlertSound.Items.Contains(e.ChangedItem.Value) && !this.IsAlert(text))
+						{
+							MessageBox.Show(string.Format("No matching sound effect for: {0} as {1}. Make sure sound effect is identical to an option in the 'Alert Sound' drop down list (removing '**' where relevant)", text, text2));
+							OptionsForm optionsForm = (OptionsForm)sender;
+							e.ChangedItem.PropertyDescriptor.SetValue(optionsForm.propertyGridOptions.SelectedObject, e.OldValue);
+						}
+						break;
+				}
+				string text3 = e.ChangedItem.Parent.ToString();
+				// Volume-at-price analysis is restarted when auto volume runs without trade
+				// sounds.
+				if (text3.Trim() == "Auto Volume Settings" && !this._options.AutoVolumeSettings.EnableTradeSounds && this._options.AutoVolumeSettings.VolumeAlertMode == VolumeAlertMode.VolumeAtPrice)
+				{
+					this._volumeAnalysisSeries.Reset();
+					this._volumeAnalysisSeries.Mode = this._options.VolumeMode;
+				}
+			}
+			catch (Exception ex)
+			{
+				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+			}
+		}
+
+		// Token: 0x060003D5 RID: 981 RVA: 0x00165424 File Offset: 0x00163624
+		private void CreateStream()
+		{
+			try
+			{
+				if (this._options.SoundDevice.Contains("stream"))
+				{
+					// The expected form is name:host or name:host:port, and the port defaults to
+					// 8080. A port that is not a number makes int.Parse throw, which is logged.
+					string[] array = this._options.SoundDevice.Split(new char[]
+					{
+						':'
+					});
+					string text = array[1];
+					int port = 8080;
+					checked
+					{
+						if (array.Length == 3)
+						{
+							port = int.Parse(array[2]);
+						}
+						// _lastStream holds only the host and is set only after CreateStream
+						// succeeds. A stream is therefore made again only when the host changes,
+						// or when the last attempt failed.
+						if (!text.Equals(this._lastStream) && this._soundOutputDevice.CreateStream(text, port))
+						{
+							this._lastStream = text;
+						}
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+			}
+		}
+
+		// Token: 0x060003D7 RID: 983 RVA: 0x001654F0 File Offset: 0x001636F0
+		internal void InitializeVolumeProfile()
+		{
+			try
+			{
+				// The view is cleared first, so it stays empty when both profile displays are off.
+				this.ClearVolumeProfileView();
+				if (this._options.VolumeProfileEnabled || this._options.VolumeProfileTextEnabled)
+				{
+					object vpLock = this._volumeProfile.VpLock;
+					// The profile is rebuilt under VpLock, which guards _volumeProfile.
+					lock (vpLock)
+					{
+						this.UpdateVolumeProfile();
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+			}
+		}
+
+		// Token: 0x060003D8 RID: 984 RVA: 0x00165568 File Offset: 0x00163768
+		private void InitializeOptions()
+		{
+			try
+			{
+				// Licence features are applied only after licensing has finished, so options
+				// opened earlier do not change them.
+				if (this._licensingComplete)
+				{
+					this.SetLicenseFeatures();
+				}
+				this.dataGridView1.BackgroundColor = this._options.BackgroundColor;
+				this.dataGridView1.DefaultCellStyle.BackColor = this._options.BackgroundColor;
+				this.dataGridView1.DefaultCellStyle.ForeColor = this._options.PriceColor;
+				this.dataGridView1.DefaultCellStyle.SelectionBackColor = this._options.PriceTradedBackgroundColor;
+				this.dataGridView1.DefaultCellStyle.SelectionForeColor = this._options.PriceTradedTextColor;
+				Font font = new Font("Arial", (float)this._options.TextSize, FontStyle.Bold);
+				this.dataGridView1.DefaultCellStyle.Font = font;
+				this.dataGridView1.RowTemplate.Height = this._options.RowHeight;
+				int num = 0;
+				checked
+				{
+					int count = this.dataGridView1.Rows.Count;
+					// RowTemplate affects only rows added later, so existing rows are restyled one
+					// by one.
+					while (num < count)
+					{
+						this.dataGridView1.Rows[num].Cells["ColPrice"].Style.BackColor = this._options.BackgroundColor;
+						this.dataGridView1.Rows[num].Cells["ColPrice"].Style.ForeColor = this._options.PriceColor;
+						this.dataGridView1.Rows[num].Height = this._options.RowHeight;
+						num++;
+					}
+					this.dataGridView1.Refresh();
+					this.InitializeEqualizerMode();
+					// The equalizer timer and the volume profile are only touched once prices
+					// exist. With no prices, the timer keeps its previous state.
+					if (this._priceList != null && this._priceList.Count > 0)
+					{
+						this.InitializeVolumeProfile();
+						if (!this._options.EqualizerEnabled)
+						{
+							object animationLock = this.AnimationLock;
+							lock (animationLock)
+							{
+								this._animationList.Clear();
+							}
+							this.timerEqualizer.Enabled = false;
+						}
+						else
+						{
+							this.timerEqualizer.Enabled = true;
+						}
+					}
+					this.AdvancedAudioConfiguration();
+					// Session times and the next session are rebuilt in place from the options.
+					this.InitializeScheduledAlerts(this._options.SessionTimes, ref this._sessionTimes, ref this._nextSession);
+					this.InitializeAlertTimes();
+					this.SetVolumeSettings();
+					this._volumeAnalysisSeries.Lookback = this._options.VolumeAnalysisLookback;
+					// An empty sound name disables the above-offer or below-bid trade sound.
+					this._aboveOfferSound = !string.IsNullOrEmpty(this._options.AboveOfferTradeSound);
+					this._belowBidSound = !string.IsNullOrEmpty(this._options.BelowBidTradeSound);
+				}
+			}
+			catch (Exception ex)
+			{
+				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+			}
+		}
+	}
+}
