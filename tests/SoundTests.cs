@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Midi;
+using MidiSynth;
+using Xunit;
+
+namespace DorvoLor.Tests
+{
+    public class SoundTests
+    {
+        [Fact]
+        public void LoadAlertsAddsAnEntryPerAlertWithItsDistanceFromTheMarkerAsTheNote()
+        {
+            var player = new MidiSynthPlayer();
+            player.Presets.Add("Bell");
+
+            typeof(MidiSynthPlayer).GetMethod("LoadAlerts", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(player, new object[] { "alerts=Bell,Welcome,Up,,Price <Up> & Down,Up,alerts=Voice,Up" });
+
+            Assert.Equal(
+                new[] { "Bell", "PSAlerts|Bell|Welcome|1", "PSAlerts|Bell|Up|2", "PSAlerts|Bell|Price_-Up-_and_Down|4", "PSAlerts|Bell|Up2|5", "PSAlerts|Voice|Up|1" },
+                player.Presets);
+        }
+
+        [Fact]
+        public void ProgramChangeScheduledBeforeANoteAtTheSameTimeReachesThePlayerFirst()
+        {
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(TextWriter.Synchronized(output));
+            try
+            {
+                var device = OutputDevice.InstalledDevices.First(x => x.Name == "DorvoLor MidiSynth");
+                if (!device.IsOpen)
+                {
+                    device.Open();
+                }
+
+                var clock = new Clock(6000);
+                var done = new ManualResetEvent(false);
+                clock.Schedule(new ProgramChangeMessage(device, Channel.Channel3, Instrument.Trumpet, 5));
+                clock.Schedule(new NoteOnOffMessage(device, Channel.Channel3, Pitch.C4, 100, 5, clock, 10));
+                clock.Schedule(new CallbackMessage(t => done.Set(), 20));
+                clock.Start();
+                Assert.True(done.WaitOne(5000));
+                clock.Stop();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            // Channel3 is stream channel 2; Trumpet is program 0x38 and C4 is note 0x3C.
+            var lines = output.ToString().Split('\n').Where(x => x.Contains(" channel 2: ")).Select(x => x.Substring(x.IndexOf(':') + 2).Trim()).ToList();
+            Assert.Equal(new[] { "C2 38", "92 3C 64", "82 3C 64" }, lines);
+        }
+    }
+}
