@@ -408,10 +408,10 @@ namespace DorvoLor.Lib
 
                 switch (platform)
                 {
-                    case (int)MainForm.Platform.Jigsaw_NT:
+                    case (int)MainForm.Platform.JigsawNinjaTrader:
                         platformName = "Jigsaw (Ninja)";
                         break;
-                    case (int)MainForm.Platform.Jigsaw:
+                    case (int)MainForm.Platform.JigsawOec:
                         platformName = "Jigsaw";
                         break;
                     case (int)MainForm.Platform.NinjaTrader:

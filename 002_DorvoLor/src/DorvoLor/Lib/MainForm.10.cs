@@ -9,16 +9,10 @@ using System.Security.Cryptography;
 using System.Web;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using Frenetic.TallComponents;
-using Infralution.Localization.Wpf;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using Midi;
-using DorvoLor.Logger;
 using DorvoLor.Logger.Logging;
-using DorvoLor.Properties;
-using ShallotsFormsUtility;
-using ZedGraph;
 
 namespace DorvoLor.Lib
 {
@@ -66,7 +60,7 @@ namespace DorvoLor.Lib
 			}
 			catch (Exception ex)
 			{
-				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+				Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
 			}
 		}
 
@@ -131,7 +125,7 @@ namespace DorvoLor.Lib
 			}
 			catch (Exception ex)
 			{
-				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+				Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
 			}
 			return false;
 		}
@@ -173,7 +167,7 @@ namespace DorvoLor.Lib
 					{
 						priceData.Volume = 0.0;
 					}
-					object animationLock = this.AnimationLock;
+					object animationLock = AnimationLock;
 					// The animation list is shared with other users of AnimationLock, so it is
 					// only changed under that lock.
 					lock (animationLock)
@@ -184,7 +178,7 @@ namespace DorvoLor.Lib
 				}
 				else
 				{
-					object animationLock2 = this.AnimationLock;
+					object animationLock2 = AnimationLock;
 					// This is also cleared when sounds are turned back on, so entries left from
 					// the disabled period are not replayed.
 					lock (animationLock2)
@@ -197,7 +191,7 @@ namespace DorvoLor.Lib
 			}
 			catch (Exception ex)
 			{
-				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+				Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
 			}
 		}
 
@@ -233,7 +227,7 @@ namespace DorvoLor.Lib
 			}
 			catch (Exception ex)
 			{
-				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+				Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
 			}
 		}
 
@@ -270,7 +264,7 @@ namespace DorvoLor.Lib
 			}
 			catch (Exception ex)
 			{
-				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+				Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
 			}
 		}
 
@@ -292,7 +286,7 @@ namespace DorvoLor.Lib
 			}
 			catch (Exception ex)
 			{
-				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+				Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
 			}
 		}
 
@@ -329,7 +323,7 @@ namespace DorvoLor.Lib
 			}
 			catch (Exception ex)
 			{
-				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+				Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
 			}
 		}
 
@@ -343,7 +337,7 @@ namespace DorvoLor.Lib
 			}
 			catch (Exception ex)
 			{
-				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+				Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
 			}
 		}
 
@@ -376,7 +370,7 @@ namespace DorvoLor.Lib
 			}
 			catch (Exception ex)
 			{
-				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+				Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
 			}
 		}
 
@@ -389,7 +383,7 @@ namespace DorvoLor.Lib
 			}
 			catch (Exception ex)
 			{
-				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+				Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
 			}
 		}
 
@@ -402,7 +396,7 @@ namespace DorvoLor.Lib
 			}
 			catch (Exception ex)
 			{
-				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+				Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
 			}
 		}
 
@@ -411,7 +405,7 @@ namespace DorvoLor.Lib
 		{
 			try
 			{
-				string fileName = "http://www.audio-ticker.example/register/?license=" + this._aboutInfo["Key"];
+				string fileName = "http://www.audio-ticker.example/register/?license=" + _aboutInfo["Key"];
 				try
 				{
 					Process.Start(fileName);
@@ -420,14 +414,14 @@ namespace DorvoLor.Lib
 				{
 					// If no browser can be started, the key is put on the clipboard so the user
 					// can register by hand.
-					Clipboard.SetText(this._aboutInfo["Key"]);
+					Clipboard.SetText(_aboutInfo["Key"]);
 					// Show the warning message.
-					MessageBox.Show("Please visit www.audio-ticker.example/register in your web browser to register DorvoLor." + Environment.NewLine + Environment.NewLine + "Your license key is: " + Environment.NewLine + this._aboutInfo["Key"] + Environment.NewLine + "This has been copied to your clipboard (or click the Misc Menu -> License.", "Unable to open web browser to Register", MessageBoxButtons.OK);
+					MessageBox.Show("Please visit www.audio-ticker.example/register in your web browser to register DorvoLor." + Environment.NewLine + Environment.NewLine + "Your license key is: " + Environment.NewLine + _aboutInfo["Key"] + Environment.NewLine + "This has been copied to your clipboard (or click the Misc Menu -> License.", "Unable to open web browser to Register", MessageBoxButtons.OK);
 				}
 			}
 			catch (Exception ex)
 			{
-				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+				Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
 			}
 		}
 
@@ -442,7 +436,7 @@ namespace DorvoLor.Lib
 			}
 			catch (Exception ex)
 			{
-				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+				Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
 			}
 		}
 
@@ -458,7 +452,7 @@ namespace DorvoLor.Lib
 			}
 			catch (Exception ex)
 			{
-				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+				Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
 			}
 		}
 
@@ -482,7 +476,7 @@ namespace DorvoLor.Lib
 			}
 			catch (Exception ex)
 			{
-				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+				Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
 			}
 		}
 
@@ -507,7 +501,7 @@ namespace DorvoLor.Lib
 				// would leave no device, so the change is ignored.
 				if (text.Equals("External") && (this._options.SoundDevice.ToLower().Equals("dorvolor midisynth") || string.IsNullOrEmpty(this._options.SoundDevice)))
 				{
-					Logger.Logger.AddLog(LogEntryType.Debug, "External sound device selected but no device entered.");
+					Logger.AddLog(LogEntryType.Debug, "External sound device selected but no device entered.");
 					return;
 				}
 				switch (text2)
@@ -520,17 +514,17 @@ namespace DorvoLor.Lib
 							if (OutputDevice.InstalledDevices.FirstOrDefault((OutputDevice x) => x.Name.Equals(text)) != null)
 							{
 								this.InitializeAudio();
-								Logger.Logger.AddLog(LogEntryType.Info, "Sound device change attempt to: " + text);
+								Logger.AddLog(LogEntryType.Info, "Sound device change attempt to: " + text);
 							}
 							else
 							{
 								string deviceList = OutputDevice.InstalledDevices.Aggregate("", (string current, OutputDevice item) => current + item.Name + ", ");
-								Logger.Logger.AddLog(LogEntryType.Error, string.Format("Invalid device change attempt to: {0}. Valid devices:  {1}", text, deviceList));
+								Logger.AddLog(LogEntryType.Error, string.Format("Invalid device change attempt to: {0}. Valid devices:  {1}", text, deviceList));
 							}
 						}
 						else if (text.ToLower().Contains("stream:"))
 						{
-							Logger.Logger.AddLog(LogEntryType.Error, "Create stream: " + text);
+							Logger.AddLog(LogEntryType.Error, "Create stream: " + text);
 							this.CreateStream();
 						}
 						break;
@@ -542,7 +536,7 @@ namespace DorvoLor.Lib
 						{
 							this._soundOutputDevice.ChangeSoundFont(text);
 							this.InitializeSoundEffectOptions(this._soundOutputDevice.GetSoundfontPresets());
-							Logger.Logger.AddLog(LogEntryType.Debug, "Soundfont path change attempt to: " + text);
+							Logger.AddLog(LogEntryType.Debug, "Soundfont path change attempt to: " + text);
 						}
 						break;
 					case "Emini Prices":
@@ -607,7 +601,7 @@ namespace DorvoLor.Lib
 						// A sound name must be an entry in the alert sound list or be accepted by
 						// IsAlert. Otherwise the property is set back to its old value in the
 						// grid's object.
-						if (!this.comboBoxAlertSound.Items.Contains(e.ChangedItem.Value) && !this.IsAlert(text))
+						if (!this.comboBoxAlertSound.Items.Contains(e.ChangedItem.Value) && !IsAlert(text))
 						{
 							MessageBox.Show(string.Format("No matching sound effect for: {0} as {1}. Make sure sound effect is identical to an option in the 'Alert Sound' drop down list (removing '**' where relevant)", text, text2));
 							OptionsForm optionsForm = (OptionsForm)sender;
@@ -626,7 +620,7 @@ namespace DorvoLor.Lib
 			}
 			catch (Exception ex)
 			{
-				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+				Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
 			}
 		}
 
@@ -663,7 +657,7 @@ namespace DorvoLor.Lib
 			}
 			catch (Exception ex)
 			{
-				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+				Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
 			}
 		}
 
@@ -686,7 +680,7 @@ namespace DorvoLor.Lib
 			}
 			catch (Exception ex)
 			{
-				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+				Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
 			}
 		}
 
@@ -731,7 +725,7 @@ namespace DorvoLor.Lib
 						this.InitializeVolumeProfile();
 						if (!this._options.EqualizerEnabled)
 						{
-							object animationLock = this.AnimationLock;
+							object animationLock = AnimationLock;
 							lock (animationLock)
 							{
 								this._animationList.Clear();
@@ -756,7 +750,7 @@ namespace DorvoLor.Lib
 			}
 			catch (Exception ex)
 			{
-				Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+				Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
 			}
 		}
 	}

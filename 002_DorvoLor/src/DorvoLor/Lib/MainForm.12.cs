@@ -6,8 +6,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-using DorvoLor.Interfaces;
-using DorvoLor.Logger;
 using DorvoLor.Logger.Logging;
 using Midi;
 
@@ -91,7 +89,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -142,7 +140,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -157,7 +155,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -176,7 +174,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -190,7 +188,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -206,7 +204,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -234,7 +232,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -247,7 +245,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -293,7 +291,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -326,7 +324,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -361,7 +359,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -375,7 +373,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -393,7 +391,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -417,18 +415,18 @@ namespace DorvoLor.Lib
                     // but still centres the ladder.
                     if (_tradeAskSound.ToLower().Contains("emini"))
                     {
-                        _askPitchMode = BidAskPitchEnabled ? PitchMode.EminiVolume : PitchMode.EminiVolumeFixed;
+                        _askPitchMode = BidAskPitchEnabled ? PitchMode.EminiPriceVaried : PitchMode.EminiPriceFixed;
                     }
                     CenterPitchLadder();
                 }
                 else
                 {
-                    _askPitchMode = BidAskPitchEnabled ? PitchMode.Near : PitchMode.Off;
+                    _askPitchMode = BidAskPitchEnabled ? PitchMode.Default : PitchMode.BidAskFixed;
                 }
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -450,18 +448,18 @@ namespace DorvoLor.Lib
                 {
                     if (_tradeBidSound.ToLower().Contains("emini"))
                     {
-                        _bidPitchMode = BidAskPitchEnabled ? PitchMode.EminiVolume : PitchMode.EminiVolumeFixed;
+                        _bidPitchMode = BidAskPitchEnabled ? PitchMode.EminiPriceVaried : PitchMode.EminiPriceFixed;
                     }
                     CenterPitchLadder();
                 }
                 else
                 {
-                    _bidPitchMode = BidAskPitchEnabled ? PitchMode.Near : PitchMode.Off;
+                    _bidPitchMode = BidAskPitchEnabled ? PitchMode.Default : PitchMode.BidAskFixed;
                 }
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -485,7 +483,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -513,7 +511,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -526,7 +524,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -625,7 +623,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -653,7 +651,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -690,7 +688,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -796,7 +794,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -816,7 +814,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
 
@@ -851,7 +849,7 @@ namespace DorvoLor.Lib
             }
             catch (Exception ex)
             {
-                Logger.Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
+                Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(), ex);
             }
         }
     }

@@ -11,9 +11,7 @@ namespace DorvoLor.Lib
     using System.Windows.Forms;
     using System.Xml.Serialization;
     using Midi;
-    using DorvoLor.App.License;
     using Properties;
-    using DorvoLor.ConfigurationSettings;
     using DorvoLor.Logger.Logging;
     #endregion
 

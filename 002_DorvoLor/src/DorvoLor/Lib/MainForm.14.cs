@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using DorvoLor.Lib.Settings;
 using DorvoLor.Logger.Logging;
 
 namespace DorvoLor.Lib

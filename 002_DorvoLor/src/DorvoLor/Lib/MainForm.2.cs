@@ -1,12 +1,4 @@
-using DorvoLor.Gfx;
-using DorvoLor.InfoDialogs;
-using DorvoLor.LadderManager;
-using DorvoLor.Lib.Ladders;
-using DorvoLor.Logger;
-using DorvoLor.Logging;
-using DorvoLor.SessionManager;
-using DorvoLor.SettingsHandler;
-using DorvoLor.Twitter;
+using Logging = DorvoLor.Logger.Logging;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -20,11 +12,8 @@ using System.Timers;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using System.Xml.XPath;
-using IWshRuntimeLibrary;
 using File = System.IO.File;
-using Message = DorvoLor.Twitter.Message;
 using Timer = System.Timers.Timer;
-using WMPLib;
 
 namespace DorvoLor.Lib
 {
@@ -457,7 +446,7 @@ namespace DorvoLor.Lib
         {
             try
             {
-                var pss = SettingsHandler.SettingsHandler.InitializeSettingsXml();
+                var pss = SettingsHandler.InitializeSettingsXml();
 
                 int i = pss.SettingsList.FindIndex(x => x.SettingsName == "Workspace");
 
@@ -465,12 +454,12 @@ namespace DorvoLor.Lib
                 // and saved to the XML at once.
                 if (i == -1)
                 {
-                    var newSettings = SettingsHandler.SettingsHandler.GetSettingsCollection(this);
+                    var newSettings = SettingsHandler.GetSettingsCollection(this);
 
                     newSettings.SettingsName = "Workspace";
 
                     pss.SettingsList.Add(newSettings);
-                    SettingsHandler.SettingsHandler.SaveSettingsToXml(pss);
+                    SettingsHandler.SaveSettingsToXml(pss);
                 }
 
                 foreach (var setting in pss.SettingsList)
@@ -565,7 +554,7 @@ namespace DorvoLor.Lib
         {
             try
             {
-                var pss = SettingsHandler.SettingsHandler.InitializeSettingsXml();
+                var pss = SettingsHandler.InitializeSettingsXml();
 
                 foreach (var setting in pss.SettingsList)
                 {
@@ -621,7 +610,7 @@ namespace DorvoLor.Lib
             try
             {
                 // Uses the cached XmlSettings and does not reread the file.
-                var pss = SettingsHandler.SettingsHandler.XmlSettings;
+                var pss = SettingsHandler.XmlSettings;
                 comboBoxSettings.Items.Clear();
 
                 foreach (var setting in pss.SettingsList)
@@ -648,7 +637,7 @@ namespace DorvoLor.Lib
                 // stored value.
                 if (comboBoxNoteInterval.Items.Count == 0)
                 {
-                    ComboBoxIntervalInitialize((int) SoundInterval);
+                    ComboBoxIntervalInitialize(SoundInterval);
                 }
                 else
                 {
@@ -657,7 +646,7 @@ namespace DorvoLor.Lib
 
                 if (comboBoxLeftSpeaker.Items.Count == 0)
                 {
-                    ComboBoxLeftSpeakerInitialize((int) LeftSpeaker);
+                    ComboBoxLeftSpeakerInitialize(LeftSpeaker);
                 }
                 else
                 {
@@ -666,7 +655,7 @@ namespace DorvoLor.Lib
 
                 if (comboBoxRightSpeaker.Items.Count == 0)
                 {
-                    ComboBoxRightSpeakerInitialize((int) RightSpeaker);
+                    ComboBoxRightSpeakerInitialize(RightSpeaker);
                 }
                 else
                 {
@@ -755,10 +744,10 @@ namespace DorvoLor.Lib
                     _options.VolumeProfileEnabled = false;
                     _options.VolumeProfileTextEnabled = false;
 
-                    // These clear only the VolInTime and VolAvg flags and keep any other equalizer
+                    // These clear only the VpBar and VpText flags and keep any other equalizer
                     // flags.
-                    _equalizerMode &= ~EqualizerMode.VolInTime;
-                    _equalizerMode &= ~EqualizerMode.VolAvg;
+                    _equalizerMode &= ~EqualizerMode.VpBar;
+                    _equalizerMode &= ~EqualizerMode.VpText;
 
                 }
                 else

@@ -6,7 +6,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Midi;
-using DorvoLor.Logger;
+using Logging = DorvoLor.Logger.Logging;
 
 namespace DorvoLor.Lib
 {

@@ -1016,7 +1016,7 @@ namespace DorvoLor.Lib
                         displayVol = _volumeAtPrice; 
                         break;
                     case VolumeControlMode.VolumeInTime : 
-                        displayVol = _options.VolumeAccumulateMode == VolumeAccumulateMode.NormalVolume ? _volumeInTime : _deltaVolumeInTime;
+                        displayVol = _options.VolumeAccumulateMode == VolumeAccumulateMode.TotalVolume ? _volumeInTime : _deltaVolumeInTime;
                         break;
                     case VolumeControlMode.SmartVolume :
                         displayVol = _smartVolume; 

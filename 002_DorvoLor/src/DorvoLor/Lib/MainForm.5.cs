@@ -19,16 +19,7 @@ using System.Runtime;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using DorvoLor.IntegralDataCollector;
-using DorvoLor.Lib.Communication;
-using DorvoLor.Lib.Integrations;
-using DorvoLor.Logger.Configuration;
 using DorvoLor.Logger.Logging;
-using DorvoLor.Midi_Control;
-using DorvoLor.Options;
-using Telerik.WinControls;
-using Telerik.WinControls.Themes;
-using Telerik.WinControls.UI;
 using Message = System.Windows.Forms.Message;
 
 namespace DorvoLor.Lib

@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.Media;
 
-using DorvoLor.Config;
-using DorvoLor.Lib.Helpers;
 using DorvoLor.Logger.Logging;
 
 
@@ -434,11 +432,11 @@ namespace DorvoLor.Lib
                     _clock.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanAlerts, Pitch.C4, _options.GlobalVolume, fTime + 10 + _alertDuration, _clock, _alertDuration));
 					_clock.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanAlerts, Pitch.C4, _options.GlobalVolume, fTime + 10 + _alertDuration + _alertDuration, _clock, _alertDuration));
 					//page 04 of http://www.midi.org/techspecs/midimessages.php
-					_clock.Schedule(new ControlChangeMessage(_soundOutputDevice, _noteChanAlerts, Control.SustainPedal, 127, fTime + 10 + _alertDuration + _alertDuration + _alertDuration));
+					_clock.Schedule(new ControlChangeMessage(_soundOutputDevice, _noteChanAlerts, Midi.Control.SustainPedal, 127, fTime + 10 + _alertDuration + _alertDuration + _alertDuration));
 					// The pedal is pressed as the third note starts and released when that note
 					// ends.
 					_clock.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanAlerts, Pitch.C4, _options.GlobalVolume, fTime + 10 + _alertDuration + _alertDuration + _alertDuration, _clock, _alertDuration));
-					_clock.Schedule(new ControlChangeMessage(_soundOutputDevice, _noteChanAlerts, Control.SustainPedal, 0, fTime + 10 + _alertDuration + _alertDuration + _alertDuration + _alertDuration));
+					_clock.Schedule(new ControlChangeMessage(_soundOutputDevice, _noteChanAlerts, Midi.Control.SustainPedal, 0, fTime + 10 + _alertDuration + _alertDuration + _alertDuration + _alertDuration));
 					_clock.Schedule(new CallbackMessage(CallbackHandlerClock1, fTime + 10 + _alertDuration + _alertDuration + _alertDuration + _alertDuration));
                 }
                 else

@@ -3,7 +3,6 @@ namespace DorvoLor.Lib
 	#region Using Directives
 
 	using Logger.Logging;
-	using SharedTypes;
 	using System;
 	using System.Reflection;
 	using System.Threading;

@@ -516,7 +516,7 @@ namespace DorvoLor.Lib
                     // Opposite moves and no net change end here. Unknown never queues a price
                     // announcement, so event2 has no effect.
                     event1 = InsideMarketEvent.Unknown;
-                    event2 = _lastInsideEvent >= InsideMarketEvent.Bid ? InsideMarketEvent.BidPulled : InsideMarketEvent.OfferPulled;
+                    event2 = _lastInsideEvent >= InsideMarketEvent.NewBid ? InsideMarketEvent.BidPulled : InsideMarketEvent.OfferPulled;
                 }
                 // Relies on enum order: only squawk modes ranked above the first one after Off
                 // queue the price.

@@ -101,8 +101,6 @@ namespace DorvoLor.Lib
     Pitch _notePitch;
     int _pitchOffset;
     double _prevSmoothedVolume;
-    bool _programChangeBid;
-    bool _programChangeOffer;
     bool _silence;
     double _smartVolumeMax;
     int _tickFormat;

@@ -1,0 +1,11 @@
+using System.ComponentModel;
+
+namespace DorvoLor.Lib
+{
+    /// <summary>
+    /// The background worker of the licence check.
+    /// </summary>
+    public class AbortableBackgroundWorker : BackgroundWorker
+    {
+    }
+}
