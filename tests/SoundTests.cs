@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using DorvoLor.Wrapper;
 using Midi;
 using MidiSynth;
 using Xunit;
@@ -11,6 +12,25 @@ namespace DorvoLor.Tests
 {
     public class SoundTests
     {
+        [Fact]
+        public void ATradeAtTheAskPlaysANoteOnTheAskChannelAtThePitchTheLadderGives()
+        {
+            using (var midi = new MidiLines())
+            {
+                Ui.Run(() =>
+                {
+                    var host = new Host();
+                    host.Initialize(0.25, 4500, "ES 12-25", new Host.DorvoLorSettings { BidAskPitchEnabled = true });
+                    var mark = midi.Text.Length;
+                    host.UpdateL1Data(4500.5, 10, 4500.25, 4500.5);
+
+                    // Two ticks above the first price, a semitone a tick: two semitones above C4.
+                    Assert.True(midi.WaitForNoteOn(mark, Ui.Field<Channel>(host.Instance, "_noteChanAsk"), Pitch.D4));
+                    HostTests.Close(host);
+                });
+            }
+        }
+
         [Fact]
         public void LoadAlertsAddsAnEntryPerAlertWithItsDistanceFromTheMarkerAsTheNote()
         {

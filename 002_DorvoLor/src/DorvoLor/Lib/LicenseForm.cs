@@ -65,7 +65,8 @@ namespace DorvoLor.Lib
                 int status = license.VerifyInstallKey(license.GetClientLicense(), textBoxKey.Text.Trim());
                 // A key the server accepts then goes through the program's own check for this
                 // platform, which also refuses a licence for another platform (15) and refreshes
-                // the cached details.
+                // the cached details. ShowValidationMessage's default case is where that 15 from
+                // PsLicense.Check ends up, and this form is its only caller.
                 if (status == 1)
                     status = new PsLicense().Check(Owner as MainForm, _platform, MainForm.PsVersion);
                 _licenseStatus = status;

@@ -36,6 +36,9 @@ namespace DorvoLor.Lib
 
         private SoundOutputDevice()
         {
+            // MainForm asks whether the device is open before Initialize has run (its settings
+            // fire the combo box handlers first), so there is a closed device to ask from the start.
+            MidiOutputDevice = OutputDevice.InstalledDevices.FirstOrDefault();
         }
 
         public static SoundOutputDevice Instance
@@ -47,7 +50,8 @@ namespace DorvoLor.Lib
         }
 
         /// <summary>
-        /// The device opened by Initialize; null when the named external device is not installed.
+        /// The device opened by Initialize, and before that the first installed device, still
+        /// closed; null when the named external device is not installed.
         /// </summary>
         public OutputDevice MidiOutputDevice { get; private set; }
 
