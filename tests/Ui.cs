@@ -114,6 +114,25 @@ namespace DorvoLor.Tests
             }
         }
 
+        /// <summary>
+        /// Runs action once on the first visible form with this title, such as a dialog that is
+        /// about to block the caller.
+        /// </summary>
+        public static void OnForm(string text, Action<Form> action)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (sender, e) =>
+            {
+                var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == text && f.Visible);
+                if (form != null)
+                {
+                    timer.Dispose();
+                    action(form);
+                }
+            };
+            timer.Start();
+        }
+
         private static void CloseMessageBoxes()
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())

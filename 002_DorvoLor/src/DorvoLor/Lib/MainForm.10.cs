@@ -202,21 +202,21 @@ namespace DorvoLor.Lib
 			{
 				if (!this.AlertsToolStripMenuItem.Checked)
 				{
-					if (this.dataGridView1.Columns["colAlert"] != null)
+					if (this.dataGridView1.Columns["ColAlert"] != null)
 					{
-						DataGridViewColumn dataGridViewColumn = this.dataGridView1.Columns["colAlert"];
+						DataGridViewColumn dataGridViewColumn = this.dataGridView1.Columns["ColAlert"];
 						if (dataGridViewColumn != null)
 						{
 							// Drawing the column in the selection colour marks alerts as off.
 							// Turning alerts on restores the grid's normal background.
-							dataGridViewColumn.DefaultCellStyle.BackColor = dataGridViewColumn.DefaultCellStyle.SelectionBackColor;
+							dataGridViewColumn.DefaultCellStyle.BackColor = this.dataGridView1.DefaultCellStyle.SelectionBackColor;
 						}
 						this._alertSoundsEnabled = false;
 					}
 				}
-				else if (this.dataGridView1.Columns["colAlert"] != null)
+				else if (this.dataGridView1.Columns["ColAlert"] != null)
 				{
-					DataGridViewColumn dataGridViewColumn3 = this.dataGridView1.Columns["colAlert"];
+					DataGridViewColumn dataGridViewColumn3 = this.dataGridView1.Columns["ColAlert"];
 					if (dataGridViewColumn3 != null)
 					{
 						dataGridViewColumn3.DefaultCellStyle.BackColor = this.dataGridView1.DefaultCellStyle.BackColor;

@@ -67,6 +67,9 @@ namespace DorvoLor.Lib
 
                 //Add CurrentCellDirtyStateChanged event handler
                 dataGridView1.CurrentCellDirtyStateChanged += DataGridView1CurrentCellDirtyStateChanged;
+                // Mono raises no CurrentCellDirtyStateChanged for a checkbox click, so the click
+                // ends the edit itself.
+                dataGridView1.CellContentClick += (sender, e) => dataGridView1.EndEdit();
 
                 //Add CellPainting event handler
                 dataGridView1.CellPainting += DataGridView1CellPainting;
