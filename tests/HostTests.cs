@@ -162,13 +162,21 @@ namespace DorvoLor.Tests
         }
 
         /// <summary>
-        /// Waits, without pumping messages, for a note-on of pitch on channel printed after mark.
-        /// A licence result is applied on the UI thread, so it cannot come in meanwhile.
+        /// Waits, without pumping messages, for a note-on on channel, of pitch if given, printed
+        /// after mark. A licence result is applied on the UI thread, so it cannot come in meanwhile.
         /// </summary>
-        public bool WaitForNoteOn(int mark, Channel channel, Pitch pitch)
+        public bool WaitForNoteOn(int mark, Channel channel, Pitch? pitch = null)
         {
-            var line = string.Format(" channel {0}: {1:X2} {2:X2} ", (int)channel, 0x90 | (int)channel % 16, (int)pitch);
+            var line = NoteOn(channel) + (pitch.HasValue ? string.Format("{0:X2} ", (int)pitch.Value) : string.Empty);
             return SpinWait.SpinUntil(() => Text.Substring(mark).Contains(line), 5000);
+        }
+
+        /// <summary>
+        /// The start of the line that a note-on on channel prints.
+        /// </summary>
+        public static string NoteOn(Channel channel)
+        {
+            return string.Format(" channel {0}: {1:X2} ", (int)channel, 0x90 | (int)channel % 16);
         }
 
         public void Dispose()

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -48,10 +47,8 @@ namespace DorvoLor.Tests
         [Fact]
         public void ProgramChangeScheduledBeforeANoteAtTheSameTimeReachesThePlayerFirst()
         {
-            var output = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(TextWriter.Synchronized(output));
-            try
+            string text;
+            using (var midi = new MidiLines())
             {
                 var device = OutputDevice.InstalledDevices.First(x => x.Name == "DorvoLor MidiSynth");
                 if (!device.IsOpen)
@@ -67,14 +64,11 @@ namespace DorvoLor.Tests
                 clock.Start();
                 Assert.True(done.WaitOne(5000));
                 clock.Stop();
-            }
-            finally
-            {
-                Console.SetOut(console);
+                text = midi.Text;
             }
 
             // Channel3 is stream channel 2; Trumpet is program 0x38 and C4 is note 0x3C.
-            var lines = output.ToString().Split('\n').Where(x => x.Contains(" channel 2: ")).Select(x => x.Substring(x.IndexOf(':') + 2).Trim()).ToList();
+            var lines = text.Split('\n').Where(x => x.Contains(" channel 2: ")).Select(x => x.Substring(x.IndexOf(':') + 2).Trim()).ToList();
             Assert.Equal(new[] { "C2 38", "92 3C 64", "82 3C 64" }, lines);
         }
     }

@@ -201,7 +201,7 @@ namespace DorvoLor.Tests
                     form.AcknowledgeAlerts();
                     var mark = midi.Text.Length;
                     Assert.True(Trade(host, midi, 4501, Ui.Field<Channel>(form, "_noteChanAsk")));
-                    Assert.DoesNotContain(NoteOn(alerts), midi.Text.Substring(mark));
+                    Assert.DoesNotContain(MidiLines.NoteOn(alerts), midi.Text.Substring(mark));
 
                     Click(alertCell);
                     Assert.Empty(form.AlertsList);
@@ -425,17 +425,7 @@ namespace DorvoLor.Tests
         {
             var mark = midi.Text.Length;
             host.UpdateL1Data(price, 10, price - 0.25, price);
-            if (pitch.HasValue)
-            {
-                return midi.WaitForNoteOn(mark, channel, pitch.Value);
-            }
-
-            return SpinWait.SpinUntil(() => midi.Text.Substring(mark).Contains(NoteOn(channel)), 5000);
-        }
-
-        private static string NoteOn(Channel channel)
-        {
-            return string.Format(" channel {0}: {1:X2} ", (int)channel, 0x90 | (int)channel % 16);
+            return midi.WaitForNoteOn(mark, channel, pitch);
         }
     }
 }
