@@ -25,6 +25,7 @@ namespace DorvoLor.Tests
                     host.Initialize(0.25, 4500, "ES 12-25", new Host.DorvoLorSettings());
                     host.UpdateL2Data(1, 4499.75, 42);
                     host.UpdateL2Data(4, 4500, 38);
+                    WaitForSound(host);
                     var mark = midi.Text.Length;
                     host.UpdateL1Data(4500, 10, 4499.75, 4500);
 
@@ -119,6 +120,16 @@ namespace DorvoLor.Tests
                 Assert.Null(jigsaw.Instance);
                 Assert.Null(stock.Instance);
             });
+        }
+
+        /// <summary>
+        /// Waits, without pumping messages, until the window plays trades: the welcome that
+        /// Initialize schedules turns its sound on from the clock's thread a moment later.
+        /// </summary>
+        internal static void WaitForSound(Host host)
+        {
+            var form = host.Instance;
+            Assert.True(SpinWait.SpinUntil(() => Ui.Field<bool>(form, "_enableSound"), 5000));
         }
 
         /// <summary>

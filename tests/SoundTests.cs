@@ -20,6 +20,7 @@ namespace DorvoLor.Tests
                 {
                     var host = new Host();
                     host.Initialize(0.25, 4500, "ES 12-25", new Host.DorvoLorSettings { BidAskPitchEnabled = true });
+                    HostTests.WaitForSound(host);
                     var mark = midi.Text.Length;
                     host.UpdateL1Data(4500.5, 10, 4500.25, 4500.5);
 

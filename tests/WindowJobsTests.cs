@@ -423,6 +423,7 @@ namespace DorvoLor.Tests
         /// </summary>
         private static bool Trade(Host host, MidiLines midi, double price, Channel channel, Pitch? pitch = null)
         {
+            HostTests.WaitForSound(host);
             var mark = midi.Text.Length;
             host.UpdateL1Data(price, 10, price - 0.25, price);
             return midi.WaitForNoteOn(mark, channel, pitch);
