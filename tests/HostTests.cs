@@ -6,6 +6,10 @@ using System.Xml.Serialization;
 using DorvoLor.Lib;
 using DorvoLor.Wrapper;
 using Midi;
+using Instrument = NinjaTrader.Cbi.Instrument;
+using NinjaTrader.Cbi;
+using NinjaTrader.Data;
+using NinjaTrader.Indicator;
 using Xunit;
 
 namespace DorvoLor.Tests
@@ -13,24 +17,27 @@ namespace DorvoLor.Tests
     public class HostTests
     {
         [Fact]
-        public void ATradeSentAsTheIndicatorSendsItReachesTheMidiOutputAsANote()
+        public void ATradeThroughTheIndicatorReachesTheMidiOutputAsANote()
         {
             using (var midi = new MidiLines())
             {
                 Ui.Run(() =>
                 {
-                    // As DorvoLor_V5.OnStartUp: the tick size rounded to itself, the first close,
-                    // the instrument's name and the indicator's settings.
-                    var host = new Host();
-                    host.Initialize(0.25, 4500, "ES 12-25", new Host.DorvoLorSettings());
-                    host.UpdateL2Data(1, 4499.75, 42);
-                    host.UpdateL2Data(4, 4500, 38);
+                    // As the platform starts the indicator: its instrument, tick size and first close.
+                    var indicator = new DorvoLor_V5 { Instrument = new Instrument { FullName = "ES 12-25", MasterInstrument = new MasterInstrument { TickSize = 0.25 } }, TickSize = 0.25 };
+                    indicator.Close.Add(4500);
+                    indicator.Initialize();
+                    indicator.OnStartUp();
+                    var host = Ui.Field<Host>(indicator, "DorvoLor");
+                    indicator.OnMarketData(new MarketDataEventArgs(MarketDataType.Bid, 4499.75, 42));
+                    indicator.OnMarketData(new MarketDataEventArgs(MarketDataType.Ask, 4500, 38));
                     WaitForSound(host);
                     var mark = midi.Text.Length;
-                    host.UpdateL1Data(4500, 10, 4499.75, 4500);
+                    indicator.OnMarketData(new MarketDataEventArgs(MarketDataType.Last, 4500, 10));
 
                     Assert.True(midi.WaitForNoteOn(mark, Ui.Field<Channel>(host.Instance, "_noteChanAsk"), Pitch.C4));
-                    Close(host);
+                    Ui.PumpUntil(() => Ui.Field<bool>(host.Instance, "_licensingComplete"));
+                    indicator.OnTermination();
                 });
             }
         }
