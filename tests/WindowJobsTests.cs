@@ -312,6 +312,31 @@ namespace DorvoLor.Tests
         }
 
         [Fact]
+        public void TickingMonoTurnsStereoOffAndPansToTheLeftAndTickingStereoTurnsItBack()
+        {
+            using (var midi = new MidiLines())
+            {
+                Ui.Run(() =>
+                {
+                    var host = Open();
+                    var form = host.Instance;
+                    Func<bool[]> stereo = () => new[] { form.StereoSelected, form.MonoSelected, Ui.Field<ComboBox>(form, "comboBoxLeftSpeaker").Enabled, Ui.Field<ComboBox>(form, "comboBoxRightSpeaker").Enabled };
+                    var ask = (int)Ui.Field<Channel>(form, "_noteChanAsk");
+                    var mark = midi.Text.Length;
+
+                    Raise(Ui.Field<CheckBox>(form, "checkBoxMono"), "OnClick", EventArgs.Empty);
+                    Assert.Equal(new[] { false, true, false, false }, stereo());
+                    // Mono starts on the left: the ask channel is panned hard left (0).
+                    Assert.Contains(string.Format(" channel {0}: {1:X2} 0A 00", ask, 0xB0 | ask % 16), midi.Text.Substring(mark));
+
+                    Raise(Ui.Field<CheckBox>(form, "checkBoxStereo"), "OnClick", EventArgs.Empty);
+                    Assert.Equal(new[] { true, false, true, true }, stereo());
+                    HostTests.Close(host);
+                });
+            }
+        }
+
+        [Fact]
         public void AHotkeyIdArrivingAsWmHotkeyRunsTheActionOfItsHotkey()
         {
             Ui.Run(() =>

@@ -473,7 +473,7 @@ namespace DorvoLor.Lib
             this.checkBoxAutoCenter.TabIndex = 8;
             this.checkBoxAutoCenter.Text = "Auto Center";
             this.checkBoxAutoCenter.UseVisualStyleBackColor = true;
-            this.checkBoxAutoCenter.CheckStateChanged += new System.EventHandler(this.CheckBox3CheckStateChanged);
+            this.checkBoxAutoCenter.CheckedChanged += new System.EventHandler(this.CheckBox3CheckStateChanged);
             // 
             // upDownAutoCenterTicks
             // 
@@ -571,7 +571,7 @@ namespace DorvoLor.Lib
             this.checkBoxBidAskPitch.TabIndex = 14;
             this.checkBoxBidAskPitch.Text = "Bid/Ask Pitch";
             this.checkBoxBidAskPitch.UseVisualStyleBackColor = true;
-            this.checkBoxBidAskPitch.CheckStateChanged += new System.EventHandler(this.CheckBox7CheckStateChanged);
+            this.checkBoxBidAskPitch.CheckedChanged += new System.EventHandler(this.CheckBox7CheckStateChanged);
             // 
             // checkBoxAggregateVol
             // 
@@ -582,7 +582,7 @@ namespace DorvoLor.Lib
             this.checkBoxAggregateVol.TabIndex = 15;
             this.checkBoxAggregateVol.Text = "Aggregate";
             this.checkBoxAggregateVol.UseVisualStyleBackColor = true;
-            this.checkBoxAggregateVol.CheckStateChanged += new System.EventHandler(this.CheckBox8CheckStateChanged);
+            this.checkBoxAggregateVol.CheckedChanged += new System.EventHandler(this.CheckBox8CheckStateChanged);
             // 
             // textBoxAggregateVol
             // 
@@ -663,7 +663,7 @@ namespace DorvoLor.Lib
             this.checkBoxStereo.TabIndex = 0;
             this.checkBoxStereo.Text = "Stereo";
             this.checkBoxStereo.UseVisualStyleBackColor = true;
-            this.checkBoxStereo.CheckStateChanged += new System.EventHandler(this.CheckBox1CheckStateChanged);
+            this.checkBoxStereo.CheckedChanged += new System.EventHandler(this.CheckBox1CheckStateChanged);
             // 
             // label11
             // 
@@ -722,7 +722,7 @@ namespace DorvoLor.Lib
             this.checkBoxMono.TabIndex = 0;
             this.checkBoxMono.Text = "Mono";
             this.checkBoxMono.UseVisualStyleBackColor = true;
-            this.checkBoxMono.CheckStateChanged += new System.EventHandler(this.CheckBox2CheckStateChanged);
+            this.checkBoxMono.CheckedChanged += new System.EventHandler(this.CheckBox2CheckStateChanged);
             // 
             // radioButtonLeft
             // 
