@@ -32,7 +32,7 @@ namespace NinjaTrader.Indicator
         private string  dorvolorSettingsXml                                      = "Workspace";
 
         // Timer...
-        static System.Timers.Timer tmrMonitor;
+        System.Timers.Timer tmrMonitor;
         
 		#endregion
 		
@@ -180,9 +180,10 @@ namespace NinjaTrader.Indicator
              
         protected override void OnTermination()
         {
-            // Close the DorvoLor SDK...
-            DorvoLor.Close();
+            // Close the DorvoLor SDK, which start-up creates...
+            if (DorvoLor != null) DorvoLor.Close();
 
+            if (tmrMonitor == null) return;
             tmrMonitor.Stop();
             tmrMonitor.Dispose();
         }

@@ -588,6 +588,7 @@ namespace MidiSynth
                             {
                                 this._logger.AddLog(LogEntryType.Info, "Soundfont load error.");
                                 this._logger.AddLog(LogEntryType.Error, string.Format("Soundfont error: {0} {1} {2}", BassWrapper.BASS_ErrorGetCode(), this._midiSfont.Length, this._midiStream));
+                                return false;
                             }
                             else
                             {
@@ -686,17 +687,22 @@ namespace MidiSynth
                 if (hPackedFont == 0)
                 {
                     this._logger.AddLog(LogEntryType.Error, string.Format("Packed soundfont initialization error: {0}", BassWrapper.BASS_ErrorGetCode()));
+                    if (flacPlugin != 0) BassWrapper.BASS_PluginFree(flacPlugin);
+                    return false;
                 }
                 else if (BassWrapper.BASS_MIDI_FontUnpack(hPackedFont, unpackedPath, 0))
                 {
                     this._logger.AddLog(LogEntryType.Debug, "Successfully unpacked dorvolor soundfont.");
-                    // The packed handle and the plugin are freed only after a successful unpack.
+                    // A plugin handle of 0 means it was loaded before, and freeing 0 would free
+                    // every plugin, so only a plugin loaded here is freed.
                     BassWrapper.BASS_MIDI_FontFree(hPackedFont);
-                    BassWrapper.BASS_PluginFree(flacPlugin);
+                    if (flacPlugin != 0) BassWrapper.BASS_PluginFree(flacPlugin);
                 }
                 else
                 {
                     this._logger.AddLog(LogEntryType.Error, string.Format("Soundfont unpack error: {0}", BassWrapper.BASS_ErrorGetCode()));
+                    BassWrapper.BASS_MIDI_FontFree(hPackedFont);
+                    if (flacPlugin != 0) BassWrapper.BASS_PluginFree(flacPlugin);
                     return false;
                 }
 

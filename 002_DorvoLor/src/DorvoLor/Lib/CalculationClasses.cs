@@ -278,6 +278,7 @@ namespace DorvoLor.Lib
           DataValues.Insert(index, item);
 
         RemoveOldDataItems();
+        CalculateAverage();
         // With more than 10 items every quartile and median index below stays inside the list. A
         // smaller window leaves the previous figures in place.
         if (Count > 10)

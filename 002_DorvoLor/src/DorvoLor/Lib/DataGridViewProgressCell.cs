@@ -36,7 +36,7 @@ namespace DorvoLor.Lib
             }
         }
 
-        private static Color _progressBarColor;
+        private Color _progressBarColor;
         public Color ProgressBarColor {
             get => _progressBarColor;
             set => _progressBarColor = value;
@@ -65,6 +65,10 @@ namespace DorvoLor.Lib
 
             var backColorBrush = new SolidBrush(cellStyle.BackColor);
             var foreColorBrush = new SolidBrush(cellStyle.ForeColor);
+            // The background is painted here, so a bar that shrank leaves nothing behind.
+            g.FillRectangle(backColorBrush, cellBounds);
+            backColorBrush.Dispose();
+            foreColorBrush.Dispose();
             //Paint the parts not requiring custom painting
            base.Paint(g, clipBounds, cellBounds, rowIndex, cellState,
                 value, formattedValue, errorText, cellStyle,
@@ -92,7 +96,8 @@ namespace DorvoLor.Lib
                 // px.
                 if (display >= (cellBounds.Width - 5)) display = cellBounds.Width-5f;    // cap at max
 
-                g.FillRectangle(new SolidBrush(animationCell.VpBarColor), cellBounds.X + 2, cellBounds.Y + 2, Convert.ToInt32(display), cellBounds.Height);
+                using (var brush = new SolidBrush(animationCell.VpBarColor))
+                    g.FillRectangle(brush, cellBounds.X + 2, cellBounds.Y + 2, Convert.ToInt32(display), cellBounds.Height);
             }
 
             if ((animationCell.Mode & MainForm.EqualizerMode.VpText) == MainForm.EqualizerMode.VpText)
@@ -163,7 +168,8 @@ namespace DorvoLor.Lib
                         outputText = animationCell.VolumeText.ToString();
                     }
 
-                    g.DrawString(outputText, cellStyle.Font, new SolidBrush(textColor), positionX, positionY);
+                    using (var brush = new SolidBrush(textColor))
+                        g.DrawString(outputText, cellStyle.Font, brush, positionX, positionY);
                 }
 
             }
@@ -186,7 +192,8 @@ namespace DorvoLor.Lib
 
                 // The bar spans 80% of the scaled width, so in a 100 px cell a value of 50 draws
                 // 40 px. It starts 2 px in and 4 px down and is 5 px shorter than the cell.
-                g.FillRectangle(new SolidBrush(barColor), cellBounds.X + 2, cellBounds.Y + 4, Convert.ToInt32((modifier * cellBounds.Width) * .8), cellBounds.Height / 1 - 5);
+                using (var brush = new SolidBrush(barColor))
+                    g.FillRectangle(brush, cellBounds.X + 2, cellBounds.Y + 4, Convert.ToInt32((modifier * cellBounds.Width) * .8), cellBounds.Height / 1 - 5);
             }
         }
 

@@ -135,7 +135,7 @@ namespace DorvoLor.Lib
 
                     if (ordinaryKeyFound > 1) return string.Format("Too many keys");
                     if (modifierKeyFound == 0) return string.Format("No modifier key (Ctrl, Alt, Shift)");
-                    if (modifierKeyFound == 1 && ordinaryKeyFound == 0) return string.Format("No hotkey deteected");
+                    if (ordinaryKeyFound == 0) return string.Format("No hotkey deteected");
 
                     return "Sequence OK";
                 }
@@ -389,7 +389,7 @@ namespace DorvoLor.Lib
         {
             try
             {
-                string keys = "";
+                string keys = HotkeyForm._hotKeySequence.GetKeySequence();
                 bool complete = false;
                 HotkeyForm._hotKeySequence.OnKeyReleased(e, out complete);
 

@@ -471,6 +471,7 @@ namespace DorvoLor.Lib
 				// dialog is open. Once it closes, the whole set is re-applied, whatever button
 				// closed it.
 				optionsForm.ShowDialog(this);
+				optionsForm.Dispose();
 				this.InitializeOptions();
 				this.OnSettingsChanged(new MainForm.SettingsChangedEventArgs("Options"));
 			}
@@ -548,6 +549,8 @@ namespace DorvoLor.Lib
 						}
 						break;
 					case "Global Volume Level":
+						// Kept within the slider's 1 to 127, so the rescale below never goes through 0.
+						this._options.GlobalVolume = Math.Max(this.trackBarGlobalVol.Minimum, Math.Min(this.trackBarGlobalVol.Maximum, this._options.GlobalVolume));
 						this.trackBarGlobalVol.Value = this._options.GlobalVolume;
 						// The previous level is passed along with the new one already set in
 						// _options.

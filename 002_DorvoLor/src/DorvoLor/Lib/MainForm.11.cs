@@ -142,6 +142,7 @@ namespace DorvoLor.Lib
                 // next alert".
                 if (times.Equals(string.Empty))
                 {
+                    timeAlertsList.Clear();
                     nextAlert = DateTime.MaxValue;
                     return;
                 }
@@ -732,7 +733,7 @@ namespace DorvoLor.Lib
                     }
                     else
                     {
-                        returnVal.Append(doubleValue.ToString(CultureInfo.InvariantCulture));
+                        returnVal.Append(doubleValue.ToString(_tickFormat == 2 ? CultureInfo.CurrentCulture : CultureInfo.InvariantCulture));
                         if (_tickFormat == 1)
                         {
                             if (!returnVal.ToString().Contains(".")) returnVal.Append(".0");
@@ -1189,7 +1190,7 @@ namespace DorvoLor.Lib
                 {
                     Logger.AddLog(
                         LogEntryType.Error,
-                        "Cannot find settings name: " + comboBoxSettings.SelectedText);
+                        "Cannot find settings name: " + comboBoxSettings.SelectedItem);
                 }
 
                 // The ladder is centred even when the profile name is not found.

@@ -868,12 +868,16 @@ namespace DorvoLor.Lib
             }
         }
 
+        // The balloon shown last, released when the next one is made.
+        private ToolTip _lastTooltip;
+
         public void ShowTooltip(string tip, Point location)
         {
             try
             {
                 // Each call creates a new balloon tooltip.
-                var tt = new ToolTip
+                if (_lastTooltip != null) _lastTooltip.Dispose();
+                var tt = _lastTooltip = new ToolTip
                 {
                     IsBalloon = true,
                     ToolTipIcon = ToolTipIcon.None,
@@ -897,7 +901,8 @@ namespace DorvoLor.Lib
         {
             try
             {
-                var tt = new ToolTip
+                if (_lastTooltip != null) _lastTooltip.Dispose();
+                var tt = _lastTooltip = new ToolTip
                 {
                     IsBalloon = true,
                     ToolTipIcon = ToolTipIcon.None,

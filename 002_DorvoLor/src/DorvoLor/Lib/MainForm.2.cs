@@ -104,6 +104,7 @@ namespace DorvoLor.Lib
 
                 // System.Timers.Timer raises Elapsed on a thread-pool thread, not the UI thread,
                 // so its handler must marshal any control access.
+                if (_ackTimer != null) _ackTimer.Dispose();
                 _ackTimer = new Timer(1000);
                 _ackTimer.Elapsed += _ackTimer_Elapsed;
                 _ackTimer.Enabled = true;

@@ -857,9 +857,10 @@ namespace DorvoLor.Lib
                 // thread and does not complete before CenterPitchLadder and PlayMarketOpen run.
                 if (_firstTick && _enableSound)
                 {
-                    // ToList searches a copy of _priceList rather than the live list.
+                    // ToList searches a copy of _priceList rather than the live list. As in the
+                    // other overload, a NaN or zero tick price never triggers a rebuild.
                     var index = _priceList.ToList().FindIndex(x => Math.Abs(x.Price - tickPrice) < EPSILON);
-                    if (index < 0 && dataGridView1 != null)
+                    if (index < 0 && dataGridView1 != null && !double.IsNaN(tickPrice) && Math.Abs(tickPrice) > EPSILON)
                     {
                         if (dataGridView1.InvokeRequired)
                         {
@@ -1036,7 +1037,7 @@ namespace DorvoLor.Lib
                 PlayedSound = false,
                 MaxSize = 0,
                 MaxSizeDirection = 0,
-                MinSize = 1,
+                MinSize = double.MaxValue,
                 MinSizeDirection = 0,
                 TimeStamp = DateTime.Now
             };

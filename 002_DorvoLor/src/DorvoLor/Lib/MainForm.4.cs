@@ -30,8 +30,8 @@ namespace DorvoLor.Lib
 
             try
             {
-                // Side codes 1 and 4 both count as atBid here. TimeSalesAlertHandling reads 1 as
-                // at the bid and 4 as at the offer.
+                // Side codes 1 (at the bid) and 4 (below the bid) both count as atBid here, as in
+                // TimeSalesAlertHandling.
                 var atBid = sound.BidOrAsk == 1 || sound.BidOrAsk == 4;
 
                 var pitch = PitchControl(price, atBid);
@@ -720,10 +720,10 @@ namespace DorvoLor.Lib
                 
                 var atBid = false;
 
-                // Codes below 2 are bid-side: 1 is at the bid and any other is below the bid.
-                // Codes 2 and above are offer-side: 4 is at the offer and any other is above the
-                // offer. In that branch the atBid variable holds "at offer".
-                if(bidOrAsk < 2) 
+                // Codes 1 and 4 are bid-side: 1 is at the bid and 4 is below the bid. The others
+                // are offer-side: 0 is at the offer and any other is above the offer. In that
+                // branch the atBid variable holds "at offer".
+                if(bidOrAsk == 1 || bidOrAsk == 4) 
                 {
                     atBid = bidOrAsk == 1;
                     switch (state)
@@ -744,7 +744,7 @@ namespace DorvoLor.Lib
                 }
                 else
                 {
-                    atBid = bidOrAsk == 4;
+                    atBid = bidOrAsk == 0;
                     switch (state)
                     {
                         case ((int) TradeSoundState.Disabled) :

@@ -877,7 +877,8 @@ namespace DorvoLor.Lib
                 {
                     if (_options.VolumeAccumulateMode == VolumeAccumulateMode.DeltaVolume)
                     {
-                        _totalTenthsDeltaVolume = _deltaVolumeInTime = atBid ? _totalTenthsVolume - volume : _totalTenthsVolume + volume;
+                        _totalTenthsDeltaVolume += atBid ? 0 - volume : volume;
+                        _deltaVolumeInTime += atBid ? 0 - volume : volume;
                     }
                     _totalTenthsVolume += volume;
                     _volumeInTime += volume;

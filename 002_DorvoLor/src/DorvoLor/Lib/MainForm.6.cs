@@ -202,7 +202,7 @@ namespace DorvoLor.Lib
             {
                 if (box.InvokeRequired)
                 {
-                    this.BeginInvoke((MethodInvoker)delegate { value = box.SelectedIndex; });
+                    this.Invoke((MethodInvoker)delegate { value = box.SelectedIndex; });
                 }
                 else
                 {

@@ -159,9 +159,10 @@ namespace DorvoLor.Lib
                 }
                 else
                 {
-                    // Nothing to play, so _squawkActive is released at once, even when
-                    // raiseCallback is false, and the squawk timer isn't left waiting.
-                    _clock2.Schedule(new CallbackMessage(CallbackHandlerClockSquawkEvents, _clock2.Time));
+                    // Nothing to play, so _squawkActive is released at once, unless raiseCallback
+                    // is false, and the squawk timer isn't left waiting.
+                    if (raiseCallback)
+                        _clock2.Schedule(new CallbackMessage(CallbackHandlerClockSquawkEvents, _clock2.Time));
                 }
             }
             catch (Exception ex)

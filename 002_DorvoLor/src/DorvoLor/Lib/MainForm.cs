@@ -738,12 +738,12 @@ namespace DorvoLor.Lib
         ShowSplash(Location.X, Location.Y, Size, Text, "Loading Settings..");
         InitializeSettings();        
         InitializeCommon(tickSize, initialPrice, name, platform);
-        // The splash is closed only if every step before this line returns without throwing.
         if (_splash != null) _splash.CloseForm();
       }
       catch (Exception ex)
       {
         Logger.AddLog(LogEntryType.Error, MethodBase.GetCurrentMethod(),ex);
+        if (_splash != null) _splash.CloseForm();
       }
     }
 

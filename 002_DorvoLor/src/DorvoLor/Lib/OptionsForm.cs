@@ -39,9 +39,11 @@ namespace DorvoLor.Lib
         }
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
-            ColorDialog c = new ColorDialog();
-            c.ShowDialog();
-            return c.Color;
+            using (ColorDialog c = new ColorDialog { Color = (Color)value })
+            {
+                // A cancelled dialog keeps the option's value.
+                return c.ShowDialog() == DialogResult.OK ? c.Color : value;
+            }
         }
     }
 

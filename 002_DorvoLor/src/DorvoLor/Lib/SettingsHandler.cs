@@ -255,6 +255,7 @@ namespace DorvoLor.Lib
                     // reads the shipped templates.
                     if (!File.Exists(settingsPath))
                     {
+                        Directory.CreateDirectory(mydocsPath);
                         File.WriteAllText(settingsPath, DorvoLor.Lib.Properties.Resources.settings);
                     }
                     using (Stream file = File.OpenRead(mydocsPath + "settings.xml"))
@@ -513,8 +514,8 @@ namespace DorvoLor.Lib
         {
             try
             {
-                // Starts as an empty default, so a file that fails to parse leaves nothing to
-                // merge. Its "V4.0" version then meets an empty list below.
+                // Starts as an empty default. A file that fails to parse is reported and nothing
+                // is merged or cleared.
                 DorvoLorSettingsClass xmlSettings = new DorvoLorSettingsClass();
 
                 var xs = new XmlSerializer(typeof(DorvoLorSettingsClass));
@@ -529,6 +530,7 @@ namespace DorvoLor.Lib
                     {
                         MessageBox.Show("Unable to load DorvoLor settings from file. Please contact support@vendor.example.",
                             "File Error", MessageBoxButtons.OK);
+                        return false;
                     }
                 }
 

@@ -137,7 +137,7 @@ namespace DorvoLor.Lib
         public bool EminiPrices { get; set; }
 
         /// <summary>
-        /// The loudest MIDI velocity (0 to 127); every other level is at or below it.
+        /// The loudest MIDI velocity (1 to 127, as its slider allows); every other level is at or below it.
         /// </summary>
         [Category("Sound"), DisplayName("Global Volume Level")]
         public int GlobalVolume { get; set; }

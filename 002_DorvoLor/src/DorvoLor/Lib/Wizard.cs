@@ -485,8 +485,8 @@ namespace DorvoLor.Lib
             {
                 NoClick(sender, buttonSquawkInsideYes);
                 // Off means neither question was answered Yes, so the voice and loudness groups
-                // are disabled. Both drops back to Price, keeping spoken prices while removing the
-                // inside commentary.
+                // are disabled; InsideMarket becomes Off. Both drops back to Price, keeping spoken
+                // prices while removing the inside commentary.
                 switch (NewSettings.Options.Squawk)
                 {
                     case SquawkMode.Off:
@@ -496,6 +496,9 @@ namespace DorvoLor.Lib
                     case SquawkMode.Both:
                         NewSettings.Options.Squawk = SquawkMode.Price;
                         break;
+                    case SquawkMode.InsideMarket:
+                        NewSettings.Options.Squawk = SquawkMode.Off;
+                        goto case SquawkMode.Off;
                 }
                 // The tip depends on the mode after the switch above, not the mode before it.
                 if (NewSettings.Options.Squawk != SquawkMode.Off)
@@ -526,7 +529,7 @@ namespace DorvoLor.Lib
                 groupBoxSquawkMF.Enabled = true;
                 groupBoxLoud.Enabled = true;
                 // Inside-market answer mapping: Off becomes InsideMarket, Price becomes Both, and
-                // Both becomes InsideMarket. InsideMarket is left as it is. The price question's
+                // Both and InsideMarket are left as they are. The price question's
                 // buttons overwrite this mode outright, so answering them after this one replaces
                 // the result.
                 switch (NewSettings.Options.Squawk)
@@ -538,7 +541,7 @@ namespace DorvoLor.Lib
                         NewSettings.Options.Squawk = SquawkMode.Both;
                         break;
                     case SquawkMode.Both:
-                        NewSettings.Options.Squawk = SquawkMode.InsideMarket;
+                        NewSettings.Options.Squawk = SquawkMode.Both;
                         break;
                 }
                 textBoxSquawkInfo.Text =
@@ -1003,6 +1006,8 @@ namespace DorvoLor.Lib
             {
                 YesClick(sender, buttonScheduleNo);
                 textBoxScheduledAlerts.Enabled = true;
+                textBoxScheduledAlerts.KeyDown -= textBoxScheduledAlerts_KeyDown;
+                textBoxScheduledAlerts.LostFocus -= textBoxScheduledAlerts_LostFocus;
                 textBoxScheduledAlerts.KeyDown += new KeyEventHandler(textBoxScheduledAlerts_KeyDown);
                 textBoxScheduledAlerts.LostFocus += new EventHandler(textBoxScheduledAlerts_LostFocus);
                 textBoxAlerts.Text =
