@@ -23,11 +23,7 @@ namespace DorvoLor.Tests
             {
                 Ui.Run(() =>
                 {
-                    // As the platform starts the indicator: its instrument, tick size and first close.
-                    var indicator = new DorvoLor_V5 { Instrument = new Instrument { FullName = "ES 12-25", MasterInstrument = new MasterInstrument { TickSize = 0.25 } }, TickSize = 0.25 };
-                    indicator.Close.Add(4500);
-                    indicator.Initialize();
-                    indicator.OnStartUp();
+                    var indicator = StartIndicator();
                     var host = Ui.Field<Host>(indicator, "DorvoLor");
                     indicator.OnMarketData(new MarketDataEventArgs(MarketDataType.Bid, 4499.75, 42));
                     indicator.OnMarketData(new MarketDataEventArgs(MarketDataType.Ask, 4500, 38));
@@ -40,6 +36,26 @@ namespace DorvoLor.Tests
                     indicator.OnTermination();
                 });
             }
+        }
+
+        [Fact]
+        public void IndicatorsOnTwoChartsKeepTheirOwnTimersAndOneRemovedBeforeStartUpEndsQuietly()
+        {
+            Ui.Run(() =>
+            {
+                // Added and removed in the platform's dialog: start-up never ran.
+                var removed = new DorvoLor_V5();
+                removed.Initialize();
+                removed.OnTermination();
+
+                var first = StartIndicator();
+                var second = StartIndicator();
+                Ui.PumpUntil(() => Ui.Field<bool>(Ui.Field<Host>(second, "DorvoLor").Instance, "_licensingComplete"));
+                first.OnTermination();
+
+                Assert.True(Ui.Field<System.Timers.Timer>(second, "tmrMonitor").Enabled);
+                second.OnTermination();
+            });
         }
 
         [Theory]
@@ -127,6 +143,19 @@ namespace DorvoLor.Tests
                 Assert.Null(jigsaw.Instance);
                 Assert.Null(stock.Instance);
             });
+        }
+
+        /// <summary>
+        /// The indicator as the platform starts it on a chart: its instrument, tick size and first
+        /// close.
+        /// </summary>
+        private static DorvoLor_V5 StartIndicator()
+        {
+            var indicator = new DorvoLor_V5 { Instrument = new Instrument { FullName = "ES 12-25", MasterInstrument = new MasterInstrument { TickSize = 0.25 } }, TickSize = 0.25 };
+            indicator.Close.Add(4500);
+            indicator.Initialize();
+            indicator.OnStartUp();
+            return indicator;
         }
 
         /// <summary>

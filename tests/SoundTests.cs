@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using DorvoLor.Lib;
 using DorvoLor.Wrapper;
 using Midi;
 using MidiSynth;
@@ -29,6 +30,24 @@ namespace DorvoLor.Tests
                     HostTests.Close(host);
                 });
             }
+        }
+
+        [Fact]
+        public void InDeltaModeEachTradeOfATenthOfASecondAddsItsSideToTheDeltaVolume()
+        {
+            Ui.Run(() =>
+            {
+                var form = new MainForm();
+                form.Options.VolumeAccumulateMode = VolumeAccumulateMode.DeltaVolume;
+                var trade = typeof(MainForm).GetMethod("VolumeInTimeControl", BindingFlags.Instance | BindingFlags.NonPublic);
+                var time = new DateTime(2026, 12, 18, 10, 0, 0, 120);
+
+                // 5 sold at the bid, then 3 bought at the offer in the same tenth of a second.
+                trade.Invoke(form, new object[] { 4500.0, 5.0, time, true });
+                trade.Invoke(form, new object[] { 4500.0, 3.0, time.AddMilliseconds(50), false });
+
+                Assert.Equal(-2, Ui.Field<double>(form, "_deltaVolumeInTime"));
+            });
         }
 
         [Fact]

@@ -69,14 +69,20 @@ namespace DorvoLor.Tests
                 var form = host.Instance;
                 var changes = new List<string>();
                 host.PSSettingsChanged += (sender, e) => changes.Add(e.SettingName);
+                var level = form.Options.TimeSalesVolumeSettings.MaximumSoundLevelAdj * 90 / form.Options.GlobalVolume;
                 Ui.OnForm("Options", options =>
                 {
-                    // As the grid does when the value is typed in.
+                    // As the grid does when the value is typed in: 0 first, below the slider's
+                    // range, then 90.
                     var grid = Ui.Field<PropertyGrid>(options, "propertyGridOptions");
                     var item = Find(grid.SelectedGridItem, "Global Volume Level");
-                    item.PropertyDescriptor.SetValue(grid.SelectedObject, 90);
-                    typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.Instance | BindingFlags.NonPublic)
-                        .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(item, 127) });
+                    foreach (var value in new[] { 0, 90 })
+                    {
+                        var old = item.PropertyDescriptor.GetValue(grid.SelectedObject);
+                        item.PropertyDescriptor.SetValue(grid.SelectedObject, value);
+                        typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.Instance | BindingFlags.NonPublic)
+                            .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(item, old) });
+                    }
                     options.Close();
                 });
 
@@ -85,6 +91,27 @@ namespace DorvoLor.Tests
                 Assert.Equal(90, Ui.Field<TrackBar>(form, "trackBarGlobalVol").Value);
                 Assert.Contains("Options", changes);
                 Assert.Equal(90, host.Settings.Options.GlobalVolume);
+                // The stored levels keep their share of the global volume.
+                Assert.Equal(level, host.Settings.Options.TimeSalesVolumeSettings.MaximumSoundLevelAdj, 6);
+                HostTests.Close(host);
+            });
+        }
+
+        [Fact]
+        public void AVolumeModeLoadedWithAGlobalVolumeOfZeroStillKeepsItsEdits()
+        {
+            Ui.Run(() =>
+            {
+                var settings = new Host.DorvoLorSettings();
+                settings.Options.GlobalVolume = 0;
+                var host = Open(settings);
+                var form = host.Instance;
+                var box = Ui.Field<TextBox>(form, "textBoxVolumeMin");
+
+                box.Text = "150";
+                Raise(box, "OnValidated", EventArgs.Empty);
+
+                Assert.Equal(150, form.MinVol);
                 HostTests.Close(host);
             });
         }
@@ -99,17 +126,20 @@ namespace DorvoLor.Tests
                 var texts = new List<string>();
                 Ui.OnForm("Hotkey Configuration", dialog =>
                 {
-                    foreach (var action in new[] { "HotkeyLocalMute", "HotkeyGlobalMute" })
+                    foreach (var action in new[] { "HotkeyLocalMute", "HotkeyGlobalMute", "HotkeyLocalMute" })
                     {
                         var box = Ui.Field<TextBox>(dialog.Controls.OfType<HotkeyUserControl>().Single(x => x.HotkeyAction == action), "HKInputTextBox");
+                        // The last time round only the modifiers Ctrl and Shift are pressed.
+                        var keys = texts.Count < 4 ? new[] { Keys.ControlKey, Keys.Menu, Keys.M } : new[] { Keys.ControlKey, Keys.ShiftKey };
                         Raise(box, "OnEnter", EventArgs.Empty);
-                        foreach (var key in new[] { Keys.ControlKey | Keys.Control, Keys.Menu | Keys.Control | Keys.Alt, Keys.M | Keys.Control | Keys.Alt })
+                        foreach (var key in keys)
                         {
                             Raise(box, "OnKeyDown", new KeyEventArgs(key));
                         }
-                        foreach (var key in new[] { Keys.M, Keys.Menu, Keys.ControlKey })
+                        foreach (var key in keys.Reverse())
                         {
                             Raise(box, "OnKeyUp", new KeyEventArgs(key));
+                            if (key == Keys.M) texts.Add(box.Text);
                         }
                         texts.Add(box.Text);
                     }
@@ -118,8 +148,9 @@ namespace DorvoLor.Tests
 
                 Ui.Field<ToolStripMenuItem>(form, "toolStripMenuItem1").PerformClick();
 
-                // Under Mono user32's RegisterHotKey is missing, so neither kind registers or is saved.
-                Assert.Equal(new[] { "Hotkey failed: Ctrl+Alt+M", "Failed to register: Ctrl+Alt+M" }, texts);
+                // While keys are still held the sequence stays shown. Under Mono user32's
+                // RegisterHotKey is missing, so neither kind registers or is saved.
+                Assert.Equal(new[] { "Ctrl+Alt+M", "Hotkey failed: Ctrl+Alt+M", "Ctrl+Alt+M", "Failed to register: Ctrl+Alt+M", "No hotkey deteected" }, texts);
                 Assert.Empty(form.LocalHotkeys);
                 Assert.DoesNotContain(Saved().GlobalHotkeys, x => x.Name == "HotkeyGlobalMute" && x.Sequence == "Ctrl+Alt+M");
                 HostTests.Close(host);
@@ -153,6 +184,28 @@ namespace DorvoLor.Tests
                 Assert.False(form.TradeSoundsEnabled);
                 // On close the window re-applies its controls.
                 Assert.False(Ui.Field<ToolStripMenuItem>(form, "TradeSoundsToolStripMenuItem").Checked);
+                HostTests.Close(host);
+            });
+        }
+
+        [Fact]
+        public void TheWizardsTwoSquawkQuestionsGiveTheModeOfTheirAnswers()
+        {
+            Ui.Run(() =>
+            {
+                var host = Open();
+                Ui.Field<ToolStripMenuItem>(host.Instance, "wizardToolStripMenuItem").PerformClick();
+                var wizard = Application.OpenForms.OfType<Wizard>().Single();
+                var steps = new List<string>();
+                foreach (var button in new[] { "buttonSquawkNo", "buttonSquawkInsideYes", "buttonSquawkInsideNo", "buttonSquawkYes", "buttonSquawkInsideYes", "buttonSquawkInsideYes" })
+                {
+                    Ui.Field<Button>(wizard, button).PerformClick();
+                    steps.Add(wizard.NewSettings.Options.Squawk + (Ui.Field<GroupBox>(wizard, "groupBoxLoud").Enabled ? " voiced" : ""));
+                }
+
+                // Inside No takes back Inside Yes, and a second Inside Yes keeps prices spoken.
+                Assert.Equal(new[] { "InsideMarket voiced", "Off", "Price voiced", "Both voiced", "Both voiced" }, steps.Skip(1));
+                Ui.Field<Button>(wizard, "buttonCancel").PerformClick();
                 HostTests.Close(host);
             });
         }
@@ -207,6 +260,49 @@ namespace DorvoLor.Tests
                     Assert.Empty(form.AlertsList);
                     HostTests.Close(host);
                 });
+            }
+        }
+
+        [Fact]
+        public void ALargeTradeAtTheOfferQueuesTheSizeAlertOfTheOffer()
+        {
+            Ui.Run(() =>
+            {
+                var settings = new Host.DorvoLorSettings();
+                settings.Options.TimeSalesVolumeSettings.VolumeAlertMode = VolumeAlertMode.FullSpeech;
+                var host = Open(settings);
+                var form = host.Instance;
+                HostTests.WaitForSound(host);
+
+                // Messages are not pumped, so the squawk timer leaves the queued alert in place.
+                host.UpdateL1Data(4500, 1200, 4499.75, 4500);
+                var queue = Ui.Field<System.Collections.IEnumerable>(form, "_volumeAlertList");
+                Assert.True(SpinWait.SpinUntil(() => queue.Cast<object>().Any(), 5000));
+
+                var alert = queue.Cast<object>().First();
+                Assert.Equal(MainForm.VolumeAlert.MaximumSizeAtOffer, alert.GetType().GetProperty("Current").GetValue(alert));
+                HostTests.Close(host);
+            });
+        }
+
+        [Fact]
+        public void AFirstRunMakesTheSettingsFolderAndSeedsTheSettingsFromTheDefault()
+        {
+            var folder = Path.GetDirectoryName(SettingsFile);
+            var kept = folder + ".kept";
+            Directory.CreateDirectory(folder);
+            Directory.Move(folder, kept);
+            try
+            {
+                var settings = SettingsHandler.GetDorvoLorSavedXmlSettings();
+
+                Assert.Contains(settings.SettingsList, x => x.SettingsName == "Workspace");
+                Assert.True(File.Exists(SettingsFile));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+                Directory.Move(kept, folder);
             }
         }
 

@@ -120,8 +120,9 @@ namespace DorvoLor.Lib
                 textBoxVolumeMax.Text = settings.MaximumThreshold.ToString();
                 // This is the inverse of the scaling in UpdateVolumeSettings, clamped to the
                 // trackbar's range of 0 to 127, which a global volume of 0 would leave. With
-                // GlobalVolume 100, a stored level of 50 gives 50 * 127 / 100 = 63.5, truncated to 63. Saving 63 back gives 49.6, so a load followed
-                // by a save can lower the level slightly.
+                // GlobalVolume 100, a stored level of 50 gives 50 * 127 / 100 = 63.5, truncated to
+                // 63. Saving 63 back gives 49.6, so a load followed by a save can lower the level
+                // slightly.
                 trackBarVolumeMin.Value = Math.Max(0, Math.Min(127, (int)((settings.MinimumSoundLevelAdj * 127.0) / _options.GlobalVolume)));
                 trackBarVolumeMid.Value = Math.Max(0, Math.Min(127, (int)((settings.MiddleSoundLevelAdj * 127.0) / _options.GlobalVolume)));
                 trackBarVolumeMax.Value = Math.Max(0, Math.Min(127, (int)((settings.MaximumSoundLevelAdj * 127.0) / _options.GlobalVolume)));
