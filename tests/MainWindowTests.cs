@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Design;
@@ -95,6 +96,7 @@ namespace DorvoLor.Tests
                 var form = new MainForm();
                 form.Show();
                 var box = Ui.Field<ComboBox>(form, "comboBoxRightSpeaker");
+                Assert.NotEqual(IntPtr.Zero, box.Handle);
                 box.Items.AddRange(new object[] { "Bid", "Ask" });
                 box.SelectedIndex = box.Items.Count - 1;
 
