@@ -126,11 +126,11 @@ namespace DorvoLor.Tests
                 var texts = new List<string>();
                 Ui.OnForm("Hotkey Configuration", dialog =>
                 {
-                    foreach (var action in new[] { "HotkeyLocalMute", "HotkeyGlobalMute", "HotkeyLocalMute" })
+                    var combination = new[] { Keys.ControlKey, Keys.Menu, Keys.M };
+                    // The last time round only the modifiers Ctrl and Shift are pressed.
+                    foreach (var (action, keys) in new[] { ("HotkeyLocalMute", combination), ("HotkeyGlobalMute", combination), ("HotkeyLocalMute", new[] { Keys.ControlKey, Keys.ShiftKey }) })
                     {
                         var box = Ui.Field<TextBox>(dialog.Controls.OfType<HotkeyUserControl>().Single(x => x.HotkeyAction == action), "HKInputTextBox");
-                        // The last time round only the modifiers Ctrl and Shift are pressed.
-                        var keys = texts.Count < 4 ? new[] { Keys.ControlKey, Keys.Menu, Keys.M } : new[] { Keys.ControlKey, Keys.ShiftKey };
                         Raise(box, "OnEnter", EventArgs.Empty);
                         foreach (var key in keys)
                         {
@@ -274,12 +274,17 @@ namespace DorvoLor.Tests
                 var form = host.Instance;
                 HostTests.WaitForSound(host);
 
-                // Messages are not pumped, so the squawk timer leaves the queued alert in place.
+                // Messages are not pumped, so the squawk timer leaves the queued alert in place. The
+                // queue is read under the lock the worker fills it under.
                 host.UpdateL1Data(4500, 1200, 4499.75, 4500);
                 var queue = Ui.Field<System.Collections.IEnumerable>(form, "_volumeAlertList");
-                Assert.True(SpinWait.SpinUntil(() => queue.Cast<object>().Any(), 5000));
+                Func<object> first = () =>
+                {
+                    lock (Ui.Field<object>(form, "_volumeAlertLock")) return queue.Cast<object>().FirstOrDefault();
+                };
+                Assert.True(SpinWait.SpinUntil(() => first() != null, 5000));
 
-                var alert = queue.Cast<object>().First();
+                var alert = first();
                 Assert.Equal(MainForm.VolumeAlert.MaximumSizeAtOffer, alert.GetType().GetProperty("Current").GetValue(alert));
                 HostTests.Close(host);
             });
