@@ -2,7 +2,7 @@
 namespace Midi
 {
     /// <summary>
-    /// The 128 General MIDI programs. Each name is its display name as MainForm.3.cs turns it back
+    /// The 128 General MIDI programs. Each name is its display name as MainForm.GridAudioAndTickData.cs turns it back
     /// into a name: spaces removed and a bracketed suffix folded in with a capital, so "Acoustic
     /// Guitar (nylon)" is AcousticGuitarNylon. The few display names with a hyphen or a "+" are
     /// written without one, so that every name turns back.

@@ -3,7 +3,7 @@ namespace Midi
 {
     /// <summary>
     /// Intervals from a unison to an octave, in semitones. Each name is its display name title-cased
-    /// without spaces, as MainForm.3.cs turns it back into a name.
+    /// without spaces, as MainForm.GridAudioAndTickData.cs turns it back into a name.
     /// </summary>
     public enum Interval
     {

@@ -6,7 +6,7 @@ namespace DorvoLor.Lib
 
         /// <summary>
         /// Required method for Designer support. The fields, components and Dispose are declared in
-        /// MainForm.cs and MainForm.14.cs. The grid's CellValueChanged, CurrentCellDirtyStateChanged
+        /// MainForm.cs and MainForm.SettingsAndDialogs.cs. The grid's CellValueChanged, CurrentCellDirtyStateChanged
         /// and CellPainting, comboBoxSettings.SelectedIndexChanged and buttonMute.VisibleChanged
         /// are attached in code, so they are not attached here.
         /// </summary>
