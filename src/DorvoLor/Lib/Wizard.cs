@@ -68,7 +68,7 @@ namespace DorvoLor.Lib
         private Button buttonFilterNo;
         private GroupBox groupBoxTradePitch;
         private Button buttonPitchYes;
-        private TextBox textBoxFilterTradeSounds;
+        private TextBox textBoxTradePitch;
         private Button buttonPitchNo;
         private GroupBox groupBox6;
         private TextBox textBoxTradeSounds;
@@ -1299,7 +1299,7 @@ namespace DorvoLor.Lib
             this.buttonFilterNo = new Button();
             this.groupBoxTradePitch = new GroupBox();
             this.buttonPitchYes = new Button();
-            this.textBoxFilterTradeSounds = new TextBox();
+            this.textBoxTradePitch = new TextBox();
             this.buttonPitchNo = new Button();
             this.groupBox6 = new GroupBox();
             this.textBoxTradeSounds = new TextBox();
@@ -1798,7 +1798,7 @@ namespace DorvoLor.Lib
             // groupBoxTradePitch
             // 
             this.groupBoxTradePitch.Controls.Add(this.buttonPitchYes);
-            this.groupBoxTradePitch.Controls.Add(this.textBoxFilterTradeSounds);
+            this.groupBoxTradePitch.Controls.Add(this.textBoxTradePitch);
             this.groupBoxTradePitch.Controls.Add(this.buttonPitchNo);
             this.groupBoxTradePitch.Location = new Point(25, 91);
             this.groupBoxTradePitch.Margin = new Padding(3, 2, 3, 2);
@@ -1819,20 +1819,20 @@ namespace DorvoLor.Lib
             this.buttonPitchYes.UseVisualStyleBackColor = true;
             this.buttonPitchYes.Click += new EventHandler(this.buttonPitchYes_Click);
             // 
-            // textBoxFilterTradeSounds
+            // textBoxTradePitch
             // 
-            this.textBoxFilterTradeSounds.BackColor = SystemColors.Control;
-            this.textBoxFilterTradeSounds.BorderStyle = BorderStyle.None;
-            this.textBoxFilterTradeSounds.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.textBoxFilterTradeSounds.Location = new Point(5, 11);
-            this.textBoxFilterTradeSounds.Margin = new Padding(3, 2, 3, 2);
-            this.textBoxFilterTradeSounds.Multiline = true;
-            this.textBoxFilterTradeSounds.Name = "textBoxFilterTradeSounds";
-            this.textBoxFilterTradeSounds.ReadOnly = true;
-            this.textBoxFilterTradeSounds.Size = new Size(467, 25);
-            this.textBoxFilterTradeSounds.TabIndex = 0;
-            this.textBoxFilterTradeSounds.Text = "Change Pitch of trade sounds as price changes?";
-            this.textBoxFilterTradeSounds.TextAlign = HorizontalAlignment.Center;
+            this.textBoxTradePitch.BackColor = SystemColors.Control;
+            this.textBoxTradePitch.BorderStyle = BorderStyle.None;
+            this.textBoxTradePitch.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Regular, GraphicsUnit.Point, 0);
+            this.textBoxTradePitch.Location = new Point(5, 11);
+            this.textBoxTradePitch.Margin = new Padding(3, 2, 3, 2);
+            this.textBoxTradePitch.Multiline = true;
+            this.textBoxTradePitch.Name = "textBoxTradePitch";
+            this.textBoxTradePitch.ReadOnly = true;
+            this.textBoxTradePitch.Size = new Size(467, 25);
+            this.textBoxTradePitch.TabIndex = 0;
+            this.textBoxTradePitch.Text = "Change Pitch of trade sounds as price changes?";
+            this.textBoxTradePitch.TextAlign = HorizontalAlignment.Center;
             // 
             // buttonPitchNo
             // 
