@@ -84,12 +84,12 @@ namespace DorvoLor.Lib
                 // percentage. In a 200 px cell, 0.25 gives 50 px and 40 gives 80 px.
                 if (animationCell.VpMultiplier <= 1)
                 {
-                    display = cellBounds.Width * (float)(animationCell.VpMultiplier);
+                    display = cellBounds.Width * animationCell.VpMultiplier;
                 }
                 else
                 {
                     var onePercent = cellBounds.Width / 100f;
-                    display = (float)(animationCell.VpMultiplier) * onePercent;
+                    display = animationCell.VpMultiplier * onePercent;
                 }
 
                 // Capped at 5 px less than the cell width, so a 200 px cell caps the bar at 195
