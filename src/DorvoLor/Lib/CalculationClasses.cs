@@ -208,10 +208,7 @@ namespace DorvoLor.Lib
             return 1;
 
 
-          DataSeriesItem item1 = x;
-          DataSeriesItem item2 = y;
-
-          double ret = item1.Value - item2.Value;
+          double ret = x.Value - y.Value;
           if (ret > 0)
             return 1;
           if (ret < 0)
