@@ -610,7 +610,7 @@ namespace DorvoLor.Lib
         {
             // Connection fields are written as empty strings. The legacy Min/Mid/Max volume fields
             // and the flags not listed here stay at their defaults (zero or false).
-            var tmp = new SettingsCollection
+            return new SettingsCollection
             {
                 Options = ps.Options,
                 SettingsName = ps.SettingsName,
@@ -654,8 +654,6 @@ namespace DorvoLor.Lib
                 AlertsList = ps.AlertsList,
                 LocalHotkeys = ps.LocalHotkeys
             };
-
-            return tmp;
         }
 
     }
