@@ -649,10 +649,10 @@ namespace DorvoLor.Lib
 
         public static void LoadGlobalHotkeys()
         {
-            string appdataPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\DorvoLor\";
+            string mydocsPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\DorvoLor\";
 
             XmlSerializer xs = new XmlSerializer(typeof(SettingsHandler.DorvoLorSettingsClass));
-            using (Stream stream = File.OpenRead(appdataPath + "settings.xml"))
+            using (Stream stream = File.OpenRead(mydocsPath + "settings.xml"))
             using (XmlReader reader = XmlReader.Create(stream, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
             {
                 if (HotkeyForm.GlobalHotkeys != null)
@@ -663,9 +663,9 @@ namespace DorvoLor.Lib
                     }
                 }
 
-                SettingsHandler.DorvoLorSettingsClass localHotkeys = (SettingsHandler.DorvoLorSettingsClass)xs.Deserialize(reader);
+                SettingsHandler.DorvoLorSettingsClass savedSettings = (SettingsHandler.DorvoLorSettingsClass)xs.Deserialize(reader);
 
-                foreach (var item in localHotkeys.GlobalHotkeys)
+                foreach (var item in savedSettings.GlobalHotkeys)
                 {
                     HotkeyForm.GlobalHotkeys.Add(item.Name, item.Sequence);
                 }
