@@ -189,7 +189,7 @@ namespace DorvoLor.Lib
                 if ((modifier & 0x0004) == 0x0004)
                     s += "Shift+";
 
-                s += ((Keys)Enum.Parse(typeof(Keys), ((Keys)key).ToString())).ToString();
+                s += ((Keys)key).ToString();
 
                 return s;
             }
