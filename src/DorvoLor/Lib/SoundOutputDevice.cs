@@ -120,7 +120,7 @@ namespace DorvoLor.Lib
                 var count = deviceName == MidiSynthName ? MidiSynthChannels : MidiChannels;
                 for (int channel = 1; channel <= count; channel++)
                 {
-                    if (channel % 16 != 10 && channels.Add(channel))
+                    if (channel % MidiChannels != 10 && channels.Add(channel))
                     {
                         return channel;
                     }
