@@ -913,40 +913,40 @@ namespace MidiSynth
             {
                 if (!string.IsNullOrEmpty(alerts))
                 {
-                    string[] strArray = alerts.Split(new char[] { ',' });
+                    string[] items = alerts.Split(new char[] { ',' });
                     string audioPreset = "";
-                    int index2 = -1;
+                    int markerIndex = -1;
 
-                    for (int i = 0; i < strArray.Count(); i++)
+                    for (int i = 0; i < items.Count(); i++)
                     {
-                        string str = strArray[i];
+                        string item = items[i];
                         // An item containing "alerts=" starts a new group. The text after its
                         // first seven characters is taken as the program name, so the marker is
                         // expected at the start of the item. The items after it are alerts of that
                         // group until the next marker.
-                        if (str.ToLower().Contains("alerts="))
+                        if (item.ToLower().Contains("alerts="))
                         {
-                            audioPreset = str.Substring(7, str.Length - 7);
-                            index2 = i;
+                            audioPreset = item.Substring(7, item.Length - 7);
+                            markerIndex = i;
                         }
                         else
                         {
-                            if (index2 >= 0 && !string.IsNullOrEmpty(str))
+                            if (markerIndex >= 0 && !string.IsNullOrEmpty(item))
                             {
                                 // Example: "Price <Up> & Down" becomes "Price_-Up-_and_Down".
-                                str = str.Replace(" ", "_");
-                                str = str.Replace("<", "-");
-                                str = str.Replace(">", "-");
-                                str = str.Replace("&", "and");
+                                item = item.Replace(" ", "_");
+                                item = item.Replace("<", "-");
+                                item = item.Replace(">", "-");
+                                item = item.Replace("&", "and");
 
                                 int alertCount = 2;
-                                var startsWithValue = string.Format("PSAlerts|{0}|{1}|", audioPreset, str);
+                                var startsWithValue = string.Format("PSAlerts|{0}|{1}|", audioPreset, item);
 
                                 // A repeated alert name within the same program gets a counter
                                 // before the separator, as in "PSAlerts|Bell|Up2|".
                                 while (this._presets.FindIndex(x => x.StartsWith(startsWithValue)) > 0)
                                 {
-                                    startsWithValue = string.Format("PSAlerts|{0}|{1}{2}|", audioPreset, str, alertCount++);
+                                    startsWithValue = string.Format("PSAlerts|{0}|{1}{2}|", audioPreset, item, alertCount++);
                                 }
 
                                 // The trailing number is the item's distance from its marker, and
@@ -954,15 +954,15 @@ namespace MidiSynth
                                 // "alerts=Bell,Welcome,Up" adds "PSAlerts|Bell|Welcome|1" and
                                 // "PSAlerts|Bell|Up|2". Empty items are skipped but still advance
                                 // the count.
-                                this._presets.Add(string.Format("{0}{1}", startsWithValue, i - index2));
+                                this._presets.Add(string.Format("{0}{1}", startsWithValue, i - markerIndex));
 
                                 // The last alert whose name contains "welcome" sets the welcome
                                 // program and note. Without one, the note stays at its default of
                                 // 60 and the program stays null.
-                                if (str.ToLower().Contains("welcome"))
+                                if (item.ToLower().Contains("welcome"))
                                 {
                                     this._welcomeMessageProgram = audioPreset;
-                                    this._welcomeMessageNote = i - index2;
+                                    this._welcomeMessageNote = i - markerIndex;
                                 }
                             }
                         }
