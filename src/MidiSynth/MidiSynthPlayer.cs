@@ -824,7 +824,7 @@ namespace MidiSynth
                 uint[] presets = new uint[info.Presets];
                 // The font's comment text holds the alert list that LoadAlerts reads. A null
                 // pointer gives null, which LoadAlerts treats as no alerts.
-                var info1 = Marshal.PtrToStringAnsi(info.Comment);
+                var comment = Marshal.PtrToStringAnsi(info.Comment);
 
                 // Instrument names must be added before alert entries. PlayWelcomeMessage uses the
                 // index of the first entry matching the welcome program as the program number, and
@@ -840,7 +840,7 @@ namespace MidiSynth
                     return;
                 }
 
-                this.LoadAlerts(info1);
+                this.LoadAlerts(comment);
             }
             catch (Exception ex)
             {
@@ -854,12 +854,12 @@ namespace MidiSynth
             {
                 if (BassWrapper.BASS_MIDI_FontGetPresets(this._midiSfontHandle, presets))
                 {
-                    foreach (var index in presets)
+                    foreach (var packed in presets)
                     {
                         // Each packed value holds the program in the low 16 bits and the bank in
                         // the high 16 bits. Only bank 0 is listed.
-                        int preset = (int)(index & 0xffff);
-                        int bank = (int)((index & 0xffff0000) >> 16);
+                        int preset = (int)(packed & 0xffff);
+                        int bank = (int)((packed & 0xffff0000) >> 16);
 
                         if (bank == 0)
                         {
@@ -884,10 +884,10 @@ namespace MidiSynth
 
                                     // Repeated names get a counter so each entry stays distinct
                                     // for prefix lookups: "Piano", "Piano2", "Piano3".
-                                    int sound2Count = 2;
+                                    int soundCount = 2;
                                     while (this.Presets.Contains(sound))
                                     {
-                                        sound = result + sound2Count++;
+                                        sound = result + soundCount++;
                                     }
 
                                     this.Presets.Add(sound);
