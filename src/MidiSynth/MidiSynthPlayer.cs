@@ -32,7 +32,7 @@ namespace MidiSynth
         /// <summary>
         /// Used both when creating the stream and as the channel count in Reset.
         /// </summary>
-        private uint _noChannels = 128;
+        private uint _channelCount = 128;
 
         private List<string> _presets = new List<string>();
 
@@ -247,7 +247,7 @@ namespace MidiSynth
                     return;
                 }
 
-                this._midiStream = BassWrapper.BASS_MIDI_StreamCreate(this._noChannels, 335872u, 0);
+                this._midiStream = BassWrapper.BASS_MIDI_StreamCreate(this._channelCount, 335872u, 0);
                 if (this._midiStream == 0)
                 {
                     this._logger.AddLog(LogEntryType.Error, string.Format("Audio initialization error: {0}", BassWrapper.BASS_ErrorGetCode()));
@@ -774,7 +774,7 @@ namespace MidiSynth
                     {
                         // Sends both events to each of the 128 stream channels. A failed event is
                         // logged and the loop goes on. Nothing is sent before Initialize succeeds.
-                        for (uint channel = 0; channel < this._noChannels; channel++)
+                        for (uint channel = 0; channel < this._channelCount; channel++)
                         {
                             if (!BassWrapper.BASS_MIDI_StreamEvent(this._midiStream, channel, 0x10, 0))
                             {
