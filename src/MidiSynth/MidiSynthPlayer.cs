@@ -442,8 +442,7 @@ namespace MidiSynth
 
                     // Velocity 127 goes in the high byte and the key in the low byte. Note 60
                     // gives (127 << 8) + 60 = 32572.
-                    var streamEventResult = BassWrapper.BASS_MIDI_StreamEvent(this._midiStream, 1, 0x0001, (uint)((127 << 8) + this._welcomeMessageNote));
-                    if (!streamEventResult)
+                    if (!BassWrapper.BASS_MIDI_StreamEvent(this._midiStream, 1, 0x0001, (uint)((127 << 8) + this._welcomeMessageNote)))
                     {
                         this._logger.AddLog(LogEntryType.Error, string.Format("Stream event error: {0}", BassWrapper.BASS_ErrorGetCode()));
                     }
@@ -734,8 +733,7 @@ namespace MidiSynth
 
                 // -1 signals failure. The stream handle is logged to show whether a stream existed
                 // at the time.
-                var msgStreamEventResult = BassWrapper.BASS_MIDI_StreamEvents(this._midiStream, 0x10000u + dwParam, msg, msgLen);
-                if (msgStreamEventResult == -1)
+                if (BassWrapper.BASS_MIDI_StreamEvents(this._midiStream, 0x10000u + dwParam, msg, msgLen) == -1)
                 {
                     this._logger.AddLog(LogEntryType.Error, string.Format("Unable to stream midi event. Error: {0}", BassWrapper.BASS_ErrorGetCode()));
                     this._logger.AddLog(LogEntryType.Debug, string.Format("Midi stream handle: {0}", this._midiStream));
@@ -748,8 +746,7 @@ namespace MidiSynth
                     return;
                 }
 
-                int evnt = msg[0] & 0xF0;
-                switch (evnt)
+                switch (msg[0] & 0xF0)
                 {
                     case 0xC0:
                     case 0xF0:
