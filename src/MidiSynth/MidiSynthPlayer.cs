@@ -364,7 +364,6 @@ namespace MidiSynth
                     LogEntryType.Debug,
                     string.Format("Sound device buffer size: {0}  update period: {1} cpu: {2} version: {3}", deviceBuffer, updatePeriod, cpuUsage, version.ToString("X")));
 
-                t = null;
                 // One-shot timer (period -1): IsConfigured turns true about 5000 ms after a
                 // Configure call. The first run is 5 seconds away, so t is assigned before the
                 // callback disposes it.
