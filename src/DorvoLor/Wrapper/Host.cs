@@ -700,11 +700,11 @@ namespace DorvoLor.Wrapper
         {
             try
             {
-                var psDataGridLayout = new List<MainForm.ColumnOrderItem>();
+                var dataGridLayout = new List<MainForm.ColumnOrderItem>();
 
                 foreach (PSColumnIndex item in settings.DataGridLayout)
                 {
-                    var columnIndex = new MainForm.ColumnOrderItem
+                    var columnOrderItem = new MainForm.ColumnOrderItem
                     {
                         ColumnIndex = item.ColumnIndex,
                         DisplayIndex = item.DisplayIndex,
@@ -712,10 +712,10 @@ namespace DorvoLor.Wrapper
                         Width = item.Width
                     };
 
-                    psDataGridLayout.Add(columnIndex);
+                    dataGridLayout.Add(columnOrderItem);
                 }
 
-                return psDataGridLayout;
+                return dataGridLayout;
             }
             catch (Exception exception)
             {
