@@ -16,10 +16,8 @@ using DorvoLor.Logger.Logging;
 
 namespace DorvoLor.Lib
 {
-	// Token: 0x02000033 RID: 51
 	public partial class MainForm : Form
 	{
-		// Token: 0x060003C2 RID: 962 RVA: 0x00163B64 File Offset: 0x00161D64
 		private void SessionMonitor()
 		{
 			try
@@ -64,7 +62,6 @@ namespace DorvoLor.Lib
 			}
 		}
 
-		// Token: 0x060003C3 RID: 963 RVA: 0x00163C80 File Offset: 0x00161E80
 		private bool ScheduledAlertsMonitor()
 		{
 			try
@@ -130,14 +127,12 @@ namespace DorvoLor.Lib
 			return false;
 		}
 
-		// Token: 0x060003C5 RID: 965 RVA: 0x0002BA01 File Offset: 0x00029C01
 		private void MainFormResizeEnd(object sender, EventArgs e)
 		{
 			this.ResizeIndicators();
 			this.OnSettingsChanged(new MainForm.SettingsChangedEventArgs("Form"));
 		}
 
-		// Token: 0x060003C6 RID: 966 RVA: 0x00163E68 File Offset: 0x00162068
 		private void ResizeIndicators()
 		{
 			Size size = base.Size;
@@ -154,7 +149,6 @@ namespace DorvoLor.Lib
 			}
 		}
 
-		// Token: 0x060003C7 RID: 967 RVA: 0x00163ED8 File Offset: 0x001620D8
 		private void TradeSoundsToolStripMenuItemCheckStateChanged(object sender, EventArgs e)
 		{
 			try
@@ -195,7 +189,6 @@ namespace DorvoLor.Lib
 			}
 		}
 
-		// Token: 0x060003C8 RID: 968 RVA: 0x00164010 File Offset: 0x00162210
 		private void AlertsToolStripMenuItemCheckStateChanged(object sender, EventArgs e)
 		{
 			try
@@ -231,7 +224,6 @@ namespace DorvoLor.Lib
 			}
 		}
 
-		// Token: 0x060003C9 RID: 969 RVA: 0x00164194 File Offset: 0x00162394
 		private void VolumeControlToolStripMenuItemCheckStateChanged(object sender, EventArgs e)
 		{
 			try
@@ -268,7 +260,6 @@ namespace DorvoLor.Lib
 			}
 		}
 
-		// Token: 0x060003CA RID: 970 RVA: 0x00164290 File Offset: 0x00162490
 		private void ClearVolumeTradedValues()
 		{
 			try
@@ -290,7 +281,6 @@ namespace DorvoLor.Lib
 			}
 		}
 
-		// Token: 0x060003CB RID: 971 RVA: 0x00164338 File Offset: 0x00162538
 		private void SquawkModeToolStripMenuItemCheckStateChanged(object sender, EventArgs e)
 		{
 			try
@@ -327,7 +317,6 @@ namespace DorvoLor.Lib
 			}
 		}
 
-		// Token: 0x060003CC RID: 972 RVA: 0x0002BA1A File Offset: 0x00029C1A
 		private void PriceEntryOnlyToolStripMenuItemCheckStateChanged(object sender, EventArgs e)
 		{
 			try
@@ -341,7 +330,6 @@ namespace DorvoLor.Lib
 			}
 		}
 
-		// Token: 0x060003CD RID: 973 RVA: 0x00164410 File Offset: 0x00162610
 		private void VolumeAlertsToolStripMenuItemCheckStateChanged(object sender, EventArgs e)
 		{
 			try
@@ -374,7 +362,6 @@ namespace DorvoLor.Lib
 			}
 		}
 
-		// Token: 0x060003CE RID: 974 RVA: 0x0016456C File Offset: 0x0016276C
 		private void ToolStripButtonMuteClick(object sender, EventArgs e)
 		{
 			try
@@ -387,7 +374,6 @@ namespace DorvoLor.Lib
 			}
 		}
 
-		// Token: 0x060003CF RID: 975 RVA: 0x0002BA51 File Offset: 0x00029C51
 		private void ToolStripButtonCenterClick(object sender, EventArgs e)
 		{
 			try
@@ -400,7 +386,6 @@ namespace DorvoLor.Lib
 			}
 		}
 
-		// Token: 0x060003D0 RID: 976 RVA: 0x001645A8 File Offset: 0x001627A8
 		private void ToolStripButtonRegisterClick(object sender, EventArgs e)
 		{
 			try
@@ -425,7 +410,6 @@ namespace DorvoLor.Lib
 			}
 		}
 
-		// Token: 0x060003D1 RID: 977 RVA: 0x0002BA88 File Offset: 0x00029C88
 		private void AlwaysOnTopToolStripMenuItemCheckStateChanged(object sender, EventArgs e)
 		{
 			try
@@ -440,7 +424,6 @@ namespace DorvoLor.Lib
 			}
 		}
 
-		// Token: 0x060003D2 RID: 978 RVA: 0x0002BAC5 File Offset: 0x00029CC5
 		private void ToolStripMenuItemHotkeysClick(object sender, EventArgs e)
 		{
 			try
@@ -456,7 +439,6 @@ namespace DorvoLor.Lib
 			}
 		}
 
-		// Token: 0x060003D3 RID: 979 RVA: 0x001646BC File Offset: 0x001628BC
 		private void ToolStripMenuItemOptionsClick(object sender, EventArgs e)
 		{
 			try
@@ -481,7 +463,6 @@ namespace DorvoLor.Lib
 			}
 		}
 
-		// Token: 0x060003D4 RID: 980 RVA: 0x0016473C File Offset: 0x0016293C
 		private void PropertyChangedHandler(object sender, PropertyValueChangedEventArgs e)
 		{
 			try
@@ -627,7 +608,6 @@ namespace DorvoLor.Lib
 			}
 		}
 
-		// Token: 0x060003D5 RID: 981 RVA: 0x00165424 File Offset: 0x00163624
 		private void CreateStream()
 		{
 			try
@@ -664,7 +644,6 @@ namespace DorvoLor.Lib
 			}
 		}
 
-		// Token: 0x060003D7 RID: 983 RVA: 0x001654F0 File Offset: 0x001636F0
 		internal void InitializeVolumeProfile()
 		{
 			try
@@ -687,7 +666,6 @@ namespace DorvoLor.Lib
 			}
 		}
 
-		// Token: 0x060003D8 RID: 984 RVA: 0x00165568 File Offset: 0x00163768
 		private void InitializeOptions()
 		{
 			try
