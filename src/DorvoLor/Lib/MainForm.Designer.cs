@@ -473,7 +473,7 @@ namespace DorvoLor.Lib
             this.checkBoxAutoCenter.TabIndex = 8;
             this.checkBoxAutoCenter.Text = "Auto Center";
             this.checkBoxAutoCenter.UseVisualStyleBackColor = true;
-            this.checkBoxAutoCenter.CheckedChanged += new System.EventHandler(this.CheckBox3CheckStateChanged);
+            this.checkBoxAutoCenter.CheckedChanged += new System.EventHandler(this.CheckBoxAutoCenterCheckStateChanged);
             // 
             // upDownAutoCenterTicks
             // 
@@ -571,7 +571,7 @@ namespace DorvoLor.Lib
             this.checkBoxBidAskPitch.TabIndex = 14;
             this.checkBoxBidAskPitch.Text = "Bid/Ask Pitch";
             this.checkBoxBidAskPitch.UseVisualStyleBackColor = true;
-            this.checkBoxBidAskPitch.CheckedChanged += new System.EventHandler(this.CheckBox7CheckStateChanged);
+            this.checkBoxBidAskPitch.CheckedChanged += new System.EventHandler(this.CheckBoxBidAskPitchCheckStateChanged);
             // 
             // checkBoxAggregateVol
             // 
@@ -582,7 +582,7 @@ namespace DorvoLor.Lib
             this.checkBoxAggregateVol.TabIndex = 15;
             this.checkBoxAggregateVol.Text = "Aggregate";
             this.checkBoxAggregateVol.UseVisualStyleBackColor = true;
-            this.checkBoxAggregateVol.CheckedChanged += new System.EventHandler(this.CheckBox8CheckStateChanged);
+            this.checkBoxAggregateVol.CheckedChanged += new System.EventHandler(this.CheckBoxAggregateVolCheckStateChanged);
             // 
             // textBoxAggregateVol
             // 
@@ -663,7 +663,7 @@ namespace DorvoLor.Lib
             this.checkBoxStereo.TabIndex = 0;
             this.checkBoxStereo.Text = "Stereo";
             this.checkBoxStereo.UseVisualStyleBackColor = true;
-            this.checkBoxStereo.CheckedChanged += new System.EventHandler(this.CheckBox1CheckStateChanged);
+            this.checkBoxStereo.CheckedChanged += new System.EventHandler(this.CheckBoxStereoCheckStateChanged);
             // 
             // label11
             // 
@@ -722,7 +722,7 @@ namespace DorvoLor.Lib
             this.checkBoxMono.TabIndex = 0;
             this.checkBoxMono.Text = "Mono";
             this.checkBoxMono.UseVisualStyleBackColor = true;
-            this.checkBoxMono.CheckedChanged += new System.EventHandler(this.CheckBox2CheckStateChanged);
+            this.checkBoxMono.CheckedChanged += new System.EventHandler(this.CheckBoxMonoCheckStateChanged);
             // 
             // radioButtonLeft
             // 
@@ -735,7 +735,7 @@ namespace DorvoLor.Lib
             this.radioButtonLeft.TabStop = true;
             this.radioButtonLeft.Text = "Left";
             this.radioButtonLeft.UseVisualStyleBackColor = true;
-            this.radioButtonLeft.CheckedChanged += new System.EventHandler(this.RadioButton1CheckedChanged);
+            this.radioButtonLeft.CheckedChanged += new System.EventHandler(this.RadioButtonLeftCheckedChanged);
             // 
             // radioButtonRight
             // 
@@ -747,7 +747,7 @@ namespace DorvoLor.Lib
             this.radioButtonRight.TabIndex = 2;
             this.radioButtonRight.Text = "Right";
             this.radioButtonRight.UseVisualStyleBackColor = true;
-            this.radioButtonRight.CheckedChanged += new System.EventHandler(this.RadioButton2CheckedChanged);
+            this.radioButtonRight.CheckedChanged += new System.EventHandler(this.RadioButtonRightCheckedChanged);
             // 
             // groupBoxVolumeControl
             // 

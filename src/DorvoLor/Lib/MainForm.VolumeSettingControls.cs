@@ -296,7 +296,7 @@ namespace DorvoLor.Lib
             }
         }
 
-        private void CheckBox1CheckStateChanged(object sender, EventArgs e)
+        private void CheckBoxStereoCheckStateChanged(object sender, EventArgs e)
         {
             try
             {
@@ -329,7 +329,7 @@ namespace DorvoLor.Lib
             }
         }
 
-        private void CheckBox2CheckStateChanged(object sender, EventArgs e)
+        private void CheckBoxMonoCheckStateChanged(object sender, EventArgs e)
         {
             try
             {
@@ -365,7 +365,7 @@ namespace DorvoLor.Lib
         }
 
         //Whether or not the controller re-centers after the user-defined number of trades
-        private void CheckBox3CheckStateChanged(object sender, EventArgs e)
+        private void CheckBoxAutoCenterCheckStateChanged(object sender, EventArgs e)
         {
             try
             {
@@ -379,7 +379,7 @@ namespace DorvoLor.Lib
         }
 
         //AskPitch (split between bid and ask)
-        private void CheckBox7CheckStateChanged(object sender, EventArgs e)
+        private void CheckBoxBidAskPitchCheckStateChanged(object sender, EventArgs e)
         {
             try
             {
@@ -464,7 +464,7 @@ namespace DorvoLor.Lib
             }
         }
 
-        private void CheckBox8CheckStateChanged(object sender, EventArgs e)
+        private void CheckBoxAggregateVolCheckStateChanged(object sender, EventArgs e)
         {
             try
             {
@@ -503,7 +503,7 @@ namespace DorvoLor.Lib
             OnSettingsChanged(new SettingsChangedEventArgs(string.Empty));
         }
 
-        private void RadioButton1CheckedChanged(object sender, EventArgs e)
+        private void RadioButtonLeftCheckedChanged(object sender, EventArgs e)
         {
             try
             {
@@ -516,7 +516,7 @@ namespace DorvoLor.Lib
             }
         }
 
-        private void RadioButton2CheckedChanged(object sender, EventArgs e)
+        private void RadioButtonRightCheckedChanged(object sender, EventArgs e)
         {
             try
             {
