@@ -496,7 +496,7 @@ namespace DorvoLor.Lib
             0,
             0,
             0});
-            this.upDownAutoCenterTicks.ValueChanged += new System.EventHandler(this.NumericUpDown2ValueChanged);
+            this.upDownAutoCenterTicks.ValueChanged += new System.EventHandler(this.UpDownAutoCenterTicksValueChanged);
             // 
             // label5
             // 
@@ -528,7 +528,7 @@ namespace DorvoLor.Lib
             0,
             0,
             0});
-            this.upDownDurationMain.ValueChanged += new System.EventHandler(this.NumericUpDown1ValueChanged);
+            this.upDownDurationMain.ValueChanged += new System.EventHandler(this.UpDownDurationMainValueChanged);
             // 
             // label6
             // 
@@ -560,7 +560,7 @@ namespace DorvoLor.Lib
             0,
             0,
             0});
-            this.upDownDurationAlert.ValueChanged += new System.EventHandler(this.NumericUpDown4ValueChanged);
+            this.upDownDurationAlert.ValueChanged += new System.EventHandler(this.UpDownDurationAlertValueChanged);
             // 
             // checkBoxBidAskPitch
             // 
@@ -815,7 +815,7 @@ namespace DorvoLor.Lib
             0,
             0,
             0});
-            this.upDownTimeWindow.ValueChanged += new System.EventHandler(this.NumericUpDown3ValueChanged);
+            this.upDownTimeWindow.ValueChanged += new System.EventHandler(this.UpDownTimeWindowValueChanged);
             // 
             // checkBoxDeltaVol
             // 

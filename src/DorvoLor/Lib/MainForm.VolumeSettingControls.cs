@@ -146,7 +146,7 @@ namespace DorvoLor.Lib
         }
 
         //When the trade duration changes, start a sound with the new seetings
-        private void NumericUpDown1ValueChanged(object sender, EventArgs e)
+        private void UpDownDurationMainValueChanged(object sender, EventArgs e)
         {
             try
             {
@@ -161,7 +161,7 @@ namespace DorvoLor.Lib
         }
 
         //When the auto center tick-radius changes
-        private void NumericUpDown2ValueChanged(object sender, EventArgs e)
+        private void UpDownAutoCenterTicksValueChanged(object sender, EventArgs e)
         {
             try
             {
@@ -180,7 +180,7 @@ namespace DorvoLor.Lib
         }
 
         //When the timewindow changes
-        private void NumericUpDown3ValueChanged(object sender, EventArgs e)
+        private void UpDownTimeWindowValueChanged(object sender, EventArgs e)
         {
             try
             {
@@ -194,7 +194,7 @@ namespace DorvoLor.Lib
         }
 
         //When the Alerts duration changes, start a sound with the new seetings
-        private void NumericUpDown4ValueChanged(object sender, EventArgs e)
+        private void UpDownDurationAlertValueChanged(object sender, EventArgs e)
         {
             try
             {
