@@ -592,8 +592,8 @@ namespace DorvoLor.Lib
             this.textBoxAggregateVol.Size = new System.Drawing.Size(56, 20);
             this.textBoxAggregateVol.TabIndex = 16;
             this.textBoxAggregateVol.Text = "50";
-            this.textBoxAggregateVol.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.TextBox1KeyPress);
-            this.textBoxAggregateVol.Validated += new System.EventHandler(this.TextBox4_Validated);
+            this.textBoxAggregateVol.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.NumericTextBoxKeyPress);
+            this.textBoxAggregateVol.Validated += new System.EventHandler(this.TextBoxAggregateVolValidated);
             // 
             // label13
             // 
@@ -865,8 +865,8 @@ namespace DorvoLor.Lib
             this.textBoxVolumeMin.Name = "textBoxVolumeMin";
             this.textBoxVolumeMin.Size = new System.Drawing.Size(70, 20);
             this.textBoxVolumeMin.TabIndex = 7;
-            this.textBoxVolumeMin.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.TextBox1KeyPress);
-            this.textBoxVolumeMin.Validated += new System.EventHandler(this.TextBox1Validated);
+            this.textBoxVolumeMin.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.NumericTextBoxKeyPress);
+            this.textBoxVolumeMin.Validated += new System.EventHandler(this.TextBoxVolumeMinValidated);
             // 
             // trackBarVolumeMin
             // 
@@ -878,7 +878,7 @@ namespace DorvoLor.Lib
             this.trackBarVolumeMin.TabIndex = 8;
             this.trackBarVolumeMin.TickStyle = System.Windows.Forms.TickStyle.None;
             this.trackBarVolumeMin.Value = 40;
-            this.trackBarVolumeMin.MouseUp += new System.Windows.Forms.MouseEventHandler(this.TrackBar3ValueChanged);
+            this.trackBarVolumeMin.MouseUp += new System.Windows.Forms.MouseEventHandler(this.TrackBarVolumeMinValueChanged);
             // 
             // buttonMinPlay
             // 
@@ -906,8 +906,8 @@ namespace DorvoLor.Lib
             this.textBoxVolumeMid.Name = "textBoxVolumeMid";
             this.textBoxVolumeMid.Size = new System.Drawing.Size(70, 20);
             this.textBoxVolumeMid.TabIndex = 11;
-            this.textBoxVolumeMid.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.TextBox1KeyPress);
-            this.textBoxVolumeMid.Validated += new System.EventHandler(this.TextBox2Validated);
+            this.textBoxVolumeMid.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.NumericTextBoxKeyPress);
+            this.textBoxVolumeMid.Validated += new System.EventHandler(this.TextBoxVolumeMidValidated);
             // 
             // trackBarVolumeMid
             // 
@@ -919,7 +919,7 @@ namespace DorvoLor.Lib
             this.trackBarVolumeMid.TabIndex = 12;
             this.trackBarVolumeMid.TickStyle = System.Windows.Forms.TickStyle.None;
             this.trackBarVolumeMid.Value = 70;
-            this.trackBarVolumeMid.MouseUp += new System.Windows.Forms.MouseEventHandler(this.TrackBar2ValueChanged);
+            this.trackBarVolumeMid.MouseUp += new System.Windows.Forms.MouseEventHandler(this.TrackBarVolumeMidValueChanged);
             // 
             // buttonMidPlay
             // 
@@ -947,8 +947,8 @@ namespace DorvoLor.Lib
             this.textBoxVolumeMax.Name = "textBoxVolumeMax";
             this.textBoxVolumeMax.Size = new System.Drawing.Size(70, 20);
             this.textBoxVolumeMax.TabIndex = 15;
-            this.textBoxVolumeMax.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.TextBox1KeyPress);
-            this.textBoxVolumeMax.Validated += new System.EventHandler(this.TextBox3Validated);
+            this.textBoxVolumeMax.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.NumericTextBoxKeyPress);
+            this.textBoxVolumeMax.Validated += new System.EventHandler(this.TextBoxVolumeMaxValidated);
             // 
             // trackBarVolumeMax
             // 
@@ -960,7 +960,7 @@ namespace DorvoLor.Lib
             this.trackBarVolumeMax.TabIndex = 16;
             this.trackBarVolumeMax.TickStyle = System.Windows.Forms.TickStyle.None;
             this.trackBarVolumeMax.Value = 127;
-            this.trackBarVolumeMax.MouseUp += new System.Windows.Forms.MouseEventHandler(this.TrackBar1ValueChanged);
+            this.trackBarVolumeMax.MouseUp += new System.Windows.Forms.MouseEventHandler(this.TrackBarVolumeMaxValueChanged);
             // 
             // buttonMaxPlay
             // 

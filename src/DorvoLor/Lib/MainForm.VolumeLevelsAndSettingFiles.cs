@@ -25,7 +25,7 @@ namespace DorvoLor.Lib
         /// </summary>
         /// <param name="sender">Caller object.</param>
         /// <param name="e">Class EventArgs type, not used.</param>
-        void TextBox3Validated(object sender, EventArgs e)
+        void TextBoxVolumeMaxValidated(object sender, EventArgs e)
         {
             try
             {
@@ -59,7 +59,7 @@ namespace DorvoLor.Lib
             }
         }
 
-        void TextBox4_Validated(object sender, EventArgs e)
+        void TextBoxAggregateVolValidated(object sender, EventArgs e)
         {
             try
             {
@@ -74,7 +74,7 @@ namespace DorvoLor.Lib
             }
         }
 
-        void TrackBar1ValueChanged(object sender, MouseEventArgs e)
+        void TrackBarVolumeMaxValueChanged(object sender, MouseEventArgs e)
         {
             try
             {
@@ -96,7 +96,7 @@ namespace DorvoLor.Lib
             }
         }
 
-        void TrackBar2ValueChanged(object sender, MouseEventArgs e)
+        void TrackBarVolumeMidValueChanged(object sender, MouseEventArgs e)
         {
             try
             {
@@ -117,7 +117,7 @@ namespace DorvoLor.Lib
             }
         }
 
-        void TrackBar3ValueChanged(object sender, MouseEventArgs e)
+        void TrackBarVolumeMinValueChanged(object sender, MouseEventArgs e)
         {
             try
             {

@@ -106,9 +106,9 @@ namespace DorvoLor.Lib
                 // back into the current mode's options. The alert box would replace a stored alert
                 // mode with Down or Both, and the trade box would store trackbar levels before
                 // they are loaded.
-                textBoxVolumeMin.Validated -= TextBox1Validated;
-                textBoxVolumeMid.Validated -= TextBox2Validated;
-                textBoxVolumeMax.Validated -= TextBox3Validated;
+                textBoxVolumeMin.Validated -= TextBoxVolumeMinValidated;
+                textBoxVolumeMid.Validated -= TextBoxVolumeMidValidated;
+                textBoxVolumeMax.Validated -= TextBoxVolumeMaxValidated;
                 checkBoxTradeSounds.CheckStateChanged -= CheckBoxTradeSoundsCheckStateChanged;
                 checkBoxVolumeAlerts.CheckStateChanged -= CheckBoxVolumeAlertsCheckStateChanged;
 
@@ -133,9 +133,9 @@ namespace DorvoLor.Lib
                 // Reattach only after every control holds the loaded values. Detaching a handler
                 // that is not attached does nothing, so the detach and reattach pairs stay
                 // balanced.
-                textBoxVolumeMin.Validated += TextBox1Validated;
-                textBoxVolumeMid.Validated += TextBox2Validated;
-                textBoxVolumeMax.Validated += TextBox3Validated;
+                textBoxVolumeMin.Validated += TextBoxVolumeMinValidated;
+                textBoxVolumeMid.Validated += TextBoxVolumeMidValidated;
+                textBoxVolumeMax.Validated += TextBoxVolumeMaxValidated;
                 checkBoxTradeSounds.CheckStateChanged += CheckBoxTradeSoundsCheckStateChanged;
                 checkBoxVolumeAlerts.CheckStateChanged += CheckBoxVolumeAlertsCheckStateChanged;
             }
@@ -629,7 +629,7 @@ namespace DorvoLor.Lib
         }
 
         //Check for only numbers in the text boxes.
-        private void TextBox1KeyPress(object sender, KeyPressEventArgs e)
+        private void NumericTextBoxKeyPress(object sender, KeyPressEventArgs e)
         {
             try
             {
@@ -656,7 +656,7 @@ namespace DorvoLor.Lib
             }
         }
 
-        private void TextBox1Validated(object sender, EventArgs e)
+        private void TextBoxVolumeMinValidated(object sender, EventArgs e)
         {
             try
             {
@@ -820,7 +820,7 @@ namespace DorvoLor.Lib
         }
 
         //The Second Textbox controls both min and max values'
-        private void TextBox2Validated(object sender, EventArgs e)
+        private void TextBoxVolumeMidValidated(object sender, EventArgs e)
         {
             try
             {
