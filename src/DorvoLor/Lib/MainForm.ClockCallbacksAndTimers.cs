@@ -593,7 +593,7 @@ namespace DorvoLor.Lib
             }
         }
 
-        private void Timer2AnimationHandlerTick(object sender, EventArgs e)
+        private void TimerEqualizerTick(object sender, EventArgs e)
         {
             try
             {

@@ -1173,7 +1173,7 @@ namespace DorvoLor.Lib
             // timerEqualizer
             // 
             this.timerEqualizer.Interval = 40;
-            this.timerEqualizer.Tick += new System.EventHandler(this.Timer2AnimationHandlerTick);
+            this.timerEqualizer.Tick += new System.EventHandler(this.TimerEqualizerTick);
             // 
             // timerUpdateView
             // 

@@ -479,7 +479,7 @@ namespace DorvoLor.Lib
                 {
                     // Removing the handler before Stop means any tick raised afterwards calls
                     // nothing.
-                    this.timerEqualizer.Tick -= Timer2AnimationHandlerTick;
+                    this.timerEqualizer.Tick -= TimerEqualizerTick;
                     this.timerEqualizer.Stop();
                     this.timerEqualizer.Dispose();
                     this.timerEqualizer = null;
