@@ -469,8 +469,8 @@ namespace DorvoLor.Lib
 			{
 				// A null Value makes ToString throw, which ends up in the catch below. Empty
 				// values are ignored.
-				string text = e.ChangedItem.Value.ToString();
-				if (string.IsNullOrEmpty(text))
+				string newValue = e.ChangedItem.Value.ToString();
+				if (string.IsNullOrEmpty(newValue))
 				{
 					return;
 				}
@@ -478,35 +478,35 @@ namespace DorvoLor.Lib
 				{
 					return;
 				}
-				string text2 = e.ChangedItem.Label.Trim();
+				string label = e.ChangedItem.Label.Trim();
 				// Choosing External while the device name is empty or still the built-in synth
 				// would leave no device, so the change is ignored.
-				if (text.Equals("External") && (this._options.SoundDevice.ToLower().Equals("dorvolor midisynth") || string.IsNullOrEmpty(this._options.SoundDevice)))
+				if (newValue.Equals("External") && (this._options.SoundDevice.ToLower().Equals("dorvolor midisynth") || string.IsNullOrEmpty(this._options.SoundDevice)))
 				{
 					Logger.AddLog(LogEntryType.Debug, "External sound device selected but no device entered.");
 					return;
 				}
-				switch (text2)
+				switch (label)
 				{
 					case "Device Name":
-						if (!text.ToLower().Equals("dorvolor midisynth") && this._options.SoundMode == Soundfont.External)
+						if (!newValue.ToLower().Equals("dorvolor midisynth") && this._options.SoundMode == Soundfont.External)
 						{
 							// The name must equal an installed output device exactly, with case
 							// counting. If it does not, the log lists the valid names.
-							if (OutputDevice.InstalledDevices.FirstOrDefault((OutputDevice x) => x.Name.Equals(text)) != null)
+							if (OutputDevice.InstalledDevices.FirstOrDefault((OutputDevice x) => x.Name.Equals(newValue)) != null)
 							{
 								this.InitializeAudio();
-								Logger.AddLog(LogEntryType.Info, "Sound device change attempt to: " + text);
+								Logger.AddLog(LogEntryType.Info, "Sound device change attempt to: " + newValue);
 							}
 							else
 							{
 								string deviceList = OutputDevice.InstalledDevices.Aggregate("", (string current, OutputDevice item) => current + item.Name + ", ");
-								Logger.AddLog(LogEntryType.Error, string.Format("Invalid device change attempt to: {0}. Valid devices:  {1}", text, deviceList));
+								Logger.AddLog(LogEntryType.Error, string.Format("Invalid device change attempt to: {0}. Valid devices:  {1}", newValue, deviceList));
 							}
 						}
-						else if (text.ToLower().Contains("stream:"))
+						else if (newValue.ToLower().Contains("stream:"))
 						{
-							Logger.AddLog(LogEntryType.Error, "Create stream: " + text);
+							Logger.AddLog(LogEntryType.Error, "Create stream: " + newValue);
 							this.CreateStream();
 						}
 						break;
@@ -516,9 +516,9 @@ namespace DorvoLor.Lib
 					case "Soundfont Path":
 						if (this._options.SoundMode == Soundfont.Custom)
 						{
-							this._soundOutputDevice.ChangeSoundFont(text);
+							this._soundOutputDevice.ChangeSoundFont(newValue);
 							this.InitializeSoundEffectOptions(this._soundOutputDevice.GetSoundfontPresets());
-							Logger.AddLog(LogEntryType.Debug, "Soundfont path change attempt to: " + text);
+							Logger.AddLog(LogEntryType.Debug, "Soundfont path change attempt to: " + newValue);
 						}
 						break;
 					case "Emini Prices":
@@ -585,18 +585,18 @@ namespace DorvoLor.Lib
 						// A sound name must be an entry in the alert sound list or be accepted by
 						// IsAlert. Otherwise the property is set back to its old value in the
 						// grid's object.
-						if (!this.comboBoxAlertSound.Items.Contains(e.ChangedItem.Value) && !IsAlert(text))
+						if (!this.comboBoxAlertSound.Items.Contains(e.ChangedItem.Value) && !IsAlert(newValue))
 						{
-							MessageBox.Show(string.Format("No matching sound effect for: {0} as {1}. Make sure sound effect is identical to an option in the 'Alert Sound' drop down list (removing '**' where relevant)", text, text2));
+							MessageBox.Show(string.Format("No matching sound effect for: {0} as {1}. Make sure sound effect is identical to an option in the 'Alert Sound' drop down list (removing '**' where relevant)", newValue, label));
 							OptionsForm optionsForm = (OptionsForm)sender;
 							e.ChangedItem.PropertyDescriptor.SetValue(optionsForm.propertyGridOptions.SelectedObject, e.OldValue);
 						}
 						break;
 				}
-				string text3 = e.ChangedItem.Parent.ToString();
+				string parentLabel = e.ChangedItem.Parent.ToString();
 				// Volume-at-price analysis is restarted when auto volume runs without trade
 				// sounds.
-				if (text3.Trim() == "Auto Volume Settings" && !this._options.AutoVolumeSettings.EnableTradeSounds && this._options.AutoVolumeSettings.VolumeAlertMode == VolumeAlertMode.VolumeAtPrice)
+				if (parentLabel.Trim() == "Auto Volume Settings" && !this._options.AutoVolumeSettings.EnableTradeSounds && this._options.AutoVolumeSettings.VolumeAlertMode == VolumeAlertMode.VolumeAtPrice)
 				{
 					this._volumeAnalysisSeries.Reset();
 					this._volumeAnalysisSeries.Mode = this._options.VolumeMode;
