@@ -41,11 +41,11 @@ namespace DorvoLor.Lib
 								{
 									this.ScheduleEventTune(8);
 								}
-								int num = this._sessionTimes.FindIndex((DateTime x) => x.Equals(this._nextSession));
+								int sessionIndex = this._sessionTimes.FindIndex((DateTime x) => x.Equals(this._nextSession));
 								// Session times wrap around: after the last entry the first one is
 								// scheduled again, so sessions cycle without being rebuilt. With a
 								// single entry, that entry stays scheduled.
-								this._nextSession = ((num < this._sessionTimes.Count - 1) ? this._sessionTimes[num + 1] : this._sessionTimes[0]);
+								this._nextSession = ((sessionIndex < this._sessionTimes.Count - 1) ? this._sessionTimes[sessionIndex + 1] : this._sessionTimes[0]);
 							}
 							this._newSessionActive = true;
 						}
@@ -85,32 +85,32 @@ namespace DorvoLor.Lib
 				if (DateTime.Compare(DateTime.Now, this._nextScheduledAlert) >= 0)
 				{
 					this._squawkActive = true;
-					string text = string.IsNullOrEmpty(this._options.AlertSound) ? "Number" : this._options.AlertSound;
-					this.ScheduledAlert(text, this._options.GlobalVolume, true);
+					string alertSound = string.IsNullOrEmpty(this._options.AlertSound) ? "Number" : this._options.AlertSound;
+					this.ScheduledAlert(alertSound, this._options.GlobalVolume, true);
 					checked
 					{
-						int num = this._scheduledAlertTimes.FindIndex((DateTime x) => x.Equals(this._nextScheduledAlert));
+						int alertIndex = this._scheduledAlertTimes.FindIndex((DateTime x) => x.Equals(this._nextScheduledAlert));
 						// Unlike session times, alerts do not wrap. After the last one, MaxValue
 						// stops further alerts until the midnight rebuild.
-						this._nextScheduledAlert = ((num < this._scheduledAlertTimes.Count - 1) ? this._scheduledAlertTimes[num + 1] : DateTime.MaxValue);
+						this._nextScheduledAlert = ((alertIndex < this._scheduledAlertTimes.Count - 1) ? this._scheduledAlertTimes[alertIndex + 1] : DateTime.MaxValue);
 					}
 					return true;
 				}
 				if (DateTime.Compare(DateTime.Now, this._nextScheduledAlertWarning) >= 0)
 				{
 					this._squawkActive = true;
-					string text = string.IsNullOrEmpty(this._options.WarningSound) ? "NewsInOne" : this._options.WarningSound;
-					this.ScheduledAlert(text, this._options.GlobalVolume, true);
+					string warningSound = string.IsNullOrEmpty(this._options.WarningSound) ? "NewsInOne" : this._options.WarningSound;
+					this.ScheduledAlert(warningSound, this._options.GlobalVolume, true);
 					checked
 					{
 						// _nextScheduledAlert is still the alert this warning announced. The next
 						// warning therefore belongs to the alert after it. For example, with
 						// alerts at 09:30 and 10:00 and AlertPreWarning 5, the 09:25 warning
 						// schedules the next warning for 09:55.
-						int num2 = this._scheduledAlertTimes.FindIndex((DateTime x) => x.Equals(this._nextScheduledAlert));
-						if (num2 >= 0 && num2 < this._scheduledAlertTimes.Count - 1)
+						int alertIndex = this._scheduledAlertTimes.FindIndex((DateTime x) => x.Equals(this._nextScheduledAlert));
+						if (alertIndex >= 0 && alertIndex < this._scheduledAlertTimes.Count - 1)
 						{
-							this._nextScheduledAlertWarning = this._scheduledAlertTimes[num2 + 1].AddMinutes(-(double)this._options.AlertPreWarning);
+							this._nextScheduledAlertWarning = this._scheduledAlertTimes[alertIndex + 1].AddMinutes(-(double)this._options.AlertPreWarning);
 						}
 						else
 						{
@@ -139,12 +139,12 @@ namespace DorvoLor.Lib
 			// Three indicators share the width, with 30 px margins and integer division. For
 			// example, a width of 960 gives (930 / 3) - 30 = 280. Forms narrower than 123 px give
 			// 0 or less and leave the indicators unchanged.
-			int num = checked(unchecked((size.Width - 30) / 3) - 30);
-			if (num > 0)
+			int indicatorWidth = checked(unchecked((size.Width - 30) / 3) - 30);
+			if (indicatorWidth > 0)
 			{
 				foreach (ToolStripIndicator toolStripIndicator in this._indicators)
 				{
-					toolStripIndicator.ResizeIndicator(num);
+					toolStripIndicator.ResizeIndicator(indicatorWidth);
 				}
 			}
 		}
@@ -616,24 +616,24 @@ namespace DorvoLor.Lib
 				{
 					// The expected form is name:host or name:host:port, and the port defaults to
 					// 8080. A port that is not a number makes int.Parse throw, which is logged.
-					string[] array = this._options.SoundDevice.Split(new char[]
+					string[] parts = this._options.SoundDevice.Split(new char[]
 					{
 						':'
 					});
-					string text = array[1];
+					string host = parts[1];
 					int port = 8080;
 					checked
 					{
-						if (array.Length == 3)
+						if (parts.Length == 3)
 						{
-							port = int.Parse(array[2]);
+							port = int.Parse(parts[2]);
 						}
 						// _lastStream holds only the host and is set only after CreateStream
 						// succeeds. A stream is therefore made again only when the host changes,
 						// or when the last attempt failed.
-						if (!text.Equals(this._lastStream) && this._soundOutputDevice.CreateStream(text, port))
+						if (!host.Equals(this._lastStream) && this._soundOutputDevice.CreateStream(host, port))
 						{
-							this._lastStream = text;
+							this._lastStream = host;
 						}
 					}
 				}
