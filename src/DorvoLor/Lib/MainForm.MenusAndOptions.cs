@@ -161,10 +161,9 @@ namespace DorvoLor.Lib
 					{
 						priceData.Volume = 0.0;
 					}
-					object animationLock = AnimationLock;
 					// The animation list is shared with other users of AnimationLock, so it is
 					// only changed under that lock.
-					lock (animationLock)
+					lock (AnimationLock)
 					{
 						this._animationList.Clear();
 					}
@@ -172,10 +171,9 @@ namespace DorvoLor.Lib
 				}
 				else
 				{
-					object animationLock2 = AnimationLock;
 					// This is also cleared when sounds are turned back on, so entries left from
 					// the disabled period are not replayed.
-					lock (animationLock2)
+					lock (AnimationLock)
 					{
 						this._animationList.Clear();
 					}
@@ -652,9 +650,8 @@ namespace DorvoLor.Lib
 				this.ClearVolumeProfileView();
 				if (this._options.VolumeProfileEnabled || this._options.VolumeProfileTextEnabled)
 				{
-					object vpLock = this._volumeProfile.VpLock;
 					// The profile is rebuilt under VpLock, which guards _volumeProfile.
-					lock (vpLock)
+					lock (this._volumeProfile.VpLock)
 					{
 						this.UpdateVolumeProfile();
 					}
@@ -706,8 +703,7 @@ namespace DorvoLor.Lib
 						this.InitializeVolumeProfile();
 						if (!this._options.EqualizerEnabled)
 						{
-							object animationLock = AnimationLock;
-							lock (animationLock)
+							lock (AnimationLock)
 							{
 								this._animationList.Clear();
 							}
