@@ -195,22 +195,22 @@ namespace DorvoLor.Lib
 				{
 					if (this.dataGridView1.Columns["ColAlert"] != null)
 					{
-						DataGridViewColumn dataGridViewColumn = this.dataGridView1.Columns["ColAlert"];
-						if (dataGridViewColumn != null)
+						DataGridViewColumn alertColumn = this.dataGridView1.Columns["ColAlert"];
+						if (alertColumn != null)
 						{
 							// Drawing the column in the selection colour marks alerts as off.
 							// Turning alerts on restores the grid's normal background.
-							dataGridViewColumn.DefaultCellStyle.BackColor = this.dataGridView1.DefaultCellStyle.SelectionBackColor;
+							alertColumn.DefaultCellStyle.BackColor = this.dataGridView1.DefaultCellStyle.SelectionBackColor;
 						}
 						this._alertSoundsEnabled = false;
 					}
 				}
 				else if (this.dataGridView1.Columns["ColAlert"] != null)
 				{
-					DataGridViewColumn dataGridViewColumn3 = this.dataGridView1.Columns["ColAlert"];
-					if (dataGridViewColumn3 != null)
+					DataGridViewColumn alertColumn = this.dataGridView1.Columns["ColAlert"];
+					if (alertColumn != null)
 					{
-						dataGridViewColumn3.DefaultCellStyle.BackColor = this.dataGridView1.DefaultCellStyle.BackColor;
+						alertColumn.DefaultCellStyle.BackColor = this.dataGridView1.DefaultCellStyle.BackColor;
 					}
 					this._alertSoundsEnabled = true;
 				}
@@ -681,18 +681,18 @@ namespace DorvoLor.Lib
 				Font font = new Font("Arial", (float)this._options.TextSize, FontStyle.Bold);
 				this.dataGridView1.DefaultCellStyle.Font = font;
 				this.dataGridView1.RowTemplate.Height = this._options.RowHeight;
-				int num = 0;
+				int rowIndex = 0;
 				checked
 				{
 					int count = this.dataGridView1.Rows.Count;
 					// RowTemplate affects only rows added later, so existing rows are restyled one
 					// by one.
-					while (num < count)
+					while (rowIndex < count)
 					{
-						this.dataGridView1.Rows[num].Cells["ColPrice"].Style.BackColor = this._options.BackgroundColor;
-						this.dataGridView1.Rows[num].Cells["ColPrice"].Style.ForeColor = this._options.PriceColor;
-						this.dataGridView1.Rows[num].Height = this._options.RowHeight;
-						num++;
+						this.dataGridView1.Rows[rowIndex].Cells["ColPrice"].Style.BackColor = this._options.BackgroundColor;
+						this.dataGridView1.Rows[rowIndex].Cells["ColPrice"].Style.ForeColor = this._options.PriceColor;
+						this.dataGridView1.Rows[rowIndex].Height = this._options.RowHeight;
+						rowIndex++;
 					}
 					this.dataGridView1.Refresh();
 					this.InitializeEqualizerMode();
