@@ -20,17 +20,17 @@ namespace DorvoLor.Lib
                 float first = _clock2.Time;
                 // "Handle" is followed by a 30 gap, every other part by 80. For {"40", "Handle",
                 // "20"} the parts play at 0, 80 and 110, and the callback fires at 190.
-                int num = 0;
+                int delay = 0;
                 // Empty entries are skipped and add no gap.
                 foreach (string str in from alert in alerts where !string.IsNullOrEmpty(alert) select alert)
                 {
-                    SendAlert(str, vol, num);
+                    SendAlert(str, vol, delay);
                     if (str.Equals("Handle"))
-                        num += 30;
+                        delay += 30;
                     else
-                        num += 80;
+                        delay += 80;
                 }
-                _clock2.Schedule(new CallbackMessage(CallbackHandlerClockSquawkEvents, first + num));
+                _clock2.Schedule(new CallbackMessage(CallbackHandlerClockSquawkEvents, first + delay));
                 _squawkHandshake = true;
             }
             catch (Exception ex)
@@ -47,43 +47,43 @@ namespace DorvoLor.Lib
                 // Offset of the next part. It is stepped by the length of the part just queued:
                 // 1→30, 2→40, 3→50, 4 or more→70. For {"1", "25", ""} the parts play at 0 and 30,
                 // "Traded" at 70, and the release callback fires at 115.
-                int second = 0;
+                int delay = 0;
                 foreach (string alert in alerts)
                 {
                     if (!string.IsNullOrEmpty(alert))
                     {
-                        SendAlert(alert, volume, second);
+                        SendAlert(alert, volume, delay);
                         // Each continue moves on to the next alert in the foreach, not just out of
                         // the switch.
                         switch (alert.Length)
                         {
                             case 1:
-                                second += 30;
+                                delay += 30;
                                 continue;
                             case 2:
-                                second += 40;
+                                delay += 40;
                                 continue;
                             case 3:
-                                second += 50;
+                                delay += 50;
                                 continue;
                             case 4:
-                                second += 70;
+                                delay += 70;
                                 continue;
                             default:
-                                second += 70;
+                                delay += 70;
                                 continue;
                         }
                     }
                     // Reached only at the first empty entry. "Traded" follows the spoken parts and
                     // the loop stops, so entries after the empty one are ignored. Without an empty
                     // entry "Traded" is never played.
-                    SendAlert("Traded", volume, second);
-                    second += 45;
+                    SendAlert("Traded", volume, delay);
+                    delay += 45;
                     break;
                 }
                 // Clears _squawkActive only after the last part has sounded, so the squawk timer
                 // can't start another announcement over this one.
-                _clock2.Schedule(new CallbackMessage(CallbackHandlerClockVolumeAlertEvents, first + second));
+                _clock2.Schedule(new CallbackMessage(CallbackHandlerClockVolumeAlertEvents, first + delay));
             }
             catch (Exception ex)
             {
