@@ -344,8 +344,8 @@ namespace DorvoLor.Lib
                                 // doesn't build up floating-point drift. The alert flag is taken
                                 // from AlertsList within EPSILON.
                                 double newPrice = Math.Round(locPrice - _tickSize * i, 8);
-                                var backColor = AlertsList.FindIndex(x => Math.Abs(x - newPrice) < EPSILON) >= 0;
-                                _priceList.Add(new PriceData(newPrice, 0, backColor));
+                                var isAlert = AlertsList.FindIndex(x => Math.Abs(x - newPrice) < EPSILON) >= 0;
+                                _priceList.Add(new PriceData(newPrice, 0, isAlert));
                                 // Extension stops after the row at zero is added. With a bottom
                                 // price of 0.03 and a tick of 0.01, this adds 0.02, 0.01 and 0.00.
                                 if (Math.Abs(Math.Round(locPrice - _tickSize * i, 7) - 0) < EPSILON)
@@ -369,8 +369,8 @@ namespace DorvoLor.Lib
                         for (int i = 1; i <= 100; i++)
                         {
                             double newPrice = Math.Round(locPrice + _tickSize * i, 8);
-                            var backColor = AlertsList.FindIndex(x => Math.Abs(x - newPrice) < EPSILON) >= 0;
-                            _priceList.Insert(0, new PriceData(newPrice, 0, backColor));
+                            var isAlert = AlertsList.FindIndex(x => Math.Abs(x - newPrice) < EPSILON) >= 0;
+                            _priceList.Insert(0, new PriceData(newPrice, 0, isAlert));
                         }
                         // 100 rows were inserted above, so the view is moved down by 100 to keep
                         // the same rows on screen.
