@@ -1168,7 +1168,7 @@ namespace DorvoLor.Lib
             this.toolStripButton2.Size = new System.Drawing.Size(23, 22);
             this.toolStripButton2.Text = "?";
             this.toolStripButton2.ToolTipText = "Help";
-            this.toolStripButton2.Click += new System.EventHandler(this.LabelQuickHelpClick);
+            this.toolStripButton2.Click += new System.EventHandler(this.ToolStripButtonHelpClick);
             // 
             // timerEqualizer
             // 

@@ -319,11 +319,11 @@ namespace DorvoLor.Lib
         }
 
         /// <summary>
-        /// Called when labelQuickHelp is clicked.
+        /// Called when the help button on the tool strip is clicked.
         /// </summary>
         /// <param name="sender">Caller object.</param>
         /// <param name="e">Class EventArgs type, not used.</param>
-        public void LabelQuickHelpClick(object sender, EventArgs e)
+        public void ToolStripButtonHelpClick(object sender, EventArgs e)
         {
             try
             {
