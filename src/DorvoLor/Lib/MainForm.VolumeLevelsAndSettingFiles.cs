@@ -591,7 +591,7 @@ namespace DorvoLor.Lib
         {
             // Joins the two selections, so "Bid" and "Ask" give "BidAsk". A missing selection adds
             // nothing, and the key then matches no case.
-            var device = (string)comboBoxLeftSpeaker.SelectedItem + (string)comboBoxRightSpeaker.SelectedItem;
+            var speakerPair = (string)comboBoxLeftSpeaker.SelectedItem + (string)comboBoxRightSpeaker.SelectedItem;
 
             // With stereo off the combo boxes are ignored, and bid and ask get the same value.
             if (!checkBoxStereo.Checked)
@@ -609,7 +609,7 @@ namespace DorvoLor.Lib
                 return;
             }
 
-            switch (device)
+            switch (speakerPair)
             {
                 case "BidBid":
                     this._bidSpeaker = 3;
