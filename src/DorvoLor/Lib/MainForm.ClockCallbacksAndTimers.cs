@@ -464,70 +464,70 @@ namespace DorvoLor.Lib
                 // announcement.
                 int countBid = countNewHigherBid - countNewLowerBid;
                 int countOffer = countNewHigherOffer - countNewLowerOffer;
-                InsideMarketEvent event1;
-                InsideMarketEvent event2;
+                InsideMarketEvent insideEvent;
+                InsideMarketEvent priceAnnouncement;
                 if (countBid > 0 && countOffer > 0)
                 {
                     if (countOffer == countBid)
                     {
-                        event1 = InsideMarketEvent.OfferLifted;
-                        event2 = InsideMarketEvent.BidPriceAnnounce;
+                        insideEvent = InsideMarketEvent.OfferLifted;
+                        priceAnnouncement = InsideMarketEvent.BidPriceAnnounce;
                     }
                     else
                     {
-                        event1 = InsideMarketEvent.OfferPulled;
-                        event2 = InsideMarketEvent.AskPriceAnnounce;
+                        insideEvent = InsideMarketEvent.OfferPulled;
+                        priceAnnouncement = InsideMarketEvent.AskPriceAnnounce;
                     }
                 }
                 else if (countBid < 0 && countOffer < 0)
                 {
                     if (countBid == countOffer)
                     {
-                        event1 = InsideMarketEvent.BidTaken;
-                        event2 = InsideMarketEvent.AskPriceAnnounce;
+                        insideEvent = InsideMarketEvent.BidTaken;
+                        priceAnnouncement = InsideMarketEvent.AskPriceAnnounce;
                     }
                     else
                     {
-                        event1 = InsideMarketEvent.BidPulled;
-                        event2 = InsideMarketEvent.BidPriceAnnounce;
+                        insideEvent = InsideMarketEvent.BidPulled;
+                        priceAnnouncement = InsideMarketEvent.BidPriceAnnounce;
                     }
                 }
                 else if (countBid > 0 && countOffer == 0)
                 {
-                    event1 = InsideMarketEvent.NewBid;
-                    event2 = InsideMarketEvent.BidPriceAnnounce;
+                    insideEvent = InsideMarketEvent.NewBid;
+                    priceAnnouncement = InsideMarketEvent.BidPriceAnnounce;
                 }
                 else if (countBid < 0 && countOffer == 0)
                 {
-                    event1 = InsideMarketEvent.BidPulled;
-                    event2 = InsideMarketEvent.BidPriceAnnounce;
+                    insideEvent = InsideMarketEvent.BidPulled;
+                    priceAnnouncement = InsideMarketEvent.BidPriceAnnounce;
                 }
                 else if (countOffer < 0 && countBid == 0)
                 {
-                    event1 = InsideMarketEvent.NewOffer;
-                    event2 = InsideMarketEvent.AskPriceAnnounce;
+                    insideEvent = InsideMarketEvent.NewOffer;
+                    priceAnnouncement = InsideMarketEvent.AskPriceAnnounce;
                 }
                 else if (countOffer > 0 && countBid == 0)
                 {
-                    event1 = InsideMarketEvent.OfferPulled;
-                    event2 = InsideMarketEvent.AskPriceAnnounce;
+                    insideEvent = InsideMarketEvent.OfferPulled;
+                    priceAnnouncement = InsideMarketEvent.AskPriceAnnounce;
                 }
                 else
                 {
                     // Opposite moves and no net change end here. Unknown never queues a price
-                    // announcement, so event2 has no effect.
-                    event1 = InsideMarketEvent.Unknown;
-                    event2 = _lastInsideEvent >= InsideMarketEvent.NewBid ? InsideMarketEvent.BidPulled : InsideMarketEvent.OfferPulled;
+                    // announcement, so priceAnnouncement has no effect.
+                    insideEvent = InsideMarketEvent.Unknown;
+                    priceAnnouncement = _lastInsideEvent >= InsideMarketEvent.NewBid ? InsideMarketEvent.BidPulled : InsideMarketEvent.OfferPulled;
                 }
                 // Relies on enum order: only squawk modes ranked above the first one after Off
                 // queue the price.
-                if (_options.Squawk > SquawkMode.Off + 1 && event1 != InsideMarketEvent.Unknown)
+                if (_options.Squawk > SquawkMode.Off + 1 && insideEvent != InsideMarketEvent.Unknown)
                 {
-                    _priceToAnnounce = event2;
+                    _priceToAnnounce = priceAnnouncement;
                 }
                 // Remembered for the fallback above.
-                _lastInsideEvent = event1;
-                return event1;
+                _lastInsideEvent = insideEvent;
+                return insideEvent;
             }
             catch (Exception ex)
             {
