@@ -743,9 +743,9 @@ namespace DorvoLor.Lib
                     UpdateDataGrid(minTickPrice);
                     _dataGridShown = true;
 
-                    var rowToUpdateTest =
+                    var rowToUpdate =
                         _priceList.FirstOrDefault(x => Math.Abs(x.Price - lastTickPrice) < EPSILON);
-                    _lastGridViewIndex = _priceList.IndexOf(rowToUpdateTest);
+                    _lastGridViewIndex = _priceList.IndexOf(rowToUpdate);
 
                     // Repaints the price cell only when the trade row has moved and
                     // _lastTradeCellIndex is -1. The previous cell is invalidated too, so its
@@ -789,10 +789,10 @@ namespace DorvoLor.Lib
             try
             {
                 // Updates at prices not on the ladder are ignored.
-                var rowToUpdateTest = _priceList.FirstOrDefault(x => Math.Abs(x.Price - insideMarketUpdate.Price) < EPSILON);
+                var rowToUpdate = _priceList.FirstOrDefault(x => Math.Abs(x.Price - insideMarketUpdate.Price) < EPSILON);
                 int lastGridViewRowIndex = -1;
-                if (rowToUpdateTest != null)
-                    lastGridViewRowIndex = _priceList.IndexOf(rowToUpdateTest);
+                if (rowToUpdate != null)
+                    lastGridViewRowIndex = _priceList.IndexOf(rowToUpdate);
                 else 
                     return;
                 if (dataGridView1 == null)
