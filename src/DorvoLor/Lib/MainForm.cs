@@ -492,8 +492,8 @@ namespace DorvoLor.Lib
           {
             // Applying the items in ascending DisplayIndex order keeps positions that are already
             // assigned from being shifted by later moves.
-            IEnumerable<ColumnOrderItem> obyDtPrice = from i in columnOrder orderby i.DisplayIndex select i;
-            foreach (ColumnOrderItem column in obyDtPrice)
+            IEnumerable<ColumnOrderItem> byDisplayIndex = from i in columnOrder orderby i.DisplayIndex select i;
+            foreach (ColumnOrderItem column in byDisplayIndex)
             {
               dataGridView1.Columns[column.ColumnIndex].DisplayIndex = column.DisplayIndex;
               dataGridView1.Columns[column.ColumnIndex].Visible = column.Visible;
