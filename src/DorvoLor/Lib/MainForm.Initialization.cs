@@ -688,7 +688,7 @@ namespace DorvoLor.Lib
                 upDownDurationMain.Value = NoteDuration == 0 ? upDownDurationMain.Minimum : NoteDuration;
                 upDownAutoCenterTicks.Value = AutoCenter == 0 ? upDownAutoCenterTicks.Minimum : AutoCenter;
                 upDownTimeWindow.Value = TimeWindow == 0 ? upDownTimeWindow.Minimum : TimeWindow;
-                upDownDurationAlert.Value = AlertDuration == 0 ? upDownDurationAlert.Minimum : (decimal)AlertDuration;
+                upDownDurationAlert.Value = AlertDuration == 0 ? upDownDurationAlert.Minimum : AlertDuration;
                 trackBarGlobalVol.Value = _options.GlobalVolume;
 
                 SetVolumeSettings();
