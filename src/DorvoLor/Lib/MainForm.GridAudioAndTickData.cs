@@ -425,34 +425,34 @@ namespace DorvoLor.Lib
 
         /// <summary>
         /// bidAsk selects the target: 0 is bid, 1 is ask, 2 is alerts, and any other value is
-        /// ignored. iNumber is 1-based, while Midi.Channel is 0-based, so channel number 1 is
+        /// ignored. channelNumber is 1-based, while Midi.Channel is 0-based, so channel number 1 is
         /// stored as Midi.Channel 0.
         /// </summary>
-        private void SetChannels(int bidAsk, int iNumber)
+        private void SetChannels(int bidAsk, int channelNumber)
         {
             try
             {
-                var chanInt = (Midi.Channel)(iNumber - 1);
+                var channel = (Midi.Channel)(channelNumber - 1);
 
                 switch (bidAsk)
                 {
                     case 0:
                     {
-                        _noteChanBid = chanInt;
+                        _noteChanBid = channel;
                         Logger.AddLog(Logging.LogEntryType.Debug, string.Format("Opened {1} Bid Channel: {0}", _noteChanBid, _soundOutputDevice.Name));
                         break;
                     }
 
                     case 1:
                     {
-                        _noteChanAsk = chanInt;
+                        _noteChanAsk = channel;
                         Logger.AddLog(Logging.LogEntryType.Debug, string.Format("Opened {1} Ask Channel: {0}", _noteChanAsk, _soundOutputDevice.Name)); 
                         break;
                     }
 
                     case 2:
                     {
-                        _noteChanAlerts = chanInt;
+                        _noteChanAlerts = channel;
                         Logger.AddLog(Logging.LogEntryType.Debug, string.Format("Opened {1} Alerts Channel: {0}", _noteChanAlerts, _soundOutputDevice.Name)); 
                         break;
                     }
