@@ -127,7 +127,7 @@ namespace DorvoLor.Lib
                 var combinedMin = (_options.CombinedTradeSoundMode != TradeSoundMode.Any);
                 // The Any mode starts at 0 so that Math.Max picks the loudest control. The other
                 // modes start at the global volume so that Math.Min can only lower it.
-                var globalVolume = combinedMin ? _options.GlobalVolume : 0; //start Min with defaults (from Global combined sounds)
+                var combinedVolume = combinedMin ? _options.GlobalVolume : 0; //start Min with defaults (from Global combined sounds)
 
                 #region Volume at Price
 
@@ -140,7 +140,7 @@ namespace DorvoLor.Lib
                     {
                         // Volume at Price runs first, so it assigns directly. In the minimum modes
                         // this replaces the global volume instead of being capped by it.
-                        globalVolume = vapVol;
+                        combinedVolume = vapVol;
                         alarmTriggered = true;
                     }
 
@@ -166,7 +166,7 @@ namespace DorvoLor.Lib
                     var vitVol = VolumeControl(volumeValue, _options.VolInTimeVolumeSettings, out state);
                     if(vitVol >= 0)
                     {
-                        globalVolume = combinedMin ? Math.Min(vitVol, globalVolume) : Math.Max(vitVol, globalVolume); 
+                        combinedVolume = combinedMin ? Math.Min(vitVol, combinedVolume) : Math.Max(vitVol, combinedVolume); 
                         alarmTriggered = true;
                     }
 
@@ -187,7 +187,7 @@ namespace DorvoLor.Lib
                     var smartVol = VolumeControl(_smartVolume, _options.SmartVolumeSettings, out state);
                     if(smartVol >= 0)
                     {
-                        globalVolume = combinedMin ? Math.Min(smartVol, globalVolume) : Math.Max(smartVol, globalVolume);
+                        combinedVolume = combinedMin ? Math.Min(smartVol, combinedVolume) : Math.Max(smartVol, combinedVolume);
                         alarmTriggered = true;
                     }
 
@@ -211,7 +211,7 @@ namespace DorvoLor.Lib
                     var fixedVol = VolumeControl(_volumeProfileAtPrice, _options.VpVolumeSettings, out state);
                     if (fixedVol >= 0)
                     {
-                        globalVolume = combinedMin ? Math.Min(fixedVol, globalVolume) : Math.Max(fixedVol, globalVolume);
+                        combinedVolume = combinedMin ? Math.Min(fixedVol, combinedVolume) : Math.Max(fixedVol, combinedVolume);
                         alarmTriggered = true;
                     }
 
@@ -237,7 +237,7 @@ namespace DorvoLor.Lib
                     var relativeVol = VolumeControl(_volumeProfileAtPrice, _options.RelativeVpVolumeSettings, out state);
                     if(relativeVol >= 0)
                     {
-                        globalVolume = combinedMin ? Math.Min(relativeVol, globalVolume) : Math.Max(relativeVol, globalVolume);   
+                        combinedVolume = combinedMin ? Math.Min(relativeVol, combinedVolume) : Math.Max(relativeVol, combinedVolume);   
                         alarmTriggered = true;
                     }
                    
@@ -268,7 +268,7 @@ namespace DorvoLor.Lib
                                 if(_autoVolume > _volumeAnalysisSeries.LowerQuartileValue && _autoVolume < _volumeAnalysisSeries.UpperQuartileValue)
                                     autoVol = _options.AutoBelowMinVolume;
 
-                                globalVolume = combinedMin ? Math.Min(autoVol, globalVolume) : Math.Max(autoVol, globalVolume); 
+                                combinedVolume = combinedMin ? Math.Min(autoVol, combinedVolume) : Math.Max(autoVol, combinedVolume); 
                                 alarmTriggered = true;
                             }
                         }
@@ -282,7 +282,7 @@ namespace DorvoLor.Lib
                                 if(_autoVolume < _options.AutoVolumeSettings.MinimumThreshold)
                                     autoVol = _options.AutoBelowMinVolume;
 
-                                globalVolume = combinedMin ? Math.Min(autoVol, globalVolume) : Math.Max(autoVol, globalVolume);   
+                                combinedVolume = combinedMin ? Math.Min(autoVol, combinedVolume) : Math.Max(autoVol, combinedVolume);   
                                 alarmTriggered = true;
                             }
                         }
@@ -310,7 +310,7 @@ namespace DorvoLor.Lib
 
                     if(bidOffer >= 0)
                     {
-                        globalVolume = combinedMin ? Math.Min(bidOffer, globalVolume) : Math.Max(bidOffer, globalVolume);
+                        combinedVolume = combinedMin ? Math.Min(bidOffer, combinedVolume) : Math.Max(bidOffer, combinedVolume);
                         alarmTriggered = true;
                     }
 
@@ -334,9 +334,9 @@ namespace DorvoLor.Lib
                         // only if an earlier control triggered. Example: size 5 with minimum 10
                         // gives 0.
                         if(_options.CombinedTradeSoundMode == 0)
-                            globalVolume = _timeSalesSize < _options.TimeSalesVolumeSettings.MinimumThreshold ? 0 : Math.Max(timeSalesVol, (alarmTriggered ? globalVolume : 0));
+                            combinedVolume = _timeSalesSize < _options.TimeSalesVolumeSettings.MinimumThreshold ? 0 : Math.Max(timeSalesVol, (alarmTriggered ? combinedVolume : 0));
                         else
-                            globalVolume = combinedMin ? Math.Min(timeSalesVol, globalVolume) : Math.Max(timeSalesVol, globalVolume);
+                            combinedVolume = combinedMin ? Math.Min(timeSalesVol, combinedVolume) : Math.Max(timeSalesVol, combinedVolume);
 
                         alarmTriggered = true;
                     }
@@ -352,7 +352,7 @@ namespace DorvoLor.Lib
                 #endregion
 
                 // If no control triggered, the trade plays at the global volume.
-                return !alarmTriggered ? _options.GlobalVolume : globalVolume; 
+                return !alarmTriggered ? _options.GlobalVolume : combinedVolume; 
             }
            catch(Exception ex)
             {
