@@ -132,7 +132,7 @@ namespace DorvoLor.Lib
                 #region Volume at Price
 
                 if(_options.VolAtPriceVolumeSettings.EnableTradeSounds ||
-                   _options.VolAtPriceVolumeSettings.VolumeAlertMode > 0)
+                   _options.VolAtPriceVolumeSettings.VolumeAlertMode > VolumeAlertMode.Off)
                 {
                     int state;
                     var vapVol = VolumeControl(_volumeAtPrice, _options.VolAtPriceVolumeSettings, out state);
@@ -145,7 +145,7 @@ namespace DorvoLor.Lib
                     }
 
                     // alert announcements
-                    if(_options.VolAtPriceVolumeSettings.VolumeAlertMode > 0) 
+                    if(_options.VolAtPriceVolumeSettings.VolumeAlertMode > VolumeAlertMode.Off) 
                         VolumeAlertHandling(state, _volumeAtPriceState, VolumeControlMode.VolumeAtPrice, _volumeAtPrice, sound.Price);             
 
                     _volumeAtPriceState = state;
@@ -156,7 +156,7 @@ namespace DorvoLor.Lib
                 #region Volume in Time
 
                 if(_options.VolInTimeVolumeSettings.EnableTradeSounds ||
-                   _options.VolInTimeVolumeSettings.VolumeAlertMode > 0)
+                   _options.VolInTimeVolumeSettings.VolumeAlertMode > VolumeAlertMode.Off)
                 {
                     int state;
                     // In delta mode the magnitude of the delta drives the level, so -500 and +500
@@ -170,7 +170,7 @@ namespace DorvoLor.Lib
                         alarmTriggered = true;
                     }
 
-                    if(_options.VolInTimeVolumeSettings.VolumeAlertMode > 0) 
+                    if(_options.VolInTimeVolumeSettings.VolumeAlertMode > VolumeAlertMode.Off) 
                         VolumeAlertHandling(state, _volumeInTimeState, VolumeControlMode.VolumeInTime, _volumeInTime, sound.Price);      
 
                     _volumeInTimeState = state;
@@ -181,7 +181,7 @@ namespace DorvoLor.Lib
                 #region Smart Volume
 
                 if(_options.SmartVolumeSettings.EnableTradeSounds ||
-                   _options.SmartVolumeSettings.VolumeAlertMode > 0)
+                   _options.SmartVolumeSettings.VolumeAlertMode > VolumeAlertMode.Off)
                 {
                     int state;
                     var smartVol = VolumeControl(_smartVolume, _options.SmartVolumeSettings, out state);
@@ -191,7 +191,7 @@ namespace DorvoLor.Lib
                         alarmTriggered = true;
                     }
 
-                    if(_options.SmartVolumeSettings.VolumeAlertMode > 0)
+                    if(_options.SmartVolumeSettings.VolumeAlertMode > VolumeAlertMode.Off)
                         VolumeAlertHandling(state, _smartVolumeProfiles[_smartVolumeIndex].FixedState, VolumeControlMode.SmartVolume, _smartVolume, sound.Price);
                         
                     // State is kept per smart profile, so switching _smartVolumeIndex compares
@@ -205,7 +205,7 @@ namespace DorvoLor.Lib
                 #region Volume Profile Fixed
 
                 if(_options.VpVolumeSettings.EnableTradeSounds ||
-                   _options.VpVolumeSettings.VolumeAlertMode > 0)
+                   _options.VpVolumeSettings.VolumeAlertMode > VolumeAlertMode.Off)
                 {
                     int state;
                     var fixedVol = VolumeControl(_volumeProfileAtPrice, _options.VpVolumeSettings, out state);
@@ -215,7 +215,7 @@ namespace DorvoLor.Lib
                         alarmTriggered = true;
                     }
 
-                    if(_options.VpVolumeSettings.VolumeAlertMode > 0) 
+                    if(_options.VpVolumeSettings.VolumeAlertMode > VolumeAlertMode.Off) 
                         VolumeAlertHandling(state, _volumeProfile.VP[_volumeProfile.Index].FixedState, VolumeControlMode.VolumeProfileFixed, _volumeProfileAtPrice, sound.Price);
 
                     // Fixed and relative profiles both write _lastVolumeProfileState. When both
@@ -229,7 +229,7 @@ namespace DorvoLor.Lib
                 #region Volume Profile Relative
 
                 if (_options.RelativeVpVolumeSettings.EnableTradeSounds ||
-                    _options.RelativeVpVolumeSettings.VolumeAlertMode > 0)
+                    _options.RelativeVpVolumeSettings.VolumeAlertMode > VolumeAlertMode.Off)
                 {
                     int state;
                     // The same volume-at-price value is used as for the fixed profile, but it is
@@ -241,7 +241,7 @@ namespace DorvoLor.Lib
                         alarmTriggered = true;
                     }
                    
-                    if(_options.RelativeVpVolumeSettings.VolumeAlertMode > 0) 
+                    if(_options.RelativeVpVolumeSettings.VolumeAlertMode > VolumeAlertMode.Off) 
                         VolumeAlertHandling(state, _volumeProfile.VP[_volumeProfile.Index].RelativeState, VolumeControlMode.VolumeProfileRelative, _volumeProfileAtPrice, sound.Price);
 
                     _volumeProfile.VP[_volumeProfile.Index].RelativeState = state;
@@ -250,7 +250,7 @@ namespace DorvoLor.Lib
                 #endregion
 
                 #region Auto Volume
-                if(_options.AutoVolumeSettings.EnableTradeSounds || _options.AutoVolumeSettings.VolumeAlertMode > 0)
+                if(_options.AutoVolumeSettings.EnableTradeSounds || _options.AutoVolumeSettings.VolumeAlertMode > VolumeAlertMode.Off)
                 {
                     // Auto control does nothing while its maximum threshold is 0 or less. Its
                     // state then keeps its last value.
@@ -287,7 +287,7 @@ namespace DorvoLor.Lib
                             }
                         }
 
-                        if(_options.AutoVolumeSettings.VolumeAlertMode > 0)
+                        if(_options.AutoVolumeSettings.VolumeAlertMode > VolumeAlertMode.Off)
                         {
                             VolumeAlertHandling(state, _autoVolumeState, VolumeControlMode.Auto, _autoVolume, sound.Price);
                         }
@@ -321,19 +321,19 @@ namespace DorvoLor.Lib
 
                 #region Time and Sales Size Alerts
 
-                if(_options.TimeSalesVolumeSettings.EnableTradeSounds || _options.TimeSalesVolumeSettings.VolumeAlertMode > 0)
+                if(_options.TimeSalesVolumeSettings.EnableTradeSounds || _options.TimeSalesVolumeSettings.VolumeAlertMode > VolumeAlertMode.Off)
                 {
                     int state;
                     var timeSalesVol = VolumeControl(_timeSalesSize, _options.TimeSalesVolumeSettings, out state);
 
                     if(timeSalesVol >= 0)
                     {
-                        // When the mode is 0, a size below the minimum threshold silences the
+                        // When the mode is Any, a size below the minimum threshold silences the
                         // trade even if other controls triggered. Otherwise the louder of the size
                         // volume and the combined volume applies, where the combined volume counts
                         // only if an earlier control triggered. Example: size 5 with minimum 10
                         // gives 0.
-                        if(_options.CombinedTradeSoundMode == 0)
+                        if(_options.CombinedTradeSoundMode == TradeSoundMode.Any)
                             combinedVolume = _timeSalesSize < _options.TimeSalesVolumeSettings.MinimumThreshold ? 0 : Math.Max(timeSalesVol, (alarmTriggered ? combinedVolume : 0));
                         else
                             combinedVolume = combinedMin ? Math.Min(timeSalesVol, combinedVolume) : Math.Max(timeSalesVol, combinedVolume);
@@ -343,7 +343,7 @@ namespace DorvoLor.Lib
 
                     // Must run before _timeSalesState is updated below, because the OnSizeChange
                     // check compares against the previous state.
-                    if(_options.TimeSalesVolumeSettings.VolumeAlertMode > 0)
+                    if(_options.TimeSalesVolumeSettings.VolumeAlertMode > VolumeAlertMode.Off)
                         TimeSalesAlertHandling(state, bidOrAsk, (int)_timeSalesSize, sound.Price);
 
                     _timeSalesState = state;
@@ -956,7 +956,7 @@ namespace DorvoLor.Lib
                     case VolumeControlMode.BidOfferVolume :
                     {
                         var state = 0;
-                        if(_options.BidOfferAlertSettings.VolumeAlertMode == 0)
+                        if(_options.BidOfferAlertSettings.VolumeAlertMode == VolumeAlertMode.Off)
                         { 
                           // With bid/offer alerts off, only the trade sound state exists, and it
                           // is always shown as the middle.

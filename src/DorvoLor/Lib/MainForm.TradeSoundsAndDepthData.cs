@@ -244,7 +244,7 @@ namespace DorvoLor.Lib
 
                 // Squawk takes only codes 1 to 29, and only while squawk is on and sound is not
                 // silenced.
-                if ((int)_options.Squawk != 0 && !_silence && insideEvent > 0 && insideEvent < 30)
+                if (_options.Squawk != SquawkMode.Off && !_silence && insideEvent > 0 && insideEvent < 30)
                 {
                     // Any reader of _squawkEventList must hold _padLock too.
                     lock (_padLock)
@@ -255,7 +255,7 @@ namespace DorvoLor.Lib
 
                 // Updates are queued for either the inside-market sounds or any nonzero volume
                 // alert mode, so volume alerts still get them with inside-market sounds off.
-                if (_options.InsideMarketEnabled || ((int)_options.BidOfferAlertSettings.VolumeAlertMode > 0))
+                if (_options.InsideMarketEnabled || (_options.BidOfferAlertSettings.VolumeAlertMode > VolumeAlertMode.Off))
                 {
                     var upd = new InsideMarketUpdate() { Event = (InsideMarketEvent)insideEvent, Price = eventPrice, Volume = vol };
 

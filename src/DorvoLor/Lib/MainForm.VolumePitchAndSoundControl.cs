@@ -562,7 +562,7 @@ namespace DorvoLor.Lib
 
                 // State -1 means alerts are off for this mode, which differs from 0, meaning no
                 // band was reached.
-                if (volumeSettings.VolumeAlertMode == 0)
+                if (volumeSettings.VolumeAlertMode == VolumeAlertMode.Off)
                 {
                     state = -1;
                 }
@@ -758,7 +758,7 @@ namespace DorvoLor.Lib
                 VolumeInTimeControl(price, tickVol, timeStamp, atBid);
 
                 //prevent counting offline
-                if (_options.SmartVolumeSettings.EnableTradeSounds || _options.SmartVolumeSettings.VolumeAlertMode > 0)
+                if (_options.SmartVolumeSettings.EnableTradeSounds || _options.SmartVolumeSettings.VolumeAlertMode > VolumeAlertMode.Off)
                 {
                     SmartVolumeControl(price, tickVol);
                 }
@@ -901,7 +901,7 @@ namespace DorvoLor.Lib
 
                     // Runs once per closed bucket, not per trade, so the auto thresholds move at
                     // most ten times a second.
-                    if (_options.AutoVolumeSettings.EnableTradeSounds || _options.AutoVolumeSettings.VolumeAlertMode > 0)
+                    if (_options.AutoVolumeSettings.EnableTradeSounds || _options.AutoVolumeSettings.VolumeAlertMode > VolumeAlertMode.Off)
                     {
                         AutoVolumeControl(_options.VolumeAccumulateMode == VolumeAccumulateMode.DeltaVolume ? _deltaVolumeInTime : _volumeInTime);
                     }
