@@ -718,46 +718,46 @@ namespace DorvoLor.Lib
                 if (_options.OnSizeChange && state == _timeSalesState) 
                     return;
                 
-                var atBid = false;
+                var atQuote = false;
 
                 // Codes 1 and 4 are bid-side: 1 is at the bid and 4 is below the bid. The others
-                // are offer-side: 0 is at the offer and any other is above the offer. In that
-                // branch the atBid variable holds "at offer".
+                // are offer-side: 0 is at the offer and any other is above the offer. atQuote
+                // tells a trade at the bid or offer from one beyond it.
                 if(bidOrAsk == 1 || bidOrAsk == 4) 
                 {
-                    atBid = bidOrAsk == 1;
+                    atQuote = bidOrAsk == 1;
                     switch (state)
                     {
                         case ((int) TradeSoundState.Disabled) :
-                            alert = atBid ? VolumeAlert.BelowMinimumSizeAtBid : VolumeAlert.BelowMinimumSizeBelowBid;
+                            alert = atQuote ? VolumeAlert.BelowMinimumSizeAtBid : VolumeAlert.BelowMinimumSizeBelowBid;
                             break;
                         case ((int) TradeSoundState.DefaultVolume) :
-                            alert = atBid ? VolumeAlert.MinimumSizeAtBid : VolumeAlert.MinimumSizeBelowBid;
+                            alert = atQuote ? VolumeAlert.MinimumSizeAtBid : VolumeAlert.MinimumSizeBelowBid;
                             break;
                         case ((int) TradeSoundState.FirstLevel) :
-                            alert = atBid ? VolumeAlert.MediumSizeAtBid : VolumeAlert.MediumSizeBelowBid;
+                            alert = atQuote ? VolumeAlert.MediumSizeAtBid : VolumeAlert.MediumSizeBelowBid;
                             break;
                         case ((int) TradeSoundState.SecondLevel) :
-                            alert = atBid ? VolumeAlert.MaximumSizeAtBid : VolumeAlert.MaximumSizeBelowBid;
+                            alert = atQuote ? VolumeAlert.MaximumSizeAtBid : VolumeAlert.MaximumSizeBelowBid;
                             break;
                     }
                 }
                 else
                 {
-                    atBid = bidOrAsk == 0;
+                    atQuote = bidOrAsk == 0;
                     switch (state)
                     {
                         case ((int) TradeSoundState.Disabled) :
-                            alert = atBid ? VolumeAlert.BelowMinimumSizeAtOffer : VolumeAlert.BelowMinimumSizeAboveOffer;
+                            alert = atQuote ? VolumeAlert.BelowMinimumSizeAtOffer : VolumeAlert.BelowMinimumSizeAboveOffer;
                             break;
                         case ((int) TradeSoundState.DefaultVolume) :
-                            alert = atBid ? VolumeAlert.MinimumSizeAtOffer : VolumeAlert.MinimumSizeAboveOffer;
+                            alert = atQuote ? VolumeAlert.MinimumSizeAtOffer : VolumeAlert.MinimumSizeAboveOffer;
                             break;
                         case ((int) TradeSoundState.FirstLevel) :
-                            alert = atBid ? VolumeAlert.MediumSizeAtOffer : VolumeAlert.MediumSizeAboveOffer;
+                            alert = atQuote ? VolumeAlert.MediumSizeAtOffer : VolumeAlert.MediumSizeAboveOffer;
                             break;
                         case ((int) TradeSoundState.SecondLevel) :
-                            alert = atBid ? VolumeAlert.MaximumSizeAtOffer : VolumeAlert.MaximumSizeAboveOffer;
+                            alert = atQuote ? VolumeAlert.MaximumSizeAtOffer : VolumeAlert.MaximumSizeAboveOffer;
                             break;
                     }
                 }
