@@ -810,18 +810,18 @@ namespace DorvoLor.Lib
                 // For example, a max of 10,000 with multipliers 1.0, 0.6 and 0.3 gives thresholds
                 // 10,000, 6,000 and 3,000, truncated to whole numbers.
                 double max = _volumeProfile.Max;
-                long minMaxMax = (long)(max * _options.VolumeProfileMaxMultipler);
-                long minMaxMid = (long)(max * _options.VolumeProflieMidMultiplier);
-                long minMaxMin = (long)(max * _options.VolumeProfileMinMultipler);
+                long maxThreshold = (long)(max * _options.VolumeProfileMaxMultipler);
+                long midThreshold = (long)(max * _options.VolumeProflieMidMultiplier);
+                long minThreshold = (long)(max * _options.VolumeProfileMinMultipler);
 
-                _options.RelativeVpVolumeSettings.MinimumThreshold = minMaxMin;
-                _options.RelativeVpVolumeSettings.MiddleThreshold = minMaxMid;
-                _options.RelativeVpVolumeSettings.MaximumThreshold = minMaxMax;
+                _options.RelativeVpVolumeSettings.MinimumThreshold = minThreshold;
+                _options.RelativeVpVolumeSettings.MiddleThreshold = midThreshold;
+                _options.RelativeVpVolumeSettings.MaximumThreshold = maxThreshold;
 
                 if (_options.VolumeMode == VolumeControlMode.VolumeProfileRelative)
                 {
                     // Blocks the calling thread until the UI thread shows the values.
-                    Invoke(new MethodInvoker(() => UpdateVolumeValues(minMaxMin, minMaxMid, minMaxMax)));
+                    Invoke(new MethodInvoker(() => UpdateVolumeValues(minThreshold, midThreshold, maxThreshold)));
                 }
             }
             catch (Exception ex)
@@ -872,8 +872,8 @@ namespace DorvoLor.Lib
                 // DateTime ticks are 100 ns, so dividing by 1,000,000 buckets trades into tenths
                 // of a second. Trades at 10:00:00.12 and 10:00:00.18 share a bucket; one at
                 // 10:00:00.21 starts a new one.
-                long nanoTime = (timeStamp.Ticks / 1000000);
-                if (nanoTime == _lastTimeStampTenths)
+                long timeStampTenths = (timeStamp.Ticks / 1000000);
+                if (timeStampTenths == _lastTimeStampTenths)
                 {
                     if (_options.VolumeAccumulateMode == VolumeAccumulateMode.DeltaVolume)
                     {
@@ -889,7 +889,7 @@ namespace DorvoLor.Lib
                     // finished bucket's totals. It also rebuilds _volumeInTime and
                     // _deltaVolumeInTime from the window, and the new bucket's volume is then
                     // added on top.
-                    ManageShortTermTs(price, _totalTenthsVolume, nanoTime, _totalTenthsDeltaVolume);
+                    ManageShortTermTs(price, _totalTenthsVolume, timeStampTenths, _totalTenthsDeltaVolume);
                     if (_options.VolumeAccumulateMode == VolumeAccumulateMode.DeltaVolume)
                     {
                         _totalTenthsDeltaVolume = atBid ? 0 - volume : volume;
@@ -897,7 +897,7 @@ namespace DorvoLor.Lib
                     }
                     _totalTenthsVolume = volume;
                     _volumeInTime = _volumeInTime + _totalTenthsVolume;
-                    _lastTimeStampTenths = nanoTime;
+                    _lastTimeStampTenths = timeStampTenths;
 
                     // Runs once per closed bucket, not per trade, so the auto thresholds move at
                     // most ten times a second.
@@ -930,7 +930,7 @@ namespace DorvoLor.Lib
                 // Rebuilds a DateTime at the start of the tenth from the bucket number that
                 // VolumeInTimeControl produced.
                 DateTime newDate = new DateTime(timeStamp * 1000000);
-                DateTime treshold = newDate.Subtract(TimeSpan.FromSeconds(TimeWindow));
+                DateTime threshold = newDate.Subtract(TimeSpan.FromSeconds(TimeWindow));
                 int count = _timeAndSalesList.Count - 1;
                 // With an empty list the running totals are left as they are and only the first
                 // entry is added.
@@ -945,7 +945,7 @@ namespace DorvoLor.Lib
                     // stay in time order. The entry being added below is not part of this sum.
                     for (; count >= 0; count--)
                     {
-                        if (_timeAndSalesList[count].Time.CompareTo(treshold) <= 0)
+                        if (_timeAndSalesList[count].Time.CompareTo(threshold) <= 0)
                         {
                             break;
                         }
@@ -992,7 +992,7 @@ namespace DorvoLor.Lib
                     int priceIndex = _smartVolumeProfiles.FindIndex(x => Math.Abs(x.Price - price) < EPSILON);
                     // Captured before the update so the trim step knows which price came before
                     // this trade.
-                    int tempIndex = _smartVolumeIndex;
+                    int prevIndex = _smartVolumeIndex;
                     if (priceIndex > -1) //if price found adjust volume
                     {
                         _smartVolumeProfiles[priceIndex].Vol += volume;
@@ -1007,7 +1007,7 @@ namespace DorvoLor.Lib
                         _smartVolume = volume;
                         _smartVolumeIndex = _smartVolumeProfiles.Count - 1;
                     }
-                    ManageSmartVolumeProfile(price, tempIndex); //pass previous index for animation box referencing
+                    ManageSmartVolumeProfile(price, prevIndex); //pass previous index for animation box referencing
                 }
             }
             catch (Exception ex)
@@ -1038,23 +1038,23 @@ namespace DorvoLor.Lib
                 {
                     double prevPrice = _smartVolumeProfiles[prevIndex].Price;
 
-                    int remove = _smartVolumeProfiles.Count;
+                    int lowestIndex = _smartVolumeProfiles.Count;
                     double lowestPrice = price;
 
                     double highestPrice = 0;
-                    int remove2 = 0;
+                    int highestIndex = 0;
                     _smartVolumeMax = 0;
                     for (int i = 0; i < _smartVolumeProfiles.Count; i++)
                     {
                         if (_smartVolumeProfiles[i].Price < lowestPrice && _smartVolumeProfiles[i].Vol > 0)
                         {
                             lowestPrice = _smartVolumeProfiles[i].Price;
-                            remove = i;
+                            lowestIndex = i;
                         }
                         if (_smartVolumeProfiles[i].Price > highestPrice && _smartVolumeProfiles[i].Vol > 0)
                         {
                             highestPrice = _smartVolumeProfiles[i].Price;
-                            remove2 = i;
+                            highestIndex = i;
                         }
                         if (_smartVolumeProfiles[i].Vol > _smartVolumeMax)
                         {
@@ -1066,13 +1066,13 @@ namespace DorvoLor.Lib
                     {
                         // Entries are zeroed rather than removed, so stored indexes stay valid and
                         // a revisited price reuses its slot.
-                        _smartVolumeProfiles[remove].Vol = 0;
-                        _smartVolumeProfiles[remove].FixedState = 0; // if remnant volume of old day
+                        _smartVolumeProfiles[lowestIndex].Vol = 0;
+                        _smartVolumeProfiles[lowestIndex].FixedState = 0; // if remnant volume of old day
                     }
                     else if (price < prevPrice)
                     {
-                        _smartVolumeProfiles[remove2].Vol = 0;
-                        _smartVolumeProfiles[remove2].FixedState = 0; // if remnant volume of old day
+                        _smartVolumeProfiles[highestIndex].Vol = 0;
+                        _smartVolumeProfiles[highestIndex].FixedState = 0; // if remnant volume of old day
                     }
                 }
             }
@@ -1203,11 +1203,11 @@ namespace DorvoLor.Lib
                     // Checks every tick skipped since the last trade, so a jump through an alert
                     // still counts. For example, from 100.00 to 100.75 with tick 0.25, it checks
                     // 100.25, 100.50 and 100.75.
-                    int numToOffer = (int)(Math.Abs(price - _lastTickPrice) / _tickSize);
+                    int ticksMoved = (int)(Math.Abs(price - _lastTickPrice) / _tickSize);
 
                     if (price > _lastTickPrice)
                     {
-                        for (int i = 1; i <= numToOffer; i++)
+                        for (int i = 1; i <= ticksMoved; i++)
                         {
                             double priceSearch = _lastTickPrice + (i * _tickSize);
                             if (AlertsList.FindIndex(p => Math.Abs(p - priceSearch) < EPSILON) >= 0)
@@ -1219,7 +1219,7 @@ namespace DorvoLor.Lib
                     }
                     if (price < _lastTickPrice)
                     {
-                        for (int i = 1; i <= numToOffer; i++)
+                        for (int i = 1; i <= ticksMoved; i++)
                         {
                             double priceSearch = _lastTickPrice - (i * _tickSize);
                             if (AlertsList.FindIndex(p => Math.Abs(p - priceSearch) < EPSILON) >= 0)
