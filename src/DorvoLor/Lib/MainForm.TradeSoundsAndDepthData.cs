@@ -377,14 +377,14 @@ namespace DorvoLor.Lib
                         }
                         else
                         {
-                            int plaaas2 = _alertSoundIndex - 93;
+                            int percussion = _alertSoundIndex - 93;
                             //c4
-                            _clock.Schedule(new PercussionMessage(_soundOutputDevice, (Percussion) plaaas2, _options.GlobalVolume, time));
-                            _clock.Schedule(new PercussionMessage(_soundOutputDevice, (Percussion) plaaas2, _options.GlobalVolume,
+                            _clock.Schedule(new PercussionMessage(_soundOutputDevice, (Percussion) percussion, _options.GlobalVolume, time));
+                            _clock.Schedule(new PercussionMessage(_soundOutputDevice, (Percussion) percussion, _options.GlobalVolume,
                                                                   time + _noteDuration + 10));
-                            _clock.Schedule(new PercussionMessage(_soundOutputDevice, (Percussion) plaaas2, _options.GlobalVolume,
+                            _clock.Schedule(new PercussionMessage(_soundOutputDevice, (Percussion) percussion, _options.GlobalVolume,
                                                                   time + _noteDuration + _noteDuration + 10));
-                            _clock.Schedule(new PercussionMessage(_soundOutputDevice, (Percussion) plaaas2, _options.GlobalVolume,
+                            _clock.Schedule(new PercussionMessage(_soundOutputDevice, (Percussion) percussion, _options.GlobalVolume,
                                                                   time + _noteDuration + _noteDuration + _noteDuration +10));
                         }
                         break;
@@ -443,11 +443,11 @@ namespace DorvoLor.Lib
                 {
                     // Percussion hits land at +10, +10+d and +10+2d, with the callback one
                     // duration after the last hit.
-                    int plaaas = _alertSoundIndex - 93;
-                    _clock.Schedule(new PercussionMessage(_soundOutputDevice, (Percussion) plaaas, _options.GlobalVolume, fTime + 10)); //c4
-                    _clock.Schedule(new PercussionMessage(_soundOutputDevice, (Percussion) plaaas, _options.GlobalVolume,
+                    int percussion = _alertSoundIndex - 93;
+                    _clock.Schedule(new PercussionMessage(_soundOutputDevice, (Percussion) percussion, _options.GlobalVolume, fTime + 10)); //c4
+                    _clock.Schedule(new PercussionMessage(_soundOutputDevice, (Percussion) percussion, _options.GlobalVolume,
                                                           fTime + 10 + _alertDuration));
-                    _clock.Schedule(new PercussionMessage(_soundOutputDevice, (Percussion) plaaas, _options.GlobalVolume,
+                    _clock.Schedule(new PercussionMessage(_soundOutputDevice, (Percussion) percussion, _options.GlobalVolume,
                                                           fTime + 10 + _alertDuration + _alertDuration));
                     _clock.Schedule(new CallbackMessage(CallbackHandlerClock1,
                                                         fTime + 10 + _alertDuration + _alertDuration + _alertDuration));
