@@ -566,7 +566,7 @@ namespace DorvoLor.Lib
         {
             try
             {
-                int plaaas = 5;
+                int pitchStep = 5;
                 switch (type.Next)
                 {
                     case VolumeAlert.BelowMinimumVolAtBid:
@@ -589,16 +589,16 @@ namespace DorvoLor.Lib
                         PlayVolumeAlertSequence(modeSettings, delay, 60, modeSettings.MinimumSoundLevel, true, true);
                         break;
                     case VolumeAlert.MiddleIncreasing:
-                        PlayVolumeAlertSequence(modeSettings, delay, 60 + plaaas, modeSettings.MiddleSoundLevel, true);
+                        PlayVolumeAlertSequence(modeSettings, delay, 60 + pitchStep, modeSettings.MiddleSoundLevel, true);
                         break;
                     case VolumeAlert.MiddleIncreasingSelling:
-                        PlayVolumeAlertSequence(modeSettings, delay, 60 + plaaas, modeSettings.MiddleSoundLevel, true, true);
+                        PlayVolumeAlertSequence(modeSettings, delay, 60 + pitchStep, modeSettings.MiddleSoundLevel, true, true);
                         break;
                     case VolumeAlert.MaximumIncreasing:
-                        PlayVolumeAlertSequence(modeSettings, delay, 60 + plaaas + plaaas, modeSettings.MaximumSoundLevel, true);
+                        PlayVolumeAlertSequence(modeSettings, delay, 60 + pitchStep + pitchStep, modeSettings.MaximumSoundLevel, true);
                         break;
                     case VolumeAlert.MaximumIncreasingSelling:
-                        PlayVolumeAlertSequence(modeSettings, delay, 60 + plaaas + plaaas, modeSettings.MaximumSoundLevel, true, true);
+                        PlayVolumeAlertSequence(modeSettings, delay, 60 + pitchStep + pitchStep, modeSettings.MaximumSoundLevel, true, true);
                         break;
                     case VolumeAlert.MinimumDecreasing:
                         // Decreasing alerts play one step quieter. Minimum drops to two thirds of
@@ -610,50 +610,50 @@ namespace DorvoLor.Lib
                         PlayVolumeAlertSequence(modeSettings, delay, 60, (modeSettings.MinimumSoundLevel * 2 / 3), false, true);
                         break;
                     case VolumeAlert.MiddleDecreasing:
-                        PlayVolumeAlertSequence(modeSettings, delay, 60 + plaaas, (modeSettings.MinimumSoundLevel));
+                        PlayVolumeAlertSequence(modeSettings, delay, 60 + pitchStep, (modeSettings.MinimumSoundLevel));
                         break;
                     case VolumeAlert.MiddleDecreasingSelling:
-                        PlayVolumeAlertSequence(modeSettings, delay, 60 + plaaas, (modeSettings.MinimumSoundLevel), false, true);
+                        PlayVolumeAlertSequence(modeSettings, delay, 60 + pitchStep, (modeSettings.MinimumSoundLevel), false, true);
                         break;
                     case VolumeAlert.MaximumDecreasing:
-                        PlayVolumeAlertSequence(modeSettings, delay, 60 + plaaas + plaaas, modeSettings.MiddleSoundLevel);
+                        PlayVolumeAlertSequence(modeSettings, delay, 60 + pitchStep + pitchStep, modeSettings.MiddleSoundLevel);
                         break;
                     case VolumeAlert.MaximumDecreasingSelling:
-                        PlayVolumeAlertSequence(modeSettings, delay, 60 + plaaas + plaaas, modeSettings.MiddleSoundLevel, false, true);
+                        PlayVolumeAlertSequence(modeSettings, delay, 60 + pitchStep + pitchStep, modeSettings.MiddleSoundLevel, false, true);
                         break;
                     case VolumeAlert.BelowMinimumSizeAtBid:
                     case VolumeAlert.BelowMinimumSizeBelowBid:
                         // Bid-side size alerts pass true as the last flag; offer-side ones leave
                         // it at its default.
-                        PlaySizeAlertSequence(delay, plaaas, type.Current, modeSettings.MinimumSoundLevel * 2 / 3, true);
+                        PlaySizeAlertSequence(delay, pitchStep, type.Current, modeSettings.MinimumSoundLevel * 2 / 3, true);
                         break;
                     case VolumeAlert.MinimumSizeAtBid:
                     case VolumeAlert.MinimumSizeBelowBid:
-                        PlaySizeAlertSequence(delay, plaaas, type.Current, modeSettings.MinimumSoundLevel, true);
+                        PlaySizeAlertSequence(delay, pitchStep, type.Current, modeSettings.MinimumSoundLevel, true);
                         break;
                     case VolumeAlert.MediumSizeAtBid:
                     case VolumeAlert.MediumSizeBelowBid:
-                        PlaySizeAlertSequence(delay, plaaas, type.Current, modeSettings.MiddleSoundLevel, true);
+                        PlaySizeAlertSequence(delay, pitchStep, type.Current, modeSettings.MiddleSoundLevel, true);
                         break;
                     case VolumeAlert.MaximumSizeAtBid:
                     case VolumeAlert.MaximumSizeBelowBid:
-                        PlaySizeAlertSequence(delay, plaaas, type.Current, modeSettings.MaximumSoundLevel, true);
+                        PlaySizeAlertSequence(delay, pitchStep, type.Current, modeSettings.MaximumSoundLevel, true);
                         break;
                     case VolumeAlert.BelowMinimumSizeAtOffer:
                     case VolumeAlert.BelowMinimumSizeAboveOffer:
-                        PlaySizeAlertSequence(delay, plaaas, type.Current, modeSettings.MinimumSoundLevel * 2 / 3);
+                        PlaySizeAlertSequence(delay, pitchStep, type.Current, modeSettings.MinimumSoundLevel * 2 / 3);
                         break;
                     case VolumeAlert.MinimumSizeAtOffer:
                     case VolumeAlert.MinimumSizeAboveOffer:
-                        PlaySizeAlertSequence(delay, plaaas, type.Current, modeSettings.MinimumSoundLevel);
+                        PlaySizeAlertSequence(delay, pitchStep, type.Current, modeSettings.MinimumSoundLevel);
                         break;
                     case VolumeAlert.MediumSizeAtOffer:
                     case VolumeAlert.MediumSizeAboveOffer:
-                        PlaySizeAlertSequence(delay, plaaas, type.Current, modeSettings.MiddleSoundLevel);
+                        PlaySizeAlertSequence(delay, pitchStep, type.Current, modeSettings.MiddleSoundLevel);
                         break;
                     case VolumeAlert.MaximumSizeAtOffer:
                     case VolumeAlert.MaximumSizeAboveOffer:
-                        PlaySizeAlertSequence(delay, plaaas, type.Current, modeSettings.MaximumSoundLevel);
+                        PlaySizeAlertSequence(delay, pitchStep, type.Current, modeSettings.MaximumSoundLevel);
                         break;
                 }
             }
@@ -677,7 +677,7 @@ namespace DorvoLor.Lib
                 int ttt = 0;
                 bool bid = false;
                 Pitch vbase = Pitch.C4;
-                int plaaas = 5;
+                int pitchStep = 5;
                 int pitchVol = 0;
                 bool asc = false;
 
@@ -700,21 +700,21 @@ namespace DorvoLor.Lib
                         asc = true;
                         break;
                     case VolumeAlert.MiddleIncreasing:
-                        vbase = (Pitch)60 + plaaas;
+                        vbase = (Pitch)60 + pitchStep;
                         pitchVol = _options.BidOfferAlertSettings.MiddleSoundLevel;
                         asc = true;
                         break;
                     case VolumeAlert.MaximumIncreasing:
-                        vbase = (Pitch)60 + plaaas + plaaas;
+                        vbase = (Pitch)60 + pitchStep + pitchStep;
                         pitchVol = _options.BidOfferAlertSettings.MaximumSoundLevel;
                         asc = true;
                         break;
                     case VolumeAlert.MaximumDecreasing:
-                        vbase = (Pitch)60 + plaaas + plaaas;
+                        vbase = (Pitch)60 + pitchStep + pitchStep;
                         pitchVol = _options.BidOfferAlertSettings.MaximumSoundLevel;
                         break;
                     case VolumeAlert.MiddleDecreasing:
-                        vbase = (Pitch)60 + plaaas;
+                        vbase = (Pitch)60 + pitchStep;
                         pitchVol = _options.BidOfferAlertSettings.MiddleSoundLevel;
                         break;
                     case VolumeAlert.MinimumDecreasing:
