@@ -671,10 +671,10 @@ namespace DorvoLor.Lib
         {
             try
             {
-                var default2 = _noteChanAlerts;
+                var alertChannel = _noteChanAlerts;
                 int alertDuration = _alertDuration;
                 float baseTimePitch = _clock2.Time;
-                int ttt = 0;
+                int callbackOffset = 0;
                 bool bid = false;
                 Pitch vbase = Pitch.C4;
                 int pitchStep = 5;
@@ -723,10 +723,10 @@ namespace DorvoLor.Lib
                         break;
                 }
                 // An empty setting falls back to the trade sound of the same side.
-                var u = bid ? _options.BidAlertSound : _options.BidOfferAlertSettings.VolumeAlertSound;
-                if (string.IsNullOrEmpty(u))
+                var alertSound = bid ? _options.BidAlertSound : _options.BidOfferAlertSettings.VolumeAlertSound;
+                if (string.IsNullOrEmpty(alertSound))
                 {
-                    u = bid ? TradeBidSound : TradeAskSound;
+                    alertSound = bid ? TradeBidSound : TradeAskSound;
                 }
                 //if we don't do this, in a race condition, the note will not get shut off leading to the alert sound and the price notes playing over the top of each other
                 //adding 20ms is more than enough time for tha to happen before the note off message is sent, then the next alert can resume with a new note
@@ -735,14 +735,14 @@ namespace DorvoLor.Lib
                 {
                     // OneOff mode hands the whole alert to ScheduledAlert and skips the sequence
                     // below.
-                    ScheduledAlert(u, pitchVol, true);
+                    ScheduledAlert(alertSound, pitchVol, true);
                     return;
                 }
-                bool b = IsAlert(u);
+                bool isAlert = IsAlert(alertSound);
 
                 // As in SendNoteOnOffProgramChange, an alert key gives the program; otherwise the
                 // combo index does.
-                int programId = b ? AlertLookups[u].Program : comboBoxAlertSound.FindStringExact(u);
+                int programId = isAlert ? AlertLookups[alertSound].Program : comboBoxAlertSound.FindStringExact(alertSound);
 
                 //race condition prevention
                 if (programId >= 0)
@@ -756,12 +756,12 @@ namespace DorvoLor.Lib
                     _clock2.Schedule(new CallbackMessage(CallbackHandlerClockVolumeAlertEvents, _clock2.Time));
                     return; // Should NEVER happen
                 }
-                if (b)
+                if (isAlert)
                 {
                     // An alert key plays its fixed note with only a note-on. The callback is due
-                    // at once, since ttt is 0.
-                    new NoteOnMessage(_soundOutputDevice, default2, (Pitch)AlertLookups[u].Note, pitchVol, _clock2.Time).SendNow();
-                    _clock2.Schedule(new CallbackMessage(CallbackHandlerClockVolumeAlertEvents, baseTimePitch + ttt));
+                    // at once, since callbackOffset is 0.
+                    new NoteOnMessage(_soundOutputDevice, alertChannel, (Pitch)AlertLookups[alertSound].Note, pitchVol, _clock2.Time).SendNow();
+                    _clock2.Schedule(new CallbackMessage(CallbackHandlerClockVolumeAlertEvents, baseTimePitch + callbackOffset));
                 }
                 else
                 {
@@ -770,15 +770,15 @@ namespace DorvoLor.Lib
                         // The second note is vbase plus or minus _interval and starts 20 units
                         // after the first ends. With base 65, _interval 5 and duration 200, it
                         // plays 70 at +220, while the callback is due at +200.
-                        _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, default2, PitchCheck((int)vbase), pitchVol, baseTimePitch, _clock2, alertDuration));
-                        _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, default2, PitchCheck((int)vbase + (int)_interval), pitchVol, baseTimePitch + 20.0f + alertDuration, _clock2, alertDuration));
-                        _clock2.Schedule(new CallbackMessage(CallbackHandlerClockVolumeAlertEvents, baseTimePitch + alertDuration + ttt));
+                        _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, alertChannel, PitchCheck((int)vbase), pitchVol, baseTimePitch, _clock2, alertDuration));
+                        _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, alertChannel, PitchCheck((int)vbase + (int)_interval), pitchVol, baseTimePitch + 20.0f + alertDuration, _clock2, alertDuration));
+                        _clock2.Schedule(new CallbackMessage(CallbackHandlerClockVolumeAlertEvents, baseTimePitch + alertDuration + callbackOffset));
                     }
                     else
                     {
-                        _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, default2, PitchCheck((int)vbase), pitchVol, baseTimePitch, _clock2, alertDuration));
-                        _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, default2, PitchCheck((int)vbase - (int)_interval), pitchVol, baseTimePitch + 20.0f + alertDuration, _clock2, alertDuration));
-                        _clock2.Schedule(new CallbackMessage(CallbackHandlerClockVolumeAlertEvents, baseTimePitch + alertDuration + ttt));
+                        _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, alertChannel, PitchCheck((int)vbase), pitchVol, baseTimePitch, _clock2, alertDuration));
+                        _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, alertChannel, PitchCheck((int)vbase - (int)_interval), pitchVol, baseTimePitch + 20.0f + alertDuration, _clock2, alertDuration));
+                        _clock2.Schedule(new CallbackMessage(CallbackHandlerClockVolumeAlertEvents, baseTimePitch + alertDuration + callbackOffset));
                     }
                 }
             }
