@@ -92,8 +92,8 @@ namespace DorvoLor.Lib
                 // Enum values of 40 or more pick the below-bid / above-offer trade sounds. Lower
                 // values pick the hit sound at the bid and the time-and-sales volume sound at the
                 // offer.
-                var bidSideSound = (int)size >= 40 ? _options.BelowBidTradeSound : _options.HitAlertSound;
-                var offerSideSound = (int)size >= 40 ? _options.AboveOfferTradeSound : _options.TimeSalesVolumeSettings.VolumeAlertSound;
+                var bidSideSound = size >= VolumeAlert.BelowMinimumSizeBelowBid ? _options.BelowBidTradeSound : _options.HitAlertSound;
+                var offerSideSound = size >= VolumeAlert.BelowMinimumSizeBelowBid ? _options.AboveOfferTradeSound : _options.TimeSalesVolumeSettings.VolumeAlertSound;
                 var selectedSound = atBid ? bidSideSound : offerSideSound;
 
                 // One-off mode plays a single scheduled alert with no notes or callback. The
