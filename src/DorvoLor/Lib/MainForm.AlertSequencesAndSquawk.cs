@@ -43,8 +43,7 @@ namespace DorvoLor.Lib
 
                 if (index >= 0)
                 {
-                    var msg0 = new ProgramChangeMessage(_soundOutputDevice, _noteChanAlerts, (Instrument)index, _clock2.Time);
-                    msg0.SendNow();
+                    new ProgramChangeMessage(_soundOutputDevice, _noteChanAlerts, (Instrument)index, _clock2.Time).SendNow();
                 }
                 else
                 {
@@ -120,8 +119,7 @@ namespace DorvoLor.Lib
                 {
                     // Sent immediately so the alert channel has its instrument before any
                     // scheduled note starts.
-                    var msg0 = new ProgramChangeMessage(_soundOutputDevice, _noteChanAlerts, (Instrument)index, _clock2.Time);
-                    msg0.SendNow();
+                    new ProgramChangeMessage(_soundOutputDevice, _noteChanAlerts, (Instrument)index, _clock2.Time).SendNow();
                 }
                 else
                 {
