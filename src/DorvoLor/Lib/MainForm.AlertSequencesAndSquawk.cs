@@ -275,10 +275,10 @@ namespace DorvoLor.Lib
                             // Three notes rise by major thirds (4 semitones) above _notePitch.
                             // With _noteDuration 100 they play at 10–110, 120–220 and 230–330, and
                             // the callback fires at 330 as the last note ends.
-                            var int0 = 4;
-                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanAsk, PitchCheck(note + int0), volume, time + 10, _clock2, _noteDuration));
-                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanAsk, PitchCheck(note + int0 + int0), volume, time + 20 + _noteDuration, _clock2, _noteDuration));
-                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanAsk, PitchCheck(note + int0 + int0 + int0), volume, time + 30 + _noteDuration + _noteDuration, _clock2, _noteDuration));
+                            var third = 4;
+                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanAsk, PitchCheck(note + third), volume, time + 10, _clock2, _noteDuration));
+                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanAsk, PitchCheck(note + third + third), volume, time + 20 + _noteDuration, _clock2, _noteDuration));
+                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanAsk, PitchCheck(note + third + third + third), volume, time + 30 + _noteDuration + _noteDuration, _clock2, _noteDuration));
                             _clock2.Schedule(new CallbackMessage(CallbackHandlerClockSquawkEvents, time + 30 + _noteDuration + _noteDuration + _noteDuration));
                         }
                         break;
@@ -297,10 +297,10 @@ namespace DorvoLor.Lib
                         {
                             // Mirror of the lifted-offer pattern, with three notes falling by
                             // minor thirds (3 semitones).
-                            var int0 = 3;
-                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note - int0), volume, time + 10, _clock2, _noteDuration));
-                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note - int0 - int0), volume, time + 20 + _noteDuration, _clock2, _noteDuration));
-                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note - int0 - int0 - int0), volume, time + 30 + _noteDuration + _noteDuration, _clock2, _noteDuration));
+                            var third = 3;
+                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note - third), volume, time + 10, _clock2, _noteDuration));
+                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note - third - third), volume, time + 20 + _noteDuration, _clock2, _noteDuration));
+                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note - third - third - third), volume, time + 30 + _noteDuration + _noteDuration, _clock2, _noteDuration));
                             _clock2.Schedule(new CallbackMessage(CallbackHandlerClockSquawkEvents, time + 30 + _noteDuration + _noteDuration + _noteDuration));
                         }
                         break;
@@ -321,12 +321,12 @@ namespace DorvoLor.Lib
                         {
                             // Five notes go down a minor third, back, up a minor third, back, and
                             // down again. The callback fires 20 after the last note ends.
-                            var int0 = 3;
-                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note - int0), volume, time + 10, _clock2, _noteDuration));
+                            var third = 3;
+                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note - third), volume, time + 10, _clock2, _noteDuration));
                             _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note), volume, time + 20 + _noteDuration, _clock2, _noteDuration));
-                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note + int0), volume, time + 30 + _noteDuration + _noteDuration, _clock2, _noteDuration));
+                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note + third), volume, time + 30 + _noteDuration + _noteDuration, _clock2, _noteDuration));
                             _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note), volume, time + 40 + _noteDuration + _noteDuration + _noteDuration, _clock2, _noteDuration));
-                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note - int0), volume, time + 50 + _noteDuration + _noteDuration + _noteDuration + _noteDuration, _clock2, _noteDuration));
+                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note - third), volume, time + 50 + _noteDuration + _noteDuration + _noteDuration + _noteDuration, _clock2, _noteDuration));
                             _clock2.Schedule(new CallbackMessage(CallbackHandlerClockSquawkEvents, time + 70 + _noteDuration + _noteDuration + _noteDuration + _noteDuration + _noteDuration));
                         }
                         break;
@@ -345,9 +345,9 @@ namespace DorvoLor.Lib
                         {
                             // Two notes rise by major thirds, and the callback fires as the second
                             // ends, at time + 20 + 2 × _noteDuration.
-                            var int0 = 4;
-                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanAsk, PitchCheck(note + int0), volume, time + 10, _clock2, _noteDuration));
-                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanAsk, PitchCheck(note + int0 + int0), volume, time + 20 + _noteDuration, _clock2, _noteDuration));
+                            var third = 4;
+                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanAsk, PitchCheck(note + third), volume, time + 10, _clock2, _noteDuration));
+                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanAsk, PitchCheck(note + third + third), volume, time + 20 + _noteDuration, _clock2, _noteDuration));
                             _clock2.Schedule(new CallbackMessage(CallbackHandlerClockSquawkEvents, time + 20 + _noteDuration + _noteDuration));
                         }
 
@@ -366,9 +366,9 @@ namespace DorvoLor.Lib
                         else
                         {
                             // Two notes fall by minor thirds, 3 and 6 semitones under _notePitch.
-                            var int0 = 3;
-                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note - int0), volume, time + 10, _clock2, _noteDuration));
-                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note - int0 - int0), volume, time + 20 + _noteDuration, _clock2, _noteDuration));
+                            var third = 3;
+                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note - third), volume, time + 10, _clock2, _noteDuration));
+                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note - third - third), volume, time + 20 + _noteDuration, _clock2, _noteDuration));
                             _clock2.Schedule(new CallbackMessage(CallbackHandlerClockSquawkEvents, time + 20 + _noteDuration + _noteDuration));
                         }
                         break;
@@ -387,9 +387,9 @@ namespace DorvoLor.Lib
                         {
                             // These sit lower than NewOffer, at 6 and 9 semitones under
                             // _notePitch.
-                            var int0 = 3;
-                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note - int0 - int0), volume, time + 10, _clock2, _noteDuration));
-                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note - int0 - int0 - int0), volume, time + 20 + _noteDuration, _clock2, _noteDuration));
+                            var third = 3;
+                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note - third - third), volume, time + 10, _clock2, _noteDuration));
+                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanBid, PitchCheck(note - third - third - third), volume, time + 20 + _noteDuration, _clock2, _noteDuration));
                             _clock2.Schedule(new CallbackMessage(CallbackHandlerClockSquawkEvents, time + 20 + _noteDuration + _noteDuration));
                         }
                         break;
@@ -408,9 +408,9 @@ namespace DorvoLor.Lib
                         {
                             // These sit higher than NewBid, at 8 and 12 semitones above
                             // _notePitch.
-                            var int0 = 4;
-                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanAsk, PitchCheck(note + int0 + int0), volume, time + 10, _clock2, _noteDuration));
-                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanAsk, PitchCheck(note + int0 + int0 + int0), volume, time + 20 + _noteDuration, _clock2, _noteDuration));
+                            var third = 4;
+                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanAsk, PitchCheck(note + third + third), volume, time + 10, _clock2, _noteDuration));
+                            _clock2.Schedule(new NoteOnOffMessage(_soundOutputDevice, _noteChanAsk, PitchCheck(note + third + third + third), volume, time + 20 + _noteDuration, _clock2, _noteDuration));
                             _clock2.Schedule(new CallbackMessage(CallbackHandlerClockSquawkEvents, time + 20 + _noteDuration + _noteDuration));
                         }
                         break;
