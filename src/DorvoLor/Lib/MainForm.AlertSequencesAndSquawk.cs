@@ -631,26 +631,26 @@ namespace DorvoLor.Lib
                 // The last two characters of the displayed price name the fraction clip. "4512.25"
                 // gives "25s", and "4512.5" gives ".5s", which the next line turns into "05s".
                 // Cell text shorter than two characters throws and lands in the catch below.
-                string num = cell.Substring(cell.Length - 2) + "s";
-                num = num.Replace(".", "0");
+                string fractionClip = cell.Substring(cell.Length - 2) + "s";
+                fractionClip = fractionClip.Replace(".", "0");
 
                 // Quarter fractions have clips with the direction built in, such as "25sBid" or
                 // "50sOfferM". Other fractions are spoken as a number clip followed by a separate
                 // direction clip.
-                if (num == "25s" || num == "50s" || num == "75s")
+                if (fractionClip == "25s" || fractionClip == "50s" || fractionClip == "75s")
                 {
                     if (isBidOffer)
                     {
-                        send[c] = _options.EnableMaleVoice ? num + direction + "M" : num + direction;
+                        send[c] = _options.EnableMaleVoice ? fractionClip + direction + "M" : fractionClip + direction;
                     }
                     else
                     {
-                        send[c] = _options.EnableMaleVoice ? num + "M" : num;
+                        send[c] = _options.EnableMaleVoice ? fractionClip + "M" : fractionClip;
                     }
                 }
                 else
                 {
-                    send[c++] = _options.EnableMaleVoice ? num + "M" : num;
+                    send[c++] = _options.EnableMaleVoice ? fractionClip + "M" : fractionClip;
 
                     if (isBidOffer)
                     {
