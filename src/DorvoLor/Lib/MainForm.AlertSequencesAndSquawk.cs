@@ -675,7 +675,7 @@ namespace DorvoLor.Lib
             {
                 // One slot for the two-digit remainder plus one per higher digit. A volume of 0
                 // fills none, and only the action clip is sent.
-                var mem1 = new string[10];
+                var placeValues = new string[10];
                 var count = 0;
                 // The last two digits form one clip, formatted with at least two digits, so 7
                 // becomes "07".
@@ -683,7 +683,7 @@ namespace DorvoLor.Lib
 
                 if (amount != 0)
                 {
-                    mem1[count++] = amount.ToString("00");
+                    placeValues[count++] = amount.ToString("00");
                 }
 
                 // Each pass isolates one higher digit at its place value: amount = volume % n -
@@ -696,23 +696,23 @@ namespace DorvoLor.Lib
 
                     if (amount != 0)
                     {
-                        mem1[count++] = amount.ToString("00");
+                        placeValues[count++] = amount.ToString("00");
                     }
                 }
 
                 var itemCount = count;
-                var mem2 = new string[count + 1];
+                var clips = new string[count + 1];
 
-                // mem1 holds the parts from smallest to largest, and reading it backwards puts
+                // placeValues runs from smallest to largest, and reading it backwards puts
                 // them in spoken order: "3000", "400", "56", then the action clip. count is
                 // decremented here, which is why itemCount keeps the original length.
                 for (var i = 0; i < itemCount; i++)
                 {
-                    mem2[i] = maleVoice ? mem1[--count] + "M" : mem1[--count];
+                    clips[i] = maleVoice ? placeValues[--count] + "M" : placeValues[--count];
                 }
 
-                mem2[itemCount] = action;
-                SquawkVolume(mem2, level);
+                clips[itemCount] = action;
+                SquawkVolume(clips, level);
             }
             catch (Exception ex)
             {
