@@ -652,14 +652,14 @@ namespace DorvoLor.Lib
 
 				// Either the trade sound volume or the global option volume is used. A zero volume
 				// still plays the note but does not set the handshake below.
-				var sound = _options.SquawkUseTradeSoundVolume ? this._globalVolume : _options.GlobalVolume;
+				var volume = _options.SquawkUseTradeSoundVolume ? this._globalVolume : _options.GlobalVolume;
 
 				if (AlertLookups.ContainsKey(alert))
 				{
 					// The program change must go out before the note-on so the note plays with
 					// this alert's instrument.
 					new Midi.ProgramChangeMessage(_soundOutputDevice, _noteChanAlerts, (Midi.Instrument)AlertLookups[alert].Program, 0f).SendNow();
-					new Midi.NoteOnMessage(_soundOutputDevice, this._noteChanAlerts, (Midi.Pitch)AlertLookups[alert].Note, sound, 0f).SendNow();
+					new Midi.NoteOnMessage(_soundOutputDevice, this._noteChanAlerts, (Midi.Pitch)AlertLookups[alert].Note, volume, 0f).SendNow();
 					_clock2.Schedule(new Midi.CallbackMessage(CallbackHandlerClockSquawkEvents, _clock2.Time + 70f));
 				}
 				else
@@ -671,7 +671,7 @@ namespace DorvoLor.Lib
 
 				// The handshake is only set when no price announcement is pending and the sound
 				// was audible.
-				if (_priceToAnnounce == InsideMarketEvent.None && sound > 0)
+				if (_priceToAnnounce == InsideMarketEvent.None && volume > 0)
 				{
 					_squawkHandshake = true;
 				}
