@@ -258,11 +258,11 @@ namespace DorvoLor.Lib
                         }
                         break;
                     case InsideMarketEvent.OfferLifted:
-                        int volumeAlertA1;
+                        int liftedPan;
 
                         // Speaker 0 silences the event: the method returns before any note or
                         // callback is scheduled.
-                        if (GetPanValue(_askSpeaker, out volumeAlertA1))
+                        if (GetPanValue(_askSpeaker, out liftedPan))
                             return;
 
                         if (_askAlertIndex >= 0)
@@ -283,9 +283,9 @@ namespace DorvoLor.Lib
                         }
                         break;
                     case InsideMarketEvent.BidTaken:
-                        int volumeAlertA;
+                        int takenPan;
 
-                        if (GetPanValue(_bidSpeaker, out volumeAlertA))
+                        if (GetPanValue(_bidSpeaker, out takenPan))
                             return;
 
                         if (_bidAlertIndex >= 0)
@@ -331,9 +331,9 @@ namespace DorvoLor.Lib
                         }
                         break;
                     case InsideMarketEvent.NewBid:
-                        int volumeAlert;
+                        int newBidPan;
 
-                        if (GetPanValue(_askSpeaker, out volumeAlert))
+                        if (GetPanValue(_askSpeaker, out newBidPan))
                             return;
 
                         if (_bidAlertIndex >= 0)
@@ -353,9 +353,9 @@ namespace DorvoLor.Lib
 
                         break;
                     case InsideMarketEvent.NewOffer:
-                        int volumeAlertC;
+                        int newOfferPan;
 
-                        if (GetPanValue(_bidSpeaker, out volumeAlertC))
+                        if (GetPanValue(_bidSpeaker, out newOfferPan))
                             return;
 
                         if (_askAlertIndex >= 0)
@@ -373,9 +373,9 @@ namespace DorvoLor.Lib
                         }
                         break;
                     case InsideMarketEvent.BidPulled:
-                        int volumeAlertE;
+                        int bidPulledPan;
 
-                        if (GetPanValue(_bidSpeaker, out volumeAlertE))
+                        if (GetPanValue(_bidSpeaker, out bidPulledPan))
                             return;
 
                         if (_bidAlertIndex >= 0)
@@ -394,9 +394,9 @@ namespace DorvoLor.Lib
                         }
                         break;
                     case InsideMarketEvent.OfferPulled:
-                        int volumeAlertD;
+                        int offerPulledPan;
 
-                        if (GetPanValue(_askSpeaker, out volumeAlertD))
+                        if (GetPanValue(_askSpeaker, out offerPulledPan))
                             return;
 
                         if (_askAlertIndex >= 0)
