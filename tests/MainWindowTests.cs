@@ -30,7 +30,7 @@ namespace DorvoLor.Tests
                     new[] { grid.Columns["ColPrice"].DataPropertyName, grid.Columns["ColVol"].DataPropertyName, grid.Columns["ColAlert"].DataPropertyName });
                 Assert.IsType<DataGridViewProgressColumn>(grid.Columns["ColVol"]);
 
-                var tabs = Ui.Field<TabControl>(form, "tabHotkeys");
+                var tabs = Ui.Field<TabControl>(form, "tabControlMain");
                 var config = Ui.Field<TabPage>(form, "tabPageConfig");
                 Assert.Same(tabs, config.Parent);
                 Assert.True(config.Contains(Ui.Field<TrackBar>(form, "trackBarVolumeMin")));

@@ -220,7 +220,7 @@ namespace DorvoLor.Tests
                 var pages = new List<int>();
                 foreach (var tab in new[] { 0, 1 })
                 {
-                    Ui.Field<TabControl>(form, "tabHotkeys").SelectedIndex = tab;
+                    Ui.Field<TabControl>(form, "tabControlMain").SelectedIndex = tab;
                     Ui.OnForm("DorvoLor Help", help =>
                     {
                         pages.Add(Ui.Field<TabControl>(help, "tabControlHelp").SelectedIndex);
@@ -486,7 +486,7 @@ namespace DorvoLor.Tests
         /// </summary>
         private static void SaveAs(MainForm form, string name)
         {
-            Ui.Field<TabControl>(form, "tabHotkeys").SelectedIndex = 1;
+            Ui.Field<TabControl>(form, "tabControlMain").SelectedIndex = 1;
             Ui.OnForm("Save As", prompt =>
             {
                 prompt.Controls.OfType<TextBox>().Single().Text = name;

@@ -17,7 +17,7 @@ namespace DorvoLor.Lib
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
             this.toolStripStatusLabel1 = new System.Windows.Forms.ToolStripStatusLabel();
             this.toolStripStatusLabel2 = new System.Windows.Forms.ToolStripStatusLabel();
-            this.tabHotkeys = new System.Windows.Forms.TabControl();
+            this.tabControlMain = new System.Windows.Forms.TabControl();
             this.tabPage3 = new System.Windows.Forms.TabPage();
             this.dataGridView1 = new System.Windows.Forms.DataGridView();
             this.ColPrice = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -127,7 +127,7 @@ namespace DorvoLor.Lib
             this.toolStripContainer1.TopToolStripPanel.SuspendLayout();
             this.toolStripContainer1.SuspendLayout();
             this.statusStrip1.SuspendLayout();
-            this.tabHotkeys.SuspendLayout();
+            this.tabControlMain.SuspendLayout();
             this.tabPage3.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.dataGridView1)).BeginInit();
             this.contextMenuStripGrid.SuspendLayout();
@@ -161,7 +161,7 @@ namespace DorvoLor.Lib
             // 
             // toolStripContainer1.ContentPanel
             // 
-            this.toolStripContainer1.ContentPanel.Controls.Add(this.tabHotkeys);
+            this.toolStripContainer1.ContentPanel.Controls.Add(this.tabControlMain);
             this.toolStripContainer1.ContentPanel.Size = new System.Drawing.Size(344, 654);
             this.toolStripContainer1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.toolStripContainer1.Location = new System.Drawing.Point(0, 0);
@@ -197,17 +197,17 @@ namespace DorvoLor.Lib
             this.toolStripStatusLabel2.Size = new System.Drawing.Size(239, 17);
             this.toolStripStatusLabel2.Spring = true;
             // 
-            // tabHotkeys
+            // tabControlMain
             // 
-            this.tabHotkeys.Controls.Add(this.tabPage3);
-            this.tabHotkeys.Controls.Add(this.tabPageConfig);
-            this.tabHotkeys.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.tabHotkeys.Location = new System.Drawing.Point(0, 0);
-            this.tabHotkeys.Name = "tabHotkeys";
-            this.tabHotkeys.SelectedIndex = 0;
-            this.tabHotkeys.Size = new System.Drawing.Size(344, 654);
-            this.tabHotkeys.TabIndex = 0;
-            this.tabHotkeys.Selecting += new System.Windows.Forms.TabControlCancelEventHandler(this.tabHotkeys_Selecting);
+            this.tabControlMain.Controls.Add(this.tabPage3);
+            this.tabControlMain.Controls.Add(this.tabPageConfig);
+            this.tabControlMain.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tabControlMain.Location = new System.Drawing.Point(0, 0);
+            this.tabControlMain.Name = "tabControlMain";
+            this.tabControlMain.SelectedIndex = 0;
+            this.tabControlMain.Size = new System.Drawing.Size(344, 654);
+            this.tabControlMain.TabIndex = 0;
+            this.tabControlMain.Selecting += new System.Windows.Forms.TabControlCancelEventHandler(this.tabControlMain_Selecting);
             // 
             // tabPage3
             // 
@@ -1254,7 +1254,7 @@ namespace DorvoLor.Lib
             this.toolStripContainer1.PerformLayout();
             this.statusStrip1.ResumeLayout(false);
             this.statusStrip1.PerformLayout();
-            this.tabHotkeys.ResumeLayout(false);
+            this.tabControlMain.ResumeLayout(false);
             this.tabPage3.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.dataGridView1)).EndInit();
             this.contextMenuStripGrid.ResumeLayout(false);

@@ -922,7 +922,7 @@ namespace DorvoLor.Lib
             }
         }
 
-        private void tabHotkeys_Selecting(object sender, TabControlCancelEventArgs e)
+        private void tabControlMain_Selecting(object sender, TabControlCancelEventArgs e)
         {
             try
             {

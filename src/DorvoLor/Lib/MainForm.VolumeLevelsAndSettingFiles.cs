@@ -328,7 +328,7 @@ namespace DorvoLor.Lib
             try
             {
                 // Help page 0 opens when tabPage3 is selected, and page 1 for any other tab.
-                DisplayHelpForm(this.tabHotkeys.SelectedTab == this.tabPage3 ? 0 : 1);
+                DisplayHelpForm(this.tabControlMain.SelectedTab == this.tabPage3 ? 0 : 1);
             }
             catch (Exception error)
             {

@@ -357,7 +357,7 @@ namespace DorvoLor.Lib
     private System.Windows.Forms.Timer timerUpdateProfile;
     private System.Windows.Forms.ToolStripButton toolStripButton2;
     private System.Windows.Forms.ToolStripMenuItem wizardToolStripMenuItem;
-    internal System.Windows.Forms.TabControl tabHotkeys;
+    internal System.Windows.Forms.TabControl tabControlMain;
     private System.Windows.Forms.ToolStripDropDownButton toolStripDropDownButton1;
     public System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
     public System.Windows.Forms.ComboBox comboBoxSettings;

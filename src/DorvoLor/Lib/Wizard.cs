@@ -150,9 +150,9 @@ namespace DorvoLor.Lib
                 switch (tabControlWizard.SelectedTab.Text)
                 {
                     case "Squawk":
-                        // Squawk and General show the main form's tabHotkeys index 0. Tape and
+                        // Squawk and General show the main form's tabControlMain index 0. Tape and
                         // Alerts get index 1 through the VisibleChanged hooks added in Initialize.
-                        _dorvoLor.tabHotkeys.SelectedIndex = 0;
+                        _dorvoLor.tabControlMain.SelectedIndex = 0;
                         buttonPrev.Enabled = false;
                         buttonNext.Enabled = true;
                         break;
@@ -169,7 +169,7 @@ namespace DorvoLor.Lib
                         buttonNext.Enabled = true;
                         break;
                     case "General":
-                        _dorvoLor.tabHotkeys.SelectedIndex = 0;
+                        _dorvoLor.tabControlMain.SelectedIndex = 0;
                         buttonPrev.Enabled = true;
                         buttonNext.Enabled = false;
                         textBoxGeneral.Text = "Note: Audio streaming disabled in this release.";
@@ -207,13 +207,13 @@ namespace DorvoLor.Lib
         /// <summary>
         /// buttonAlertsNo sits on the Alerts page, so it becomes visible when that page is
         /// selected. This works as an "Alerts page entered" hook that shows the main form's
-        /// tabHotkeys index 1, which the tab switch handler does not do for Alerts.
+        /// tabControlMain index 1, which the tab switch handler does not do for Alerts.
         /// </summary>
         private void buttonAlertsNo_VisibleChanged(object sender, EventArgs e)
         {
             try
             {
-                if (buttonAlertsNo.Visible) _dorvoLor.tabHotkeys.SelectedIndex = 1;
+                if (buttonAlertsNo.Visible) _dorvoLor.tabControlMain.SelectedIndex = 1;
             }
             catch (Exception ex)
             {
@@ -223,13 +223,13 @@ namespace DorvoLor.Lib
 
         /// <summary>
         /// buttonTradeSoundsYes sits on the Tape page, so this acts as the "Tape page entered" hook
-        /// that shows tabHotkeys index 1.
+        /// that shows tabControlMain index 1.
         /// </summary>
         private void buttonTradeSoundsYes_VisibleChanged(object sender, EventArgs e)
         {
             try
             {
-                if (buttonTradeSoundsYes.Visible) _dorvoLor.tabHotkeys.SelectedIndex = 1;
+                if (buttonTradeSoundsYes.Visible) _dorvoLor.tabControlMain.SelectedIndex = 1;
             }
             catch (Exception ex)
             {
@@ -557,7 +557,7 @@ namespace DorvoLor.Lib
         }
 
         /// <summary>
-        /// The main form is switched to tabHotkeys index 1 before the tooltip is shown for the
+        /// The main form is switched to tabControlMain index 1 before the tooltip is shown for the
         /// global volume track bar.
         /// </summary>
         private void buttonSquawkVolNo_Click(object sender, EventArgs e)
@@ -565,7 +565,7 @@ namespace DorvoLor.Lib
             NoClick(sender, buttonSquawkVolYes);
             NewSettings.Options.SquawkUseTradeSoundVolume = false;
             textBoxSquawkInfo.Text = "When Squawk mode is enabled it will play at full volume.";
-            _dorvoLor.tabHotkeys.SelectedIndex = 1;
+            _dorvoLor.tabControlMain.SelectedIndex = 1;
             _dorvoLor.ShowTooltip("DorvoLor sound volume controller.",
                                      _dorvoLor.trackBarGlobalVol);
         }
@@ -576,7 +576,7 @@ namespace DorvoLor.Lib
             NewSettings.Options.SquawkUseTradeSoundVolume = true;
             textBoxSquawkInfo.Text =
                 "The Squawk will utilize your T&S (tape) trade sound volume and filtering to change market commentary sound volume based on current market conditions. e.g. Squawk is loud when large size trading with strong volume absorbption";
-            _dorvoLor.tabHotkeys.SelectedIndex = 1;
+            _dorvoLor.tabControlMain.SelectedIndex = 1;
             _dorvoLor.ShowTooltip(
                 "Volume Control settings are used to increase / decrease\n trade and squawk sound volume.",
                 new Point(130, 455));
@@ -959,7 +959,7 @@ namespace DorvoLor.Lib
         }
 
         /// <summary>
-        /// Shows tabHotkeys index 0 before the tooltip is shown at the price area.
+        /// Shows tabControlMain index 0 before the tooltip is shown at the price area.
         /// </summary>
         private void buttonPriceAlertsYes_Click(object sender, EventArgs e)
         {
@@ -967,7 +967,7 @@ namespace DorvoLor.Lib
             {
                 YesClick(sender, buttonPriceAlertsNo);
                 _dorvoLor.AlertSoundsEnabled = true;
-                _dorvoLor.tabHotkeys.SelectedIndex = 0;
+                _dorvoLor.tabControlMain.SelectedIndex = 0;
                 textBoxAlerts.Text =
                     "If Squawk mode is enabled prices are announced after the alert otherwise the 'Alert Sound' from the config page is played for each trade at the alert price. Configure a hotkey (Misc menu) for acknowledging alerts.";
                 _dorvoLor.ShowTooltip("Tick the prices you want to alert at.",
@@ -1181,14 +1181,14 @@ namespace DorvoLor.Lib
         }
 
         /// <summary>
-        /// Shows tabHotkeys index 1 so the Save As button that the tip refers to is on screen.
+        /// Shows tabControlMain index 1 so the Save As button that the tip refers to is on screen.
         /// </summary>
         private void buttonSaveNo_Click(object sender, EventArgs e)
         {
             try
             {
                 NoClick(sender, buttonSaveYes);
-                _dorvoLor.tabHotkeys.SelectedIndex = 1;
+                _dorvoLor.tabControlMain.SelectedIndex = 1;
                 textBoxGeneral.Text =
                     "To save your settings at any time independent of the platform workspace click the 'Save As' button under Settings.\r\nPreconfigured settings are available from the Settings dropdown menu.";
                 _dorvoLor.ShowTooltip("Click Save As to save your settings.",
@@ -1201,7 +1201,7 @@ namespace DorvoLor.Lib
         }
 
         /// <summary>
-        /// Save As is clicked only once it can be seen. If tabHotkeys is not on index 1, the
+        /// Save As is clicked only once it can be seen. If tabControlMain is not on index 1, the
         /// handler is hooked first and then the tab is switched, so the click happens when the
         /// button becomes visible. Switching before hooking would miss that change.
         /// </summary>
@@ -1210,10 +1210,10 @@ namespace DorvoLor.Lib
             try
             {
                 YesClick(sender, buttonSaveNo);
-                if (_dorvoLor.tabHotkeys.SelectedIndex != 1)
+                if (_dorvoLor.tabControlMain.SelectedIndex != 1)
                 {
                     _dorvoLor.buttonSaveAs.VisibleChanged += buttonSaveAs_VisibleChanged;
-                    _dorvoLor.tabHotkeys.SelectedIndex = 1;
+                    _dorvoLor.tabControlMain.SelectedIndex = 1;
                 }
                 else
                 {
